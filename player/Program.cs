@@ -1,0 +1,96 @@
+// The player: starts the game at _Splash and reads commands, one a line, from standard input, running
+// frames between them: show, tap, swipe, button, gui, key, wait (README.md).
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static void Main(string[] args)
+    {
+        Engine.Paced = Environment.GetEnvironmentVariable("PLAYER_UNPACED") != "1";
+        SceneTable.Register();
+        Engine.Start("_Splash");
+        Engine.Frame();
+        string line;
+        while ((line = Console.In.ReadLine()) != null)
+        {
+            string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#")) continue;
+            Run(words);
+        }
+    }
+
+    static void Frames(int count) { for (int i = 0; i < count; i++) Engine.Frame(); }
+
+    static void Run(string[] words)
+    {
+        switch (words[0])
+        {
+            case "show": Show(); return;
+            case "tap": Touch(words[1], 0, 0, words.Skip(2).ToArray()); break;
+            case "swipe": Touch(words[1], Parse(words[2]), Parse(words[3]), words.Skip(4).ToArray()); break;
+            case "button":
+                foreach (MonoBehaviour mb in GameObject.Find(words[1]).GetComponentsInChildren<MonoBehaviour>())
+                    if (mb.GetType().GetMethod(words[2]) != null) { Engine.Call(mb, words[2]); break; }
+                break;
+            case "gui": GUI.Press(string.Join(" ", words.Skip(1))); break;
+            case "key": Input.Release((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); break;
+            case "wait": Frames((int)Math.Round(Parse(words[1]) / Engine.FrameTime)); break;
+            default: Console.WriteLine("unknown command: " + words[0]); return;
+        }
+        Frames(2);
+    }
+
+    static float Parse(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+    /// <summary>A finger on the object: down, moved by (dx, dy) over a few frames, then up.</summary>
+    static void Touch(string objectName, float dx, float dy, string[] rest)
+    {
+        GameObject target = GameObject.Find(objectName);
+        string[] fields = rest.Where(r => r.Contains('=')).ToArray();
+        string script = rest.FirstOrDefault(r => !r.Contains('='));
+        if (script != null)
+        {
+            Type type = typeof(GameData).Assembly.GetType(script);
+            Component c = target.GetComponents<Component>().FirstOrDefault(x => x.GetType() == type) ?? target.AddComponent(type);
+            foreach (string f in fields)
+            {
+                string name = f.Substring(0, f.IndexOf('=')), value = f.Substring(f.IndexOf('=') + 1);
+                if (name == "parent") { target.transform.parent = GameObject.Find(value).transform; continue; }
+                FieldInfo field = type.GetField(name);
+                object v = field.FieldType.IsEnum ? Enum.Parse(field.FieldType, value) : Convert.ChangeType(value, field.FieldType, CultureInfo.InvariantCulture);
+                field.SetValue(c, v);
+            }
+        }
+        Engine.Frame();
+        if (target.GetComponents<Component>().OfType<BoxCollider2D>().Any(b => !b.enabled)) return;
+        Input.mousePosition = new Vector3(540, 960, 0);
+        target.SendMessage("OnMouseDown", null);
+        for (int i = 1; i <= 3 && (dx != 0 || dy != 0); i++)
+        {
+            Input.mousePosition = new Vector3(540 + dx * i / 3, 960 + dy * i / 3, 0);
+            Engine.Frame();
+        }
+        target.SendMessage("OnMouseUp", null);
+    }
+
+    /// <summary>Prints the scene, the texts on screen, the last OnGUI's labels and buttons, and the music.</summary>
+    static void Show()
+    {
+        Console.WriteLine("scene: " + Engine.SceneName);
+        foreach (GameObject go in Engine.Objects.Where(o => o.activeInHierarchy))
+            foreach (Component c in go.GetComponents<Component>())
+            {
+                string text = c is GUIText g && g.enabled ? g.text : c is Text t && t.enabled ? t.text : null;
+                if (!string.IsNullOrEmpty(text)) Console.WriteLine(go.name + ": " + text.Replace("\n", " / "));
+            }
+        foreach (string drawn in GUI.Drawn) Console.WriteLine("gui " + drawn);
+        AudioSource music = MusicPlayer.Instance == null ? null : MusicPlayer.Instance.GetComponent<AudioSource>();
+        if (music != null && music.isPlaying) Console.WriteLine("music: " + music.clip.name);
+        Console.Out.Flush();
+    }
+}
