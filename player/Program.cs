@@ -69,13 +69,13 @@ public static class Program
         Engine.Frame();
         if (target.GetComponents<Component>().OfType<BoxCollider2D>().Any(b => !b.enabled)) return;
         Input.mousePosition = new Vector3(540, 960, 0);
-        target.SendMessage("OnMouseDown", null);
+        Engine.SendToAll(target, "OnMouseDown");
         for (int i = 1; i <= 3 && (dx != 0 || dy != 0); i++)
         {
             Input.mousePosition = new Vector3(540 + dx * i / 3, 960 + dy * i / 3, 0);
             Engine.Frame();
         }
-        target.SendMessage("OnMouseUp", null);
+        Engine.SendToAll(target, "OnMouseUp");
     }
 
     /// <summary>Prints the scene, the texts on screen, the last OnGUI's labels and buttons, and the music.</summary>

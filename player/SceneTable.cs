@@ -10,6 +10,19 @@ public static partial class SceneTable
         Engine.Scenes["_Splash"] = Splash;
         Engine.Scenes["_MainOptions"] = MainOptions;
         Engine.Scenes["_Loading"] = Loading;
+        Engine.Scenes["CharacterSelectionScene"] = CharacterSelection;
+        Engine.Scenes["CityMapScene"] = CityMap;
+        Engine.Scenes["Home_Main"] = HomeMain;
+        Engine.Scenes["Home_Equip"] = HomeEquip;
+        Engine.Scenes["Home_Equip_Phase_2"] = HomeEquipPhase2;
+        Engine.Scenes["Shop_Main"] = ShopMain;
+        Engine.Scenes["Shop_Browse"] = ShopBrowse;
+        Engine.Scenes["Shop_Transmute"] = ShopTransmute;
+        Engine.Scenes["Temple_Main"] = TempleMain;
+        Engine.Scenes["Cavern_Main"] = CavernMain;
+        Engine.Scenes["Cavern_Battle"] = CavernBattle;
+        Engine.Scenes["GoodEnding"] = GoodEnding;
+        Engine.Scenes["BadEnding"] = BadEnding;
     }
 
     /// <summary>An object with these components, added in order (so Awake sees the ones before it).</summary>
@@ -17,6 +30,22 @@ public static partial class SceneTable
     {
         GameObject go = new GameObject(name);
         foreach (Type t in components) go.AddComponent(t);
+        return go;
+    }
+
+    /// <summary>Every unset Texture field of the script gets a blank texture named after the field (inspector textures).</summary>
+    internal static void Textures(MonoBehaviour script)
+    {
+        foreach (var f in script.GetType().GetFields())
+            if (f.FieldType == typeof(Texture) && f.GetValue(script) == null)
+                f.SetValue(script, new Texture2D(32, 32) { name = f.Name });
+    }
+
+    /// <summary>An object with a SpriteRenderer showing a blank sprite of that name.</summary>
+    internal static GameObject WithSprite(string name, params Type[] components)
+    {
+        GameObject go = Make(name, components);
+        go.GetComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(32, 32) { name = name }, new Rect(0, 0, 32, 32), new Vector2(.5f, .5f));
         return go;
     }
 

@@ -39,6 +39,10 @@ public class GameData : MonoBehaviour
     public static List<string> PretextsAlreadyDisplayed = new List<string>();
 
     // player options
+    // Difficulty and StepSetting stay ints; these name their values 0..3 (Options_Setup).
+    public enum DifficultyEnum { Easy = 0, Normal = 1, Hard = 2, Hardcore = 3 }
+    public enum StepSettingEnum { None = 0, Low = 1, Normal = 2, High = 3 }
+
     public static bool MusicEnabled = true;
     public static bool SoundEnabled = true;
     public static bool FlashEnabled = true;
@@ -432,7 +436,7 @@ public class GameData : MonoBehaviour
     /*
      * Character Selection Stuff
      */
-    public static string CharacterName { get; set; }
+    public static string CharacterName { get; set; } = "Hero";
 
     /// <summary>
     /// Character: Draphylia

@@ -229,7 +229,7 @@ public class ShopBrowseSetup : MonoBehaviour
                 foreach (Subcategory sb in entry.Value)
                 {
                     //remove the quest collectibles - we can't sell them.
-                    if (sb.Id == (int)Item.SubCategory.Quest || sb.Id == (int)Item.SubCategory.Collectible || sb.Id == (int)Item.SubCategory.Ingredients)
+                    if (sb.Id == (int)ItemCategory.Reserved_1 || sb.Id == (int)ItemCategory.Reserved_2 || sb.Id == (int)ItemCategory.Reagent)
                     {
                         continue;
                     }
@@ -355,7 +355,7 @@ public class ShopBrowseSetup : MonoBehaviour
 
         // The casts below rely on the subcategory id matching the runtime type: Weapon for
         // Weapons, Armor for the four armor slots.
-        if (itemToDescribe.Subcategory.Id == (int)Item.SubCategory.Weapons)
+        if (itemToDescribe.Subcategory.Id == (int)ItemCategory.Weapons)
         {
 
             //weapon
@@ -376,7 +376,7 @@ public class ShopBrowseSetup : MonoBehaviour
 
 
         }
-        else if (itemToDescribe.Subcategory.Id == (int)Item.SubCategory.Helmet || itemToDescribe.Subcategory.Id == (int)Item.SubCategory.BodyArmor || itemToDescribe.Subcategory.Id == (int)Item.SubCategory.Footwear || itemToDescribe.Subcategory.Id == (int)Item.SubCategory.Shield)
+        else if (itemToDescribe.Subcategory.Id == (int)ItemCategory.Helmets || itemToDescribe.Subcategory.Id == (int)ItemCategory.BodyArmor || itemToDescribe.Subcategory.Id == (int)ItemCategory.Footwear || itemToDescribe.Subcategory.Id == (int)ItemCategory.Shields)
         {
             //armor
 
@@ -425,19 +425,19 @@ public class ShopBrowseSetup : MonoBehaviour
     private string calculateDrDelta(Item itemToDescribe)
     {
         int defenseDelta = (itemToDescribe as Armor).Defense;
-        if (itemToDescribe.Subcategory.Id == (int)Item.SubCategory.Helmet && GameData.EquippedHelmet != null)
+        if (itemToDescribe.Subcategory.Id == (int)ItemCategory.Helmets && GameData.EquippedHelmet != null)
         {
             defenseDelta -= GameData.EquippedHelmet.Defense;
         }
-        else if (itemToDescribe.Subcategory.Id == (int)Item.SubCategory.BodyArmor && GameData.EquippedBodyArmor != null)
+        else if (itemToDescribe.Subcategory.Id == (int)ItemCategory.BodyArmor && GameData.EquippedBodyArmor != null)
         {
             defenseDelta -= GameData.EquippedBodyArmor.Defense;
         }
-        else if (itemToDescribe.Subcategory.Id == (int)Item.SubCategory.Footwear && GameData.EquippedFootwear != null)
+        else if (itemToDescribe.Subcategory.Id == (int)ItemCategory.Footwear && GameData.EquippedFootwear != null)
         {
             defenseDelta -= GameData.EquippedFootwear.Defense;
         }
-        else if (itemToDescribe.Subcategory.Id == (int)Item.SubCategory.Shield && GameData.EquippedShield != null)
+        else if (itemToDescribe.Subcategory.Id == (int)ItemCategory.Shields && GameData.EquippedShield != null)
         {
             defenseDelta -= GameData.EquippedShield.Defense;
         }
@@ -463,19 +463,19 @@ public class ShopBrowseSetup : MonoBehaviour
     private string calculateEvadeDelta(Item itemToDescribe)
     {
         int evadeDelta = (itemToDescribe as Armor).Evade;
-        if (itemToDescribe.Subcategory.Id == (int)Item.SubCategory.Helmet && GameData.EquippedHelmet != null)
+        if (itemToDescribe.Subcategory.Id == (int)ItemCategory.Helmets && GameData.EquippedHelmet != null)
         {
             evadeDelta -= GameData.EquippedHelmet.Evade;
         }
-        else if (itemToDescribe.Subcategory.Id == (int)Item.SubCategory.BodyArmor && GameData.EquippedBodyArmor != null)
+        else if (itemToDescribe.Subcategory.Id == (int)ItemCategory.BodyArmor && GameData.EquippedBodyArmor != null)
         {
             evadeDelta -= GameData.EquippedBodyArmor.Evade;
         }
-        else if (itemToDescribe.Subcategory.Id == (int)Item.SubCategory.Footwear && GameData.EquippedFootwear != null)
+        else if (itemToDescribe.Subcategory.Id == (int)ItemCategory.Footwear && GameData.EquippedFootwear != null)
         {
             evadeDelta -= GameData.EquippedFootwear.Evade;
         }
-        else if (itemToDescribe.Subcategory.Id == (int)Item.SubCategory.Shield && GameData.EquippedShield != null)
+        else if (itemToDescribe.Subcategory.Id == (int)ItemCategory.Shields && GameData.EquippedShield != null)
         {
             evadeDelta -= GameData.EquippedShield.Evade;
         }
@@ -777,7 +777,7 @@ public class ShopBrowseSetup : MonoBehaviour
             switch ((selectedSubCategory as Subcategory).Id)
             {
 
-                case (int)Item.SubCategory.Helmet:
+                case (int)ItemCategory.Helmets:
                     if (GameData.EquippedHelmet != null)
                     {
                         GameData.CharacterInventory.Add(GameData.EquippedHelmet, 1);
@@ -785,7 +785,7 @@ public class ShopBrowseSetup : MonoBehaviour
                     }
                     GameData.EquippedHelmet = (Armor)selectedItem;
                     break;
-                case (int)Item.SubCategory.Footwear:
+                case (int)ItemCategory.Footwear:
                     if (GameData.EquippedFootwear != null)
                     {
                         GameData.CharacterInventory.Add(GameData.EquippedFootwear, 1);
@@ -793,7 +793,7 @@ public class ShopBrowseSetup : MonoBehaviour
                     }
                     GameData.EquippedFootwear = (Armor)selectedItem;
                     break;
-                case (int)Item.SubCategory.BodyArmor:
+                case (int)ItemCategory.BodyArmor:
                     if (GameData.EquippedBodyArmor != null)
                     {
                         GameData.CharacterInventory.Add(GameData.EquippedBodyArmor, 1);
@@ -801,7 +801,7 @@ public class ShopBrowseSetup : MonoBehaviour
                     }
                     GameData.EquippedBodyArmor = (Armor)selectedItem;
                     break;
-                case (int)Item.SubCategory.Shield:
+                case (int)ItemCategory.Shields:
                     if (GameData.EquippedShield != null)
                     {
                         GameData.CharacterInventory.Add(GameData.EquippedShield, 1);
@@ -809,7 +809,7 @@ public class ShopBrowseSetup : MonoBehaviour
                     }
                     GameData.EquippedShield = (Armor)selectedItem;
                     break;
-                case (int)Item.SubCategory.Weapons:
+                case (int)ItemCategory.Weapons:
                     if (GameData.EquippedWeapon != null)
                     {
                         GameData.CharacterInventory.Add(GameData.EquippedWeapon, 1);

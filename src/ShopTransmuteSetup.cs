@@ -87,7 +87,7 @@ public class ShopTransmuteSetup : MonoBehaviour
                     // spell. Leaving then advances the intro.
                     if (GameData.IntroPhase == 2) // Player is in step 2 of the intro
                     {
-                        if (!GameData.CharacterInventory.ItemsBySubCategory.ContainsKey((int)ItemSubCategories.Spells))
+                        if (!GameData.CharacterInventory.ItemsBySubCategory.ContainsKey((int)ItemCategory.BattleItems))
                         {
                             // Display a message
                             DisplayDontLeave();
@@ -195,10 +195,10 @@ public class ShopTransmuteSetup : MonoBehaviour
     {
         List<Reagent> newItemList = new List<Reagent>();
 
-        if (GameData.CharacterInventory.ItemsBySubCategory.ContainsKey((int)ItemSubCategories.Reagents))
+        if (GameData.CharacterInventory.ItemsBySubCategory.ContainsKey((int)ItemCategory.Reagent))
         {
             // Create the list of items
-            foreach (Item i in GameData.CharacterInventory.ItemsBySubCategory[(int)ItemSubCategories.Reagents])
+            foreach (Item i in GameData.CharacterInventory.ItemsBySubCategory[(int)ItemCategory.Reagent])
             {
                 if (GameData.CharacterInventory.ItemQuantities[i.Id] > 0)
                 {
@@ -231,10 +231,10 @@ public class ShopTransmuteSetup : MonoBehaviour
 
         List<Reagent> newItemList = new List<Reagent>();
 
-        if (GameData.CharacterInventory.ItemsBySubCategory.ContainsKey((int)ItemSubCategories.Reagents))
+        if (GameData.CharacterInventory.ItemsBySubCategory.ContainsKey((int)ItemCategory.Reagent))
         {
             // Create the list of items
-            foreach (Item i in GameData.CharacterInventory.ItemsBySubCategory[(int)ItemSubCategories.Reagents])
+            foreach (Item i in GameData.CharacterInventory.ItemsBySubCategory[(int)ItemCategory.Reagent])
             {
                 int availableOfFirst = 0;
                 // This needs selectedReagent1 to be set. The first reagent is offered here again

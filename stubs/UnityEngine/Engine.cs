@@ -125,10 +125,18 @@ namespace UnityEngine
             objects.Remove(go);
         }
 
+        /// <summary>Calls the callback on every enabled script of the object, as a touch does.</summary>
+        public static void SendToAll(GameObject go, string method)
+        {
+            foreach (Component c in go.components.ToList())
+                if (c is MonoBehaviour mb && mb.enabled && !mb.destroyed) Call(mb, method);
+        }
+
         /// <summary>Calls a callback by name, private ones included; an exception is logged and the frame goes on.</summary>
         public static bool Call(MonoBehaviour target, string method, params object[] args)
         {
             MethodInfo m = Find(target.GetType(), method, args.Length);
+            if (m == null && args.Length == 1) { m = Find(target.GetType(), method, 0); args = new object[0]; }
             if (m == null) return false;
             try
             {

@@ -76,7 +76,7 @@ namespace UnityEngine
         internal static void Reload() { values = null; }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static string GetString(string key) { return Values.TryGetValue(key, out string v) ? v : string.Empty; }
-        public static void SetString(string key, string value) { Values[key] = value; Save(); }
+        public static void SetString(string key, string value) { Values[key] = value ?? string.Empty; Save(); }
         public static void Save() { File.WriteAllText(File_, JsonConvert.SerializeObject(Values, Formatting.Indented)); }
     }
 }

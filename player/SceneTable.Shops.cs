@@ -1,0 +1,22 @@
+using System;
+using UnityEngine;
+
+public static partial class SceneTable
+{
+    static void ShopMain()
+    {
+    }
+
+    static void ShopBrowse()
+    {
+    }
+
+    static void ShopTransmute()
+    {
+    }
+
+    static void TempleMain()
+    {
+    }
+
+}
