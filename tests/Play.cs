@@ -8,6 +8,8 @@ public sealed class Play : IDisposable
 {
     public readonly string DataPath = Directory.CreateTempSubdirectory("save").FullName;
     public string FitSteps;
+    /// <summary>Frames paced to real time, for what the scripts time with the wall clock (the SKIP INTRO window).</summary>
+    public bool Paced;
 
     /// <summary>Starts the player, types the commands, and returns what it printed (the engine's log after "log:").</summary>
     public string Run(params string[] commands)
@@ -18,7 +20,7 @@ public sealed class Play : IDisposable
             WorkingDirectory = AppContext.BaseDirectory,
         };
         start.Environment["PERSISTENT_DATA_PATH"] = DataPath;
-        start.Environment["PLAYER_UNPACED"] = "1";
+        if (!Paced) start.Environment["PLAYER_UNPACED"] = "1";
         if (FitSteps != null) start.Environment["FIT_STEPS"] = FitSteps;
         using (Process p = Process.Start(start))
         {
