@@ -51,6 +51,7 @@ public static class Program
     static void Touch(string objectName, float dx, float dy, string[] rest)
     {
         GameObject target = GameObject.Find(objectName);
+        if (target == null) { Console.WriteLine("no active object " + objectName); return; }
         string[] fields = rest.Where(r => r.Contains('=')).ToArray();
         string script = rest.FirstOrDefault(r => !r.Contains('='));
         if (script != null)
@@ -62,6 +63,7 @@ public static class Program
                 string name = f.Substring(0, f.IndexOf('=')), value = f.Substring(f.IndexOf('=') + 1);
                 if (name == "parent") { target.transform.parent = GameObject.Find(value).transform; continue; }
                 FieldInfo field = type.GetField(name);
+                if (field == null) { Console.WriteLine("no field " + name + " on " + script); continue; }
                 object v = field.FieldType.IsEnum ? Enum.Parse(field.FieldType, value) : Convert.ChangeType(value, field.FieldType, CultureInfo.InvariantCulture);
                 field.SetValue(c, v);
             }
@@ -91,6 +93,19 @@ public static class Program
         foreach (string drawn in GUI.Drawn) Console.WriteLine("gui " + drawn);
         AudioSource music = MusicPlayer.Instance == null ? null : MusicPlayer.Instance.GetComponent<AudioSource>();
         if (music != null && music.isPlaying) Console.WriteLine("music: " + music.clip.name);
+        if (AudioSource.OneShotsPlayed.Count > 0) Console.WriteLine("sound: " + string.Join(", ", AudioSource.OneShotsPlayed));
+        AudioSource.OneShotsPlayed.Clear();
+        // The map: the camera's height, and the level nodes shown (grey when finished, else open).
+        foreach (Camera cam in Engine.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<Camera>()))
+            Console.WriteLine("camera y: " + cam.transform.position.y.ToString("0.##", CultureInfo.InvariantCulture));
+        var nodes = Engine.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<GameLevel>())
+            .Where(l => l.gameObject.GetComponents<SpriteRenderer>().Any(r => r.enabled)).ToList();
+        if (nodes.Count > 0)
+        {
+            var grey = nodes.Where(l => l.gameObject.GetComponents<SpriteRenderer>()[0].sprite == GameData.GreyLevelSprite).Select(l => l.LevelID).OrderBy(i => i).ToList();
+            Console.WriteLine("levels: " + (grey.Count > 0 ? grey.First() + "-" + grey.Last() + " grey (" + grey.Count + "), " : "")
+                + "open " + string.Join(" ", nodes.Where(l => !grey.Contains(l.LevelID)).Select(l => l.name)));
+        }
         Console.Out.Flush();
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public static partial class SceneTable
@@ -17,10 +18,29 @@ public static partial class SceneTable
 
     static void HomeEquip()
     {
+        Make("SceneLoad", typeof(HomeEquip_setup));
+        foreach (string id in new[] { "Head", "Body", "Foot", "Weapon", "Shield", "Back" })
+            Make(id, typeof(BoxCollider2D), typeof(HomeEquip_input)).GetComponent<HomeEquip_input>().ButtonId = id;
     }
 
+    /// <summary>The item page: its 16 inventory slots (the inspector list), its buttons, and the labels it formats.</summary>
     static void HomeEquipPhase2()
     {
+        HomeEquip_phase2_Setup setup = Make("SceneLoad", typeof(HomeEquip_phase2_Setup)).GetComponent<HomeEquip_phase2_Setup>();
+        setup.InventorySlots = new List<GameObject>();
+        for (int i = 0; i < 16; i++) setup.InventorySlots.Add(EquipButton("InventorySlot" + i, "InventorySlot" + i));
+        foreach (string[] b in new[] { new[] { "btnCloseMessageBox", "CloseMessageBox" }, new[] { "btnEquip", "Equip" },
+            new[] { "btnRemove", "Unequip" }, new[] { "btnExit", "Back" }, new[] { "btnPrevPage", "PreviousPage" }, new[] { "btnNextPage", "NextPage" } })
+            EquipButton(b[0], b[1]);
+        foreach (string label in new[] { "MessageBoxDesc", "text1", "text2", "text3", "text6" })
+            Make(label, typeof(GUIText), typeof(StringFormatter));
+    }
+
+    static GameObject EquipButton(string name, string id)
+    {
+        GameObject go = Make(name, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(HomeEquip_phase2_Input));
+        go.GetComponent<HomeEquip_phase2_Input>().ButtonId = id;
+        return go;
     }
 
 }

@@ -2254,32 +2254,32 @@ public class CavernBattle_Setup : MonoBehaviour
 				// variance, class and difficulty factors, and the monster's defense.
 				int damage = GameData.Attack * 2;
 				currentEnemyHp -= damage;
-				AddText("Casted " + StringFormatter.PrettyPrint(battleItem.Name, true, true, false) + "spell to cause " + damage + " damage.");
+				AddText("Casted " + StringFormatter.PrettyPrint(battleItem.Name, true, true, false) + " spell to cause " + damage + " damage.");
 				break;
 			case 12:
 				damage = GameData.Attack * 2;
 				currentEnemyHp -= damage;
-				AddText("Casted " + StringFormatter.PrettyPrint(battleItem.Name, true, true, false) + "spell to cause " + damage + " damage.");
+				AddText("Casted " + StringFormatter.PrettyPrint(battleItem.Name, true, true, false) + " spell to cause " + damage + " damage.");
 				break;
 			case 13:
 				damage = GameData.Attack * 2;
 				currentEnemyHp -= damage;
-				AddText("Casted " + StringFormatter.PrettyPrint(battleItem.Name, true, true, false) + "spell to cause " + damage + " damage.");
+				AddText("Casted " + StringFormatter.PrettyPrint(battleItem.Name, true, true, false) + " spell to cause " + damage + " damage.");
 				break;
 			case 14:
 				damage = GameData.Attack * 2;
 				currentEnemyHp -= damage;
-				AddText("Casted " + StringFormatter.PrettyPrint(battleItem.Name, true, true, false) + "spell to cause " + damage + " damage.");
+				AddText("Casted " + StringFormatter.PrettyPrint(battleItem.Name, true, true, false) + " spell to cause " + damage + " damage.");
 				break;
 			case 15:
 				damage = GameData.Attack * 3;
 				currentEnemyHp -= damage;
-				AddText("Casted " + StringFormatter.PrettyPrint(battleItem.Name, true, true, false) + "spell to cause " + damage + " damage.");
+				AddText("Casted " + StringFormatter.PrettyPrint(battleItem.Name, true, true, false) + " spell to cause " + damage + " damage.");
 				break;
 			case 16:
 				damage = GameData.Attack * 2;
 				currentEnemyHp -= damage;
-				AddText("Casted " + StringFormatter.PrettyPrint(battleItem.Name, true, true, false) + "spell to cause " + damage + " damage.");
+				AddText("Casted " + StringFormatter.PrettyPrint(battleItem.Name, true, true, false) + " spell to cause " + damage + " damage.");
 				break;
 		}
 		ResetCharacterAtb();

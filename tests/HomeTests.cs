@@ -1,0 +1,132 @@
+// Jobs #4 (a new game with the chosen class), #17 (equip and unequip), #19 (options from the house) and #21 (reset
+// the save), played through the player; then the equip screen's rules.
+using System.Text.Json.Nodes;
+using Xunit;
+
+public class HomeTests
+{
+    static readonly string[] ToHouse = { "button SceneLoad Go", "wait 3", "tap Home" };
+
+    [Fact]
+    public void ChoosingACharacterSavesTheClassAndOpensTheMapWithTheIntro()
+    {
+        using (Play play = new Play())
+        {
+            string[] screens = SavedGames.Screens(play.Run(SavedGames.Concat(
+                new[] { "button SceneLoad Go", "tap btnContinue Options_Input buttonId=continue", "wait 3", "show", "tap THIEF_F", "wait 4", "show" })));
+            Assert.StartsWith("CharacterSelectionScene", screens[0]);
+            Assert.StartsWith("CityMapScene", screens[1]);
+            // IntroPhase 1: the intro's first line, and none of normal play's map buttons.
+            Assert.Contains("gui label: Ahhhhh.... what a nice day! I'll go for a short walk.", screens[1]);
+            Assert.DoesNotContain("btnTexture_Refresh", screens[1]);
+            SavedGames.Prefs(play, out JsonObject save);
+            Assert.Equal("THIEF_F", (string)save["SelectedCharacter"]);
+            Assert.Equal(300, (int)save["CurrentHP"]);
+        }
+    }
+
+    [Fact]
+    public void EquipShowsTheDeltasPutsTheItemOnAndUnequipGivesItBack()
+    {
+        using (Play play = new Play())
+        {
+            SavedGames.SkippedIntro(play); // the club 7001 equipped, no other weapon
+            string[] s = SavedGames.Screens(play.Run(SavedGames.Concat(ToHouse, new[] {
+                "tap Equip", "tap Weapon", "show", "tap btnRemove", "show", "tap InventorySlot0", "show",
+                "tap btnEquip", "show", "tap Weapon", "show" })));
+            Assert.StartsWith("Home_Equip_Phase_2", s[0]);
+            Assert.Contains("CurrentEquipLabel: Wooden Club", s[0]);
+            Assert.Contains("InventoryEmptyLabel: Nothing to equip", s[0]);
+            // Unequip: "None", and the club is back in the list.
+            Assert.Contains("CurrentEquipLabel: None", s[1]);
+            Assert.DoesNotContain("Nothing to equip", s[1]);
+            // The slot's popup: name, description, attack and dexterity against the unarmed hero.
+            Assert.Contains("MessageBoxTitle: Wooden Club", s[2]);
+            Assert.Contains("MessageBoxDesc: A weapon for heroes of / level 1.", s[2]);
+            Assert.Contains("text1: +5", s[2]);
+            Assert.Contains("text2: +5", s[2]);
+            Assert.Contains("EquipText: EQUIP", s[2]);
+            // Equip: back to the slots, the club on and gone from the inventory.
+            Assert.StartsWith("Home_Equip\n", s[3]);
+            Assert.Contains("CurrentEquipLabel: Wooden Club", s[4]);
+            Assert.Contains("InventoryEmptyLabel: Nothing to equip", s[4]);
+        }
+    }
+
+    [Fact]
+    public void OptionsFromTheHouseToggleButRefuseDifficultyAndStepCost()
+    {
+        using (Play play = new Play())
+        {
+            SavedGames.SkippedIntro(play);
+            string[] s = SavedGames.Screens(play.Run(SavedGames.Concat(ToHouse, new[] {
+                "tap Options", "show", "tap btnMusicOff Options_Input buttonId=music_off", "show",
+                "tap btnDifficultyEasy Options_Input buttonId=difficulty_easy", "show",
+                "tap btnContinue Options_Input buttonId=continue", "show", // the message box holds the screen
+                "tap btnYes Options_Input buttonId=yes", "tap btnStepHigh Options_Input buttonId=step_high", "show",
+                "tap btnYes Options_Input buttonId=yes", "tap btnContinue Options_Input buttonId=continue", "show" })));
+            Assert.StartsWith("_MainOptions", s[0]);
+            Assert.Contains("music: 0_Intro", s[0]);
+            Assert.DoesNotContain("music:", s[1]);
+            Assert.Contains("MessageBoxLabel: Difficulty cannot be / modified once the game / has started.", s[2]);
+            Assert.StartsWith("_MainOptions", s[3]);
+            Assert.Contains("MessageBoxLabel: Step Cost cannot be / modified once the game / has started.", s[4]);
+            Assert.StartsWith("Home_Main", s[5]);
+            JsonObject prefs = SavedGames.Prefs(play, out _);
+            Assert.Equal("False", (string)prefs["music"]);
+            Assert.Equal("1", (string)prefs["difficulty"]);
+            Assert.Equal("2", (string)prefs["stepsetting"]);
+        }
+    }
+
+    [Fact]
+    public void ResetAfterThreePressesGoesToSplashWithANewProfile()
+    {
+        using (Play play = new Play())
+        {
+            SavedGames.SkippedIntro(play);
+            string[] s = SavedGames.Screens(play.Run(SavedGames.Concat(ToHouse, new[] {
+                "tap Reset", "show", "tap Reset", "show", "tap Reset", "show", "button SceneLoad Go", "show" })));
+            Assert.Contains("MessageText: Press Reset 2 more times to erase your saved data", s[0]);
+            Assert.Contains("MessageText: Press Reset 1 more times to erase your saved data", s[1]);
+            Assert.StartsWith("_Splash", s[2]);
+            Assert.DoesNotContain("CONTINUE", s[2]);
+            Assert.StartsWith("_MainOptions", s[3]);
+            SavedGames.Prefs(play, out JsonObject save);
+            Assert.Equal("", (string)save["SelectedCharacter"]);
+            Assert.Equal(0, (int)save["EquippedWeaponId"]);
+        }
+    }
+
+    [Fact]
+    public void EquipScreenRules()
+    {
+        using (Play play = new Play())
+        {
+            SavedGames.SkippedIntro(play);
+            // A slot with nothing owned; the popup closed by its button and by Escape, a second Escape leaves;
+            // Unequip kept when leaving the house by Back (which saves).
+            string[] s = SavedGames.Screens(play.Run(SavedGames.Concat(ToHouse, new[] {
+                "tap Equip", "tap Head", "show", "key Escape", "show",
+                "tap Weapon", "tap btnRemove", "tap InventorySlot0", "tap btnCloseMessageBox", "show",
+                "tap InventorySlot0", "key Escape", "show", "key Escape", "show", "tap Back", "tap Back", "show" })));
+            Assert.Contains("CurrentEquipLabel: None", s[0]);
+            Assert.Contains("InventoryEmptyLabel: Nothing to equip", s[0]);
+            Assert.StartsWith("Home_Equip\n", s[1]);
+            Assert.DoesNotContain("MessageBoxTitle", s[2]);
+            Assert.Contains("CurrentEquipLabel: None", s[2]);
+            Assert.StartsWith("Home_Equip_Phase_2", s[3]);
+            Assert.DoesNotContain("MessageBoxTitle", s[3]);
+            Assert.StartsWith("Home_Equip\n", s[4]);
+            Assert.StartsWith("CityMapScene", s[5]);
+            SavedGames.Prefs(play, out JsonObject save);
+            Assert.Equal(0, (int)save["EquippedWeaponId"]);
+            Assert.Contains(save["InventoryEntries"].AsArray(), e => (int)e["ItemId"] == 7001);
+
+            // The next start of the game: the club is still off, and in the list.
+            string[] next = SavedGames.Screens(play.Run(SavedGames.Concat(ToHouse, new[] { "tap Equip", "tap Weapon", "show" })));
+            Assert.Contains("CurrentEquipLabel: None", next[0]);
+            Assert.DoesNotContain("Nothing to equip", next[0]);
+        }
+    }
+}
