@@ -80,7 +80,7 @@ public static class Program
         Engine.SendToAll(target, "OnMouseUp");
     }
 
-    /// <summary>Prints the scene, the texts on screen, the last OnGUI's labels and buttons, and the music.</summary>
+    /// <summary>Prints the scene, the texts on screen, the last OnGUI's labels and buttons, the music, the sounds since the last show, the camera, the map nodes.</summary>
     static void Show()
     {
         Console.WriteLine("scene: " + Engine.SceneName);

@@ -1856,6 +1856,7 @@ public class CityMapScreenSetup : MonoBehaviour {
 				//scroll up
 				cam.transform.position = new Vector3 (cam.transform.position.x, 0, cam.transform.position.z);
 			}
+			PlayBGM ();
 		}
 		//animation
 		AnimateSprites();

@@ -63,7 +63,9 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = clip != null; }
+        /// <summary>The one-shot (non-looping) clips started since the host last cleared this list.</summary>
+        public static readonly List<string> OneShotsPlayed = new List<string>();
+        public void Play() { isPlaying = clip != null; if (isPlaying && !loop) OneShotsPlayed.Add(clip.name); }
         public void Stop() { isPlaying = false; }
     }
 }
