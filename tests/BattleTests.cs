@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 
@@ -16,26 +15,19 @@ public class BattleTests
     {
         SaveData save = new SaveData { SelectedCharacter = "THIEF_F", CurrentGold = 100, CurrentHP = 1000, CurrentSteps = 4000, EquippedWeaponId = 7001 };
         edit?.Invoke(save);
-        var prefs = new Dictionary<string, string> { ["save"] = JsonConvert.SerializeObject(save), ["stepsetting"] = "2", ["difficulty"] = difficulty };
-        File.WriteAllText(Path.Combine(play.DataPath, "PlayerPrefs.json"), JsonConvert.SerializeObject(prefs));
-    }
-
-    static SaveData Saved(Play play)
-    {
-        var prefs = JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(Path.Combine(play.DataPath, "PlayerPrefs.json")));
-        return JsonConvert.DeserializeObject<SaveData>(prefs["save"]);
+        play.Save(save, ("difficulty", difficulty));
     }
 
     /// <summary>Each `show` of a run, its wrapped lines joined again.</summary>
-    static string[] Shows(string output) { return output.Substring(0, output.IndexOf("log:\n")).Split("scene: ").Skip(1).Select(s => s.Replace("\r", "").Replace(" / ", " ")).ToArray(); }
+    static string[] Shows(string output) { return Play.Shows(output).Select(s => s.Replace("\r", "").Replace(" / ", " ")).ToArray(); }
 
     static readonly string[] Continue = { "button SceneLoad Go", "wait 3" };
     static readonly string[] ToTheArena = { "button SceneLoad Go", "wait 3", "tap Cavern", "wait 3" };
 
     /// <summary>Attack each time the bar is full (1.67 s unarmed or with the club), n times; taps after the win do nothing.</summary>
-    static string[] Attacks(int n) { return Enumerable.Repeat(new[] { "wait 1.7", "tap btnAttack" }, n).SelectMany(c => c).ToArray(); }
+    static string[] Attacks(int n) { return Play.Repeat(n, "wait 1.7", "tap btnAttack"); }
 
-    static string[] Taps(int n, string target) { return Enumerable.Repeat(new[] { "tap " + target, "wait 1" }, n).SelectMany(c => c).ToArray(); }
+    static string[] Taps(int n, string target) { return Play.Repeat(n, "tap " + target, "wait 1"); }
 
     [Fact]
     public void AMapLevelIsOfferedFoughtThroughItsStoryAndWonForXpGoldAndTheNextNode()
@@ -62,7 +54,7 @@ public class BattleTests
             Assert.Contains("txtXp: 16 XP to next", shows[5]);
             Assert.Contains("txtSteps: 3850/8000", shows[5]);
             Assert.Contains("levels: 1-1 grey (1), open 2", shows[5]);
-            SaveData save = Saved(play);
+            SaveData save = play.Saved();
             Assert.Equal((1, 4, 102), (save.LastCompletedLevelId, save.CurrentXP, save.CurrentGold));
         }
     }
@@ -95,7 +87,7 @@ public class BattleTests
             // Run at the monster's level always escapes: back on the map with nothing won.
             Assert.StartsWith("CityMapScene", shows[4]);
             Assert.Contains("txtMoney: 100", shows[4]);
-            SaveData save = Saved(play);
+            SaveData save = play.Saved();
             Assert.Equal((15, 0, 100), (save.LastCompletedLevelId, save.CurrentXP, save.CurrentGold));
             Assert.Equal(new[] { (4001, 1) }, save.InventoryEntries.Select(e => (e.ItemId, e.Quantity)));
         }
@@ -117,7 +109,7 @@ public class BattleTests
             Assert.Contains("MessageBoxLabel: Fight a monster between level 1 and 2 for 185 steps?", shows[2]);
             Assert.StartsWith("Cavern_Battle", shows[3]);
             Assert.Contains("txtSteps: 3815/11500", shows[4]);
-            SaveData save = Saved(play);
+            SaveData save = play.Saved();
             Assert.Equal(0, save.LastCompletedLevelId);  // training is no map progress
             Assert.Contains(save.CurrentXP, new[] { 4, 6 });  // a level 1 or 2 monster
 
@@ -140,7 +132,7 @@ public class BattleTests
             Assert.Contains("-HP: +100 -ATK: +1 -DEF: +2 -Step Capacity: +500", shows[0].Replace("\n ", "").Replace("\n", " "));
             Assert.Contains("txtLevel: Lvl 2", shows[0]);
             Assert.Contains("txtHP: 1100/1100", shows[0]);
-            Assert.Equal((2, 2), (Saved(play).CurrentLevel, Saved(play).CurrentXP));
+            Assert.Equal((2, 2), (play.Saved().CurrentLevel, play.Saved().CurrentXP));
         }
     }
 
@@ -155,7 +147,7 @@ public class BattleTests
             Assert.Contains("gui label: Passed Out", shown);
             Assert.Contains("txtHP: 1/1000", shown);
             Assert.Contains("txtMoney: 90", shown);
-            Assert.Equal((1, 90), (Saved(play).CurrentHP, Saved(play).CurrentGold));
+            Assert.Equal((1, 90), (play.Saved().CurrentHP, play.Saved().CurrentGold));
         }
         using (Play play = new Play())
         {
@@ -163,7 +155,7 @@ public class BattleTests
             string[] shows = Shows(play.Run(SavedGames.Concat(lose, Taps(4, "map_part1"), new[] { "show" })));
             Assert.Contains("gui label: Sadly, Hero and Jazak were never seen again...", shows[0]);
             Assert.StartsWith("_Splash", shows[1]);
-            Assert.Equal("", Saved(play).SelectedCharacter);
+            Assert.Equal("", play.Saved().SelectedCharacter);
         }
     }
 }

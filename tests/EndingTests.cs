@@ -24,19 +24,19 @@ public class EndingTests
     /// <summary>Node 291, Yes, the battle won by attacking, the victory closed, then taps through the post dialog.</summary>
     static readonly string[] ToCrownFight = SavedGames.Concat(
         new[] { "button SceneLoad Go", "wait 3", "tap 291", "show", "gui btnTexture_Yes", "wait 1" },
-        Enumerable.Repeat(new[] { "wait 2", "tap btnAttack" }, 25).SelectMany(x => x).ToArray(),
+        Play.Repeat(25, "wait 2", "tap btnAttack"),
         new[] { "show", "tap battleDone", "wait 1", "show" },
-        Enumerable.Repeat(new[] { "tap map_part1", "wait 1" }, 6).SelectMany(x => x).ToArray(),
+        Play.Repeat(6, "tap map_part1", "wait 1"),
         new[] { "show" });
 
-    static string[] TapThrough(int taps) { return Enumerable.Repeat(new[] { "tap Screen", "wait 1" }, taps).SelectMany(x => x).ToArray(); }
+    static string[] TapThrough(int taps) { return Play.Repeat(taps, "tap Screen", "wait 1"); }
 
     [Fact]
     public void AttackInTheCrownFightWinsAndTheGoodEndingPlaysThroughToTheMapAt290()
     {
         using (Play play = AtLevel290())
         {
-            string[] s = SavedGames.Screens(play.Run(SavedGames.Concat(ToCrownFight,
+            string[] s = Play.Shows(play.Run(SavedGames.Concat(ToCrownFight,
                 new[] { "tap btnAttack", "wait 2", "show" }, TapThrough(130), new[] { "show" })));
             Assert.Contains("gui label: Ready to Fight?", s[0]);
             Assert.Contains("BattleText1: You win!", s[1]);
@@ -59,7 +59,7 @@ public class EndingTests
     {
         using (Play play = AtLevel290())
         {
-            string[] s = SavedGames.Screens(play.Run(SavedGames.Concat(ToCrownFight,
+            string[] s = Play.Shows(play.Run(SavedGames.Concat(ToCrownFight,
                 new[] { "wait 4", "show", "wait 16", "show" }, TapThrough(90), new[] { "show" })));
             Assert.StartsWith("Cavern_Battle", s[3]);
             // The crown talks on each of its turns and never hurts; the turn after its last line loads the ending.

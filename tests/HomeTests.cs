@@ -12,7 +12,7 @@ public class HomeTests
     {
         using (Play play = new Play())
         {
-            string[] screens = SavedGames.Screens(play.Run(SavedGames.Concat(
+            string[] screens = Play.Shows(play.Run(SavedGames.Concat(
                 new[] { "button SceneLoad Go", "tap btnContinue Options_Input buttonId=continue", "wait 3", "show", "tap THIEF_F", "wait 4", "show" })));
             Assert.StartsWith("CharacterSelectionScene", screens[0]);
             Assert.StartsWith("CityMapScene", screens[1]);
@@ -31,7 +31,7 @@ public class HomeTests
         using (Play play = new Play())
         {
             SavedGames.SkippedIntro(play); // the club 7001 equipped, no other weapon
-            string[] s = SavedGames.Screens(play.Run(SavedGames.Concat(ToHouse, new[] {
+            string[] s = Play.Shows(play.Run(SavedGames.Concat(ToHouse, new[] {
                 "tap Equip", "tap Weapon", "show", "tap btnRemove", "show", "tap InventorySlot0", "show",
                 "tap btnEquip", "show", "tap Weapon", "show" })));
             Assert.StartsWith("Home_Equip_Phase_2", s[0]);
@@ -59,7 +59,7 @@ public class HomeTests
         using (Play play = new Play())
         {
             SavedGames.SkippedIntro(play);
-            string[] s = SavedGames.Screens(play.Run(SavedGames.Concat(ToHouse, new[] {
+            string[] s = Play.Shows(play.Run(SavedGames.Concat(ToHouse, new[] {
                 "tap Options", "show", "tap btnMusicOff Options_Input buttonId=music_off", "show",
                 "tap btnDifficultyEasy Options_Input buttonId=difficulty_easy", "show",
                 "tap btnContinue Options_Input buttonId=continue", "show", // the message box holds the screen
@@ -85,7 +85,7 @@ public class HomeTests
         using (Play play = new Play())
         {
             SavedGames.SkippedIntro(play);
-            string[] s = SavedGames.Screens(play.Run(SavedGames.Concat(ToHouse, new[] {
+            string[] s = Play.Shows(play.Run(SavedGames.Concat(ToHouse, new[] {
                 "tap Reset", "show", "tap Reset", "show", "tap Reset", "show", "button SceneLoad Go", "show" })));
             Assert.Contains("MessageText: Press Reset 2 more times to erase your saved data", s[0]);
             Assert.Contains("MessageText: Press Reset 1 more times to erase your saved data", s[1]);
@@ -106,7 +106,7 @@ public class HomeTests
             SavedGames.SkippedIntro(play);
             // A slot with nothing owned; the popup closed by its button and by Escape, a second Escape leaves;
             // Unequip kept when leaving the house by Back (which saves).
-            string[] s = SavedGames.Screens(play.Run(SavedGames.Concat(ToHouse, new[] {
+            string[] s = Play.Shows(play.Run(SavedGames.Concat(ToHouse, new[] {
                 "tap Equip", "tap Head", "show", "key Escape", "show",
                 "tap Weapon", "tap btnRemove", "tap InventorySlot0", "tap btnCloseMessageBox", "show",
                 "tap InventorySlot0", "key Escape", "show", "key Escape", "show", "tap Back", "tap Back", "show" })));
@@ -124,7 +124,7 @@ public class HomeTests
             Assert.Contains(save["InventoryEntries"].AsArray(), e => (int)e["ItemId"] == 7001);
 
             // The next start of the game: the club is still off, and in the list.
-            string[] next = SavedGames.Screens(play.Run(SavedGames.Concat(ToHouse, new[] { "tap Equip", "tap Weapon", "show" })));
+            string[] next = Play.Shows(play.Run(SavedGames.Concat(ToHouse, new[] { "tap Equip", "tap Weapon", "show" })));
             Assert.Contains("CurrentEquipLabel: None", next[0]);
             Assert.DoesNotContain("Nothing to equip", next[0]);
         }

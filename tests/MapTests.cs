@@ -1,9 +1,7 @@
 // The map scene's jobs through the player: loading (#3), skip intro (#6), continue (#20), scroll and
 // navigation (#24), music and sound (#25), the tutorial played (#5) and failed (#7).
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using Newtonsoft.Json;
 using Xunit;
 
 public class MapTests
@@ -18,26 +16,11 @@ public class MapTests
     /// <summary>A save left by earlier play: 30 levels won, level 3, the camera limit at node 31 (Forest).</summary>
     static void SavedGame(Play play)
     {
-        SaveData save = new SaveData
+        play.Save(new SaveData
         {
             SelectedCharacter = "WARRIOR_M", CurrentGold = 120, CurrentHP = 850, CurrentSteps = 4000, CurrentXP = 30,
             CurrentLevel = 3, LastCompletedLevelId = 30, MaxY = -18f,
-        };
-        var prefs = new Dictionary<string, string> { ["save"] = JsonConvert.SerializeObject(save), ["stepsetting"] = "2" };
-        File.WriteAllText(Path.Combine(play.DataPath, "PlayerPrefs.json"), JsonConvert.SerializeObject(prefs));
-    }
-
-    /// <summary>The save data the game wrote.</summary>
-    internal static SaveData Saved(Play play)
-    {
-        var prefs = JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(Path.Combine(play.DataPath, "PlayerPrefs.json")));
-        return JsonConvert.DeserializeObject<SaveData>(prefs["save"]);
-    }
-
-    /// <summary>Each `show` of a run, in order.</summary>
-    internal static string[] Shows(string output)
-    {
-        return output.Substring(0, output.IndexOf("log:\n")).Split("scene: ").Skip(1).ToArray();
+        });
     }
 
     [Fact]
@@ -46,14 +29,14 @@ public class MapTests
         using (Play play = new Play())
         {
             string[] frames = Enumerable.Repeat(new[] { "wait 0", "show" }, 8).SelectMany(c => c).ToArray();
-            string[] first = Shows(play.Run(new[] { "button SceneLoad Go", "tap btnContinue Options_Input buttonId=continue", "show" }.Concat(frames).Append("tap THIEF_F").ToArray()));
+            string[] first = Play.Shows(play.Run(new[] { "button SceneLoad Go", "tap btnContinue Options_Input buttonId=continue", "show" }.Concat(frames).Append("tap THIEF_F").ToArray()));
             Assert.StartsWith("_Loading", first[0]);
             Assert.Contains("LoadingText: Authenticating ...", first[0]);
             Assert.Contains("Tip: Tip: ", first[0]);
             Assert.Contains(first, s => s.Contains("LoadingText: Loading Story ..."));
             Assert.StartsWith("CharacterSelectionScene", first.Last());
 
-            string[] second = Shows(play.Run(new[] { "button SceneLoad Go" }.Concat(frames).ToArray()));
+            string[] second = Play.Shows(play.Run(new[] { "button SceneLoad Go" }.Concat(frames).ToArray()));
             Assert.Contains(second, s => s.StartsWith("_Loading") && s.Contains("LoadingText: Launching Game ..."));
             Assert.StartsWith("CityMapScene", second.Last());
         }
@@ -65,7 +48,7 @@ public class MapTests
         using (Play play = new Play())
         {
             SavedGame(play);
-            string map = Shows(play.Run("button SceneLoad Go", "wait 1", "show")).Last();
+            string map = Play.Shows(play.Run("button SceneLoad Go", "wait 1", "show")).Last();
             Assert.StartsWith("CityMapScene", map);
             foreach (string line in new[] { "txtHP: 850/1200", "txtMoney: 120", "txtLevel: Lvl 3", "txtSteps: 4000/9000", "levels: 1-30 grey (30), open 31" })
                 Assert.Contains(line, map);
@@ -80,7 +63,7 @@ public class MapTests
         using (Play play = new Play())
         {
             SavedGame(play);
-            string[] shows = Shows(play.Run("button SceneLoad Go", "wait 1", "show",
+            string[] shows = Play.Shows(play.Run("button SceneLoad Go", "wait 1", "show",
                 "gui btnTexture_NavDown", "show", "gui btnTexture_NavUp", "show",
                 "key Escape", "show", "key Escape", "show",
                 "swipe map_part1 0 300", "wait 2", "show", "swipe map_part1 0 -300", "wait 2", "show"));
@@ -100,13 +83,13 @@ public class MapTests
     {
         using (Play on = new Play(), off = new Play())
         {
-            string[] shows = Shows(on.Run(new[] { "button SceneLoad Go", "show" }.Concat(NewGame().Skip(1)).Concat(new[] { "show" }).ToArray()));
+            string[] shows = Play.Shows(on.Run(new[] { "button SceneLoad Go", "show" }.Concat(NewGame().Skip(1)).Concat(new[] { "show" }).ToArray()));
             Assert.Contains("music: F_Levelup", shows[0]);
             Assert.Contains("sound: Beep_02", shows[0]);
             Assert.Contains("music: 0_Intro", shows[1]);
             Assert.Contains("sound: Beep_02", shows[1]);
 
-            shows = Shows(off.Run(new[] { "button SceneLoad Go", "tap btnMusicOff Options_Input buttonId=music_off",
+            shows = Play.Shows(off.Run(new[] { "button SceneLoad Go", "tap btnMusicOff Options_Input buttonId=music_off",
                 "tap btnSfxOff Options_Input buttonId=sfx_off", "show" }.Concat(NewGame().Skip(1)).Concat(new[] { "show" }).ToArray()));
             Assert.DoesNotContain("music:", shows[0]);
             Assert.StartsWith("CityMapScene", shows[1]);
@@ -125,14 +108,14 @@ public class SkipIntroTests
     {
         using (Play play = new Play { Paced = true })
         {
-            string[] shows = MapTests.Shows(play.Run(MapTests.NewGame().Concat(new[] { "wait 4", "show", "gui SKIP INTRO", "wait 2", "show" }).ToArray()));
+            string[] shows = Play.Shows(play.Run(MapTests.NewGame().Concat(new[] { "wait 4", "show", "gui SKIP INTRO", "wait 2", "show" }).ToArray()));
             Assert.Contains("gui button: SKIP INTRO", shows[0]);
             Assert.Contains("txtHP: 300/1000", shows[0]);
             Assert.DoesNotContain("SKIP INTRO", shows[1]);
             Assert.Contains("txtHP: 1000/1000", shows[1]);
             Assert.Contains("gui button: btnTexture_NavDown", shows[1]);
             Assert.Contains("levels: open 1", shows[1]);
-            SaveData save = MapTests.Saved(play);
+            SaveData save = play.Saved();
             Assert.Equal(7001, save.EquippedWeaponId);
             Assert.Equal(4001, Assert.Single(save.InventoryEntries).ItemId);
             Assert.Equal(1, save.InventoryEntries[0].Quantity);
@@ -143,9 +126,9 @@ public class SkipIntroTests
 /// <summary>The tutorial played through, and failed.</summary>
 public class IntroTests
 {
-    static IEnumerable<string> Taps(int count, string target, string wait = null)
+    static string[] Taps(int count, string target, string wait = null)
     {
-        for (int i = 0; i < count; i++) { yield return "tap " + target; if (wait != null) yield return "wait " + wait; }
+        return wait == null ? Play.Repeat(count, "tap " + target) : Play.Repeat(count, "tap " + target, "wait " + wait);
     }
 
     /// <summary>The tutorial from a new game, up to the arena's "Ready for a fight?" (phase 9).</summary>
@@ -180,17 +163,17 @@ public class IntroTests
             c.AddRange(Taps(6, "ButtonBack", "3"));
             c.AddRange(new[] { "tap Home", "tap Equip", "tap Weapon", "tap InventorySlot0", "tap btnEquip", "tap Back", "tap Back", "wait 1", "show" });
             c.AddRange(Taps(5, "map_part1", "2")); c.AddRange(new[] { "wait 1", "show" });
-            string[] shows = MapTests.Shows(play.Run(c.ToArray()));
+            string[] shows = Play.Shows(play.Run(c.ToArray()));
             Assert.StartsWith("CityMapScene", shows[0]);
             Assert.Contains("gui label: Ah, Jazak I'm coming for you!", shows[0]);
             Assert.StartsWith("CityMapScene", shows[1]);
             foreach (string line in new[] { "gui button: btnTexture_Refresh", "gui button: btnTexture_NavDown", "levels: open 1", "txtLevel: Lvl 1" })
                 Assert.Contains(line, shows[1]);
-            SaveData save = MapTests.Saved(play);
+            SaveData save = play.Saved();
             Assert.Equal(7001, save.EquippedWeaponId);
             Assert.Equal(4001, Assert.Single(save.InventoryEntries).ItemId);
             // Saved in normal play: a fresh start continues to the map with no intro.
-            Assert.Contains("levels: open 1", MapTests.Shows(play.Run("button SceneLoad Go", "wait 1", "show")).Last());
+            Assert.Contains("levels: open 1", Play.Shows(play.Run("button SceneLoad Go", "wait 1", "show")).Last());
         }
     }
 
@@ -207,13 +190,13 @@ public class IntroTests
             }
             c.AddRange(new[] { "tap ButtonBack", "wait 3", "show" }); c.AddRange(Taps(3, "ButtonBack", "3")); c.Add("show");
             c.AddRange(Taps(5, "map_part1", "2")); c.Add("show");
-            string[] shows = MapTests.Shows(play.Run(c.ToArray()));
+            string[] shows = Play.Shows(play.Run(c.ToArray()));
             Assert.Contains("TextArea: GAME OVER", shows[0]);
             Assert.StartsWith("CityMapScene", shows[1]);
             Assert.Contains("gui label: (LOL, you couldn't even beat the tutorial monster...)", shows[1]);
             Assert.StartsWith("_Splash", shows[2]);
             Assert.DoesNotContain("CONTINUE", shows[2]);
-            Assert.Equal("", MapTests.Saved(play).SelectedCharacter);
+            Assert.Equal("", play.Saved().SelectedCharacter);
         }
     }
 }

@@ -1,8 +1,11 @@
 // Runs the player as the README starts it (a process of its own, so each run is a fresh start of the game),
 // on a save folder of the test's, and gives back what it printed.
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using Newtonsoft.Json;
 
 public sealed class Play : IDisposable
 {
@@ -31,6 +34,31 @@ public sealed class Play : IDisposable
             p.WaitForExit();
             return output + "log:\n" + err.Result;
         }
+    }
+
+    /// <summary>Each `show` of a run's output, in order (each begins with the scene's name).</summary>
+    public static string[] Shows(string output)
+    {
+        return output.Substring(0, output.IndexOf("log:\n", StringComparison.Ordinal)).Split("scene: ").Skip(1).ToArray();
+    }
+
+    /// <summary>The commands repeated n times.</summary>
+    public static string[] Repeat(int n, params string[] commands) { return Enumerable.Repeat(commands, n).SelectMany(c => c).ToArray(); }
+
+    string PrefsFile { get { return Path.Combine(DataPath, "PlayerPrefs.json"); } }
+
+    /// <summary>A save left by earlier play: the save data and the other PlayerPrefs keys (step cost on unless given).</summary>
+    public void Save(SaveData save, params (string key, string value)[] prefs)
+    {
+        var all = new Dictionary<string, string> { ["save"] = JsonConvert.SerializeObject(save), ["stepsetting"] = "2" };
+        foreach (var (key, value) in prefs) all[key] = value;
+        File.WriteAllText(PrefsFile, JsonConvert.SerializeObject(all));
+    }
+
+    /// <summary>The save data the game wrote.</summary>
+    public SaveData Saved()
+    {
+        return JsonConvert.DeserializeObject<SaveData>(JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(PrefsFile))["save"]);
     }
 
     public void Dispose() { Directory.Delete(DataPath, true); }

@@ -47,11 +47,4 @@ public static class SavedGames
         foreach (string[] p in parts) { p.CopyTo(all, n); n += p.Length; }
         return all;
     }
-
-    /// <summary>The screens printed by each show, in order (each begins "scene: ").</summary>
-    public static string[] Screens(string output)
-    {
-        string shown = output.Substring(0, output.IndexOf("log:\n", StringComparison.Ordinal));
-        return shown.Split("scene: ", StringSplitOptions.RemoveEmptyEntries);
-    }
 }

@@ -10,10 +10,8 @@ public class ShopTests
 {
     static readonly string[] ToMap = { "button SceneLoad Go", "wait 3" };
     /// <summary>From the map: a level-1 arena fight, won (150 steps, 2 gold, some HP), back on the map.</summary>
-    static readonly string[] Fight = SavedGames.Concat(new[] { "tap Cavern", "wait 2" }, Repeat(5, "tap Button_Normal"),
-        new[] { "tap btnYes" }, Repeat(30, "tap btnAttack", "wait 1.7"), new[] { "tap battleDone" });
-
-    static string[] Repeat(int n, params string[] commands) { return Enumerable.Repeat(commands, n).SelectMany(c => c).ToArray(); }
+    static readonly string[] Fight = SavedGames.Concat(new[] { "tap Cavern", "wait 2" }, Play.Repeat(5, "tap Button_Normal"),
+        new[] { "tap btnYes" }, Play.Repeat(30, "tap btnAttack", "wait 1.7"), new[] { "tap battleDone" });
 
     static Play Saved(System.Action<JsonObject> edit = null)
     {
@@ -25,7 +23,7 @@ public class ShopTests
     /// <summary>The screens of the run, the message box's wrapped lines joined again.</summary>
     static string[] Screens(Play play, params string[][] commands)
     {
-        return SavedGames.Screens(play.Run(SavedGames.Concat(commands))).Select(s => Regex.Replace(s, " +/ +| {2,}", " ")).ToArray();
+        return Play.Shows(play.Run(SavedGames.Concat(commands))).Select(s => Regex.Replace(s, " +/ +| {2,}", " ")).ToArray();
     }
 
     [Fact]
@@ -86,7 +84,7 @@ public class ShopTests
             string[] heal = { "tap Temple", "tap ButtonSave", "tap btnYes", "tap ButtonBack" };
             string[] buy = { "tap btnBuy", "tap btnYes", "tap btnNo", "wait 1" };
             string[] s = Screens(play, ToMap, Fight, heal, Fight, heal, Fight, heal, Fight,
-                new[] { "tap Store", "tap Buy", "show" }, Repeat(4, buy), new[] { "show", "tap btnBack", "tap Back" });
+                new[] { "tap Store", "tap Buy", "show" }, Play.Repeat(4, buy), new[] { "show", "tap btnBack", "tap Back" });
             Assert.Contains("txtMoney: 8\n", s[0]);
             Assert.Contains("MessageBoxLabel: The shop is sold out of everything...", s[1]);
             Assert.Contains("txtMoney: 1\n", s[1]);
@@ -103,7 +101,7 @@ public class ShopTests
         using (Play play = Saved())
         {
             string[] s = Screens(play, ToMap, new[] { "tap Store", "tap Buy", "swipe ScrollArea1 -100 0", "show" },
-                Repeat(3, "swipe ScrollArea1 100 0"), new[] { "show", "swipe ScrollArea1 100 0", "swipe ScrollArea2 100 0", "swipe ScrollArea2 -100 0", "show" });
+                Play.Repeat(3, "swipe ScrollArea1 100 0"), new[] { "show", "swipe ScrollArea1 100 0", "swipe ScrollArea2 100 0", "swipe ScrollArea2 -100 0", "show" });
             Assert.Contains("SubcategoryText: Helmets", s[0]);
             Assert.Contains("ItemText: Rough Cap", s[0]);
             Assert.Contains("SubcategoryText: Footwear", s[1]);
@@ -145,8 +143,8 @@ public class ShopTests
         using (Play play = new Play())
         {
             // The intro's walks and dialogs on the map up to the shop (phase 2), then the keeper's four lines.
-            string[] s = Screens(play, SavedGames.NewGame, new[] { "wait 3" }, Repeat(30, "tap map_part1", "wait 2"),
-                new[] { "tap Store", "wait 3", "show" }, Repeat(4, "tap Transmute", "wait 3", "show"),
+            string[] s = Screens(play, SavedGames.NewGame, new[] { "wait 3" }, Play.Repeat(30, "tap map_part1", "wait 2"),
+                new[] { "tap Store", "wait 3", "show" }, Play.Repeat(4, "tap Transmute", "wait 3", "show"),
                 new[] { "tap Transmute", "show", "tap btnBuy", "show", "tap btnYes", "show", "tap btnYes", "show", "tap btnBack", "wait 2", "show" });
             Assert.StartsWith("Shop_Main", s[0]);
             Assert.Contains("TextArea: Welcome to my shop! How can I help you?", s[0]);

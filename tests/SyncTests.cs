@@ -12,9 +12,9 @@ public class SyncTests
     {
         using (Play play = new Play { FitSteps = "500" })
         {
-            Assert.Contains("txtSteps: 0/8000", MapTests.Shows(play.Run(MapTests.NewGame().Append("show").ToArray())).Last());
+            Assert.Contains("txtSteps: 0/8000", Play.Shows(play.Run(MapTests.NewGame().Append("show").ToArray())).Last());
 
-            string[] shows = MapTests.Shows(play.Run("button SceneLoad Go", "wait 1", "show", "gui btnTexture_Refresh", "wait 1", "show"));
+            string[] shows = Play.Shows(play.Run("button SceneLoad Go", "wait 1", "show", "gui btnTexture_Refresh", "wait 1", "show"));
             Assert.StartsWith("CityMapScene", shows[0]);
             Assert.Contains("txtSteps: 500/8000", shows[0]);
             Assert.Contains("txtHP: 800/1000", shows[0]);
@@ -23,12 +23,18 @@ public class SyncTests
             Assert.Contains("txtHP: 800/1000", shows[1]);
 
             play.FitSteps = "9500";
-            string map = MapTests.Shows(play.Run("button SceneLoad Go", "wait 1", "show")).Last();
+            string map = Play.Shows(play.Run("button SceneLoad Go", "wait 1", "show")).Last();
             Assert.Contains("txtSteps: 8000/8000", map);
             Assert.Contains("txtHP: 1000/1000", map);
         }
     }
 
+}
+
+/// <summary>sync.SaveSteps in-process: it sets the GameData statics, so it runs in the engine collection.</summary>
+[Collection("engine")]
+public class SaveStepsTests
+{
     [Fact]
     public void SaveStepsCountsOnlyNewStepsCapsThemAndHealsPriestsTwice()
     {
