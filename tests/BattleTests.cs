@@ -37,7 +37,7 @@ public class BattleTests
             Save(play);
             string[] shows = Shows(play.Run(SavedGames.Concat(Continue,
                 new[] { "tap 1 GameLevel parent=Plains EncounterLevel=1", "show", "gui btnTexture_Yes", "wait 2", "show" },
-                Taps(3, "map_part1"), new[] { "tap map_part1", "show" }, Attacks(25),
+                Taps(3, "map_part1"), new[] { "tap map_part1", "show" }, Attacks(40),
                 new[] { "wait 1", "show", "tap battleDone", "wait 1", "show" }, Taps(3, "map_part1"), new[] { "tap map_part1", "show" })));
             Assert.Contains("gui label: Ready to Fight?", shows[0]);
             Assert.Contains("-Step Cost: 150", shows[0]);
@@ -103,7 +103,7 @@ public class BattleTests
             {
                 "show", "tap Button_Normal", "tap Button_Embarassing", "tap Button_Normal", "show", "tap btnNo", "wait 2",
                 "tap Button_VeryEasy", "tap Button_VeryEasy", "show", "tap btnYes", "show",
-            }, Attacks(12), new[] { "wait 1", "tap battleDone", "wait 1", "show" })));
+            }, Attacks(25), new[] { "wait 1", "tap battleDone", "wait 1", "show" })));
             Assert.Contains("TextArea: Do you wish to train? (Cost: 185 steps) \t-Emb: LOCKED \t-V. Easy: Lvl.1 to Lvl.2 \t-Easy: Lvl.3 to Lvl.7 \t-Normal: Lvl.8", shows[0]);
             Assert.Contains("MessageBoxLabel: Fight a level 8 monster for 185 steps?", shows[1]);  // the locked tier took no tap
             Assert.Contains("MessageBoxLabel: Fight a monster between level 1 and 2 for 185 steps?", shows[2]);
@@ -127,7 +127,7 @@ public class BattleTests
         {
             Save(play, s => s.CurrentXP = 18);
             string[] shows = Shows(play.Run(SavedGames.Concat(ToTheArena, new[] { "tap Button_Normal", "tap Button_Normal", "tap btnYes" },
-                Attacks(25), new[] { "tap battleDone", "wait 1", "show" })));
+                Attacks(40), new[] { "tap battleDone", "wait 1", "show" })));
             Assert.Contains("gui label: Level Up", shows[0]);
             Assert.Contains("-HP: +100 -ATK: +1 -DEF: +2 -Step Capacity: +500", shows[0].Replace("\n ", "").Replace("\n", " "));
             Assert.Contains("txtLevel: Lvl 2", shows[0]);

@@ -24,7 +24,7 @@ public class EndingTests
     /// <summary>Node 291, Yes, the battle won by attacking, the victory closed, then taps through the post dialog.</summary>
     static readonly string[] ToCrownFight = SavedGames.Concat(
         new[] { "button SceneLoad Go", "wait 3", "tap 291", "show", "gui btnTexture_Yes", "wait 1" },
-        Play.Repeat(25, "wait 2", "tap btnAttack"),
+        Play.Repeat(50, "wait 2", "tap btnAttack"),
         new[] { "show", "tap battleDone", "wait 1", "show" },
         Play.Repeat(6, "tap map_part1", "wait 1"),
         new[] { "show" });

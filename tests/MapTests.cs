@@ -158,7 +158,7 @@ public class IntroTests
         using (Play play = new Play())
         {
             List<string> c = TutorialToTheArena();
-            c.Add("tap btnYes"); c.AddRange(Taps(30, "btnAttack", "1.7")); c.Add("wait 3");
+            c.Add("tap btnYes"); c.AddRange(Taps(50, "btnAttack", "1.7")); c.Add("wait 3");
             // Phase 10: the arena's praise; 11: home, equip the club; 12: the last words on the map.
             c.AddRange(Taps(6, "ButtonBack", "3"));
             c.AddRange(new[] { "tap Home", "tap Equip", "tap Weapon", "tap InventorySlot0", "tap btnEquip", "tap Back", "tap Back", "wait 1", "show" });

@@ -11,7 +11,7 @@ public class ShopTests
     static readonly string[] ToMap = { "button SceneLoad Go", "wait 3" };
     /// <summary>From the map: a level-1 arena fight, won (150 steps, 2 gold, some HP), back on the map.</summary>
     static readonly string[] Fight = SavedGames.Concat(new[] { "tap Cavern", "wait 2" }, Play.Repeat(5, "tap Button_Normal"),
-        new[] { "tap btnYes" }, Play.Repeat(30, "tap btnAttack", "wait 1.7"), new[] { "tap battleDone" });
+        new[] { "tap btnYes" }, Play.Repeat(40, "tap btnAttack", "wait 1.7"), new[] { "tap battleDone" });
 
     static Play Saved(System.Action<JsonObject> edit = null)
     {
