@@ -3,15 +3,6 @@ using UnityEngine;
 
 public static partial class SceneTable
 {
-    /// <summary>A button: sprite, collider and the scene's input script with its ButtonId, under parent if given.</summary>
-    static GameObject Button(string name, Type input, string id, Transform parent = null)
-    {
-        GameObject go = Make(name, typeof(SpriteRenderer), typeof(BoxCollider2D));
-        input.GetField("ButtonId").SetValue(go.AddComponent(input), id);
-        go.transform.parent = parent;
-        return go;
-    }
-
     static void CavernMain()
     {
         Make("MessageBoxLabel", typeof(GUIText), typeof(StringFormatter));

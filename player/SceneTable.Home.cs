@@ -7,20 +7,20 @@ public static partial class SceneTable
     static void CharacterSelection()
     {
         foreach (string id in new[] { "WARRIOR_M", "WARRIOR_F", "THIEF_M", "THIEF_F", "PRIEST_M", "PRIESTESS_F" })
-            Make(id, typeof(CharacterSelection_Input)).GetComponent<CharacterSelection_Input>().ButtonId = id;
+            Button(id, typeof(CharacterSelection_Input), id);
     }
 
     static void HomeMain()
     {
         foreach (string id in new[] { "Equip", "Options", "Reset", "Back" })
-            Make(id, typeof(HomeMain_Input)).GetComponent<HomeMain_Input>().ButtonId = id;
+            Button(id, typeof(HomeMain_Input), id);
     }
 
     static void HomeEquip()
     {
         Make("SceneLoad", typeof(HomeEquip_setup));
         foreach (string id in new[] { "Head", "Body", "Foot", "Weapon", "Shield", "Back" })
-            Make(id, typeof(BoxCollider2D), typeof(HomeEquip_input)).GetComponent<HomeEquip_input>().ButtonId = id;
+            Button(id, typeof(HomeEquip_input), id);
     }
 
     /// <summary>The item page: its 16 inventory slots (the inspector list), its buttons, and the labels it formats.</summary>
@@ -28,19 +28,12 @@ public static partial class SceneTable
     {
         HomeEquip_phase2_Setup setup = Make("SceneLoad", typeof(HomeEquip_phase2_Setup)).GetComponent<HomeEquip_phase2_Setup>();
         setup.InventorySlots = new List<GameObject>();
-        for (int i = 0; i < 16; i++) setup.InventorySlots.Add(EquipButton("InventorySlot" + i, "InventorySlot" + i));
+        for (int i = 0; i < 16; i++) setup.InventorySlots.Add(Button("InventorySlot" + i, typeof(HomeEquip_phase2_Input), "InventorySlot" + i));
         foreach (string[] b in new[] { new[] { "btnCloseMessageBox", "CloseMessageBox" }, new[] { "btnEquip", "Equip" },
             new[] { "btnRemove", "Unequip" }, new[] { "btnExit", "Back" }, new[] { "btnPrevPage", "PreviousPage" }, new[] { "btnNextPage", "NextPage" } })
-            EquipButton(b[0], b[1]);
+            Button(b[0], typeof(HomeEquip_phase2_Input), b[1]);
         foreach (string label in new[] { "MessageBoxDesc", "text1", "text2", "text3", "text6" })
             Make(label, typeof(GUIText), typeof(StringFormatter));
-    }
-
-    static GameObject EquipButton(string name, string id)
-    {
-        GameObject go = Make(name, typeof(SpriteRenderer), typeof(BoxCollider2D), typeof(HomeEquip_phase2_Input));
-        go.GetComponent<HomeEquip_phase2_Input>().ButtonId = id;
-        return go;
     }
 
 }

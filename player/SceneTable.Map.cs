@@ -7,10 +7,7 @@ public static partial class SceneTable
     {
         Make("syncText", typeof(UnityEngine.UI.Text));
         Make("AndroidGoogleIntegration", typeof(sync));
-        Transform hud = Make("Hud").transform;
-        foreach (string text in new[] { "txtHP", "txtMoney", "txtLevel", "txtXp", "txtSteps" })
-            Make(text, typeof(UnityEngine.UI.Text)).transform.parent = hud;
-        hud.gameObject.AddComponent<HudLogic>();
+        Hud();
         Make("Main Camera", typeof(Camera));
         Make("DialogWindow", typeof(DialogBoxHud));
         WithSprite("Character", typeof(Animator));

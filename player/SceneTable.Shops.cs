@@ -54,13 +54,4 @@ public static partial class SceneTable
         Make("MessageBoxLabel", typeof(GUIText), typeof(StringFormatter));
     }
 
-    /// <summary>The HUD: HudLogic on Hud over its five texts.</summary>
-    static void Hud()
-    {
-        Transform hud = Make("Hud").transform;
-        foreach (string text in new[] { "txtHP", "txtMoney", "txtLevel", "txtXp", "txtSteps" })
-            Make(text, typeof(UnityEngine.UI.Text)).transform.parent = hud;
-        hud.gameObject.AddComponent<HudLogic>();
-    }
-
 }

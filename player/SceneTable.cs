@@ -41,12 +41,30 @@ public static partial class SceneTable
                 f.SetValue(script, new Texture2D(32, 32) { name = f.Name });
     }
 
+    /// <summary>A button: sprite, collider and the scene's input script with its ButtonId, under parent if given.</summary>
+    internal static GameObject Button(string name, Type input, string id, Transform parent = null)
+    {
+        GameObject go = Make(name, typeof(SpriteRenderer), typeof(BoxCollider2D));
+        input.GetField("ButtonId").SetValue(go.AddComponent(input), id);
+        go.transform.parent = parent;
+        return go;
+    }
+
     /// <summary>An object with a SpriteRenderer showing a blank sprite of that name.</summary>
     internal static GameObject WithSprite(string name, params Type[] components)
     {
         GameObject go = Make(name, components);
         go.GetComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(32, 32) { name = name }, new Rect(0, 0, 32, 32), new Vector2(.5f, .5f));
         return go;
+    }
+
+    /// <summary>The HUD: HudLogic on Hud over its five texts.</summary>
+    internal static void Hud()
+    {
+        Transform hud = Make("Hud").transform;
+        foreach (string text in new[] { "txtHP", "txtMoney", "txtLevel", "txtXp", "txtSteps" })
+            Make(text, typeof(UnityEngine.UI.Text)).transform.parent = hud;
+        hud.gameObject.AddComponent<HudLogic>();
     }
 
     static void Splash()
