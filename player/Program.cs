@@ -40,7 +40,7 @@ public static class Program
             case "gui": GUI.Press(string.Join(" ", words.Skip(1))); break;
             case "key": Input.Release((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); break;
             case "wait": Frames((int)Math.Round(Parse(words[1]) / Engine.FrameTime)); break;
-            default: Console.WriteLine("unknown command: " + words[0]); return;
+            default: Console.Error.WriteLine("unknown command: " + words[0]); return;
         }
         Frames(2);
     }
@@ -51,19 +51,20 @@ public static class Program
     static void Touch(string objectName, float dx, float dy, string[] rest)
     {
         GameObject target = GameObject.Find(objectName);
-        if (target == null) { Console.WriteLine("no active object " + objectName); return; }
+        if (target == null) { Console.Error.WriteLine("no active object " + objectName); return; }
         string[] fields = rest.Where(r => r.Contains('=')).ToArray();
         string script = rest.FirstOrDefault(r => !r.Contains('='));
         if (script != null)
         {
             Type type = typeof(GameData).Assembly.GetType(script);
+            if (type == null) { Console.Error.WriteLine("no script " + script); return; }
             Component c = target.GetComponents<Component>().FirstOrDefault(x => x.GetType() == type) ?? target.AddComponent(type);
             foreach (string f in fields)
             {
                 string name = f.Substring(0, f.IndexOf('=')), value = f.Substring(f.IndexOf('=') + 1);
                 if (name == "parent") { target.transform.parent = GameObject.Find(value).transform; continue; }
                 FieldInfo field = type.GetField(name);
-                if (field == null) { Console.WriteLine("no field " + name + " on " + script); continue; }
+                if (field == null) { Console.Error.WriteLine("no field " + name + " on " + script); continue; }
                 object v = field.FieldType.IsEnum ? Enum.Parse(field.FieldType, value) : Convert.ChangeType(value, field.FieldType, CultureInfo.InvariantCulture);
                 field.SetValue(c, v);
             }
