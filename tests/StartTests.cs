@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
 using Xunit;
 
 public class StartTests
@@ -17,6 +20,23 @@ public class StartTests
             string next = play.Run("show", "button SceneLoad Go", "show");
             Assert.Contains("scene: _Splash\nButtonText: CONTINUE", next);
             Assert.Contains("scene: _Loading", next);
+        }
+    }
+
+    [Fact]
+    public void NewGameOptionsWarnOfTheirCostAndContinueSavesThemAndLoads()
+    {
+        using (Play play = new Play())
+        {
+            string[] shows = Play.Shows(play.Run("button SceneLoad Go",
+                "tap btnDifficultyHardcore Options_Input buttonId=difficulty_hardcore", "show", "tap btnYes Options_Input buttonId=yes",
+                "tap btnStepNone Options_Input buttonId=step_none", "show", "tap btnYes Options_Input buttonId=yes",
+                "tap btnFlashingOff Options_Input buttonId=flashing_off", "tap btnContinue Options_Input buttonId=continue", "show"));
+            Assert.Contains("MessageBoxLabel: Warning: In this diffuclty mode, / dying only once will reset the / game!", shows[0]);
+            Assert.Contains("MessageBoxLabel: Warning: When playing without steps, you", shows[1]);
+            Assert.StartsWith("_Loading", shows[2]);
+            var prefs = JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(Path.Combine(play.DataPath, "PlayerPrefs.json")));
+            Assert.Equal(("3", "0", "False"), (prefs["difficulty"], prefs["stepsetting"], prefs["flash"]));
         }
     }
 }
