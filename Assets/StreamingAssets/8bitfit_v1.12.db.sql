@@ -1,4 +1,4 @@
--- The game database that DataAccess.cs names (8bitfit_v1.12.db), as SQL text. stubs/SqliteDatabase.cs builds it
+-- The game database that DataAccess.cs names, as SQL text. stubs/SqliteDatabase.cs builds it
 -- into an in-memory SQLite database on first open. Column names and types are the ones DataAccess reads
 -- (Modifier REAL, unboxed as double; INTEGER columns unboxed as Int32).
 
