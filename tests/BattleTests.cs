@@ -77,12 +77,13 @@ public class BattleTests
                 "wait 2", "tap btnMagic", "tap BtnFire", "show", "wait 2", "tap btnDefend", "show", "wait 5", "tap btnRun", "tap btnYes", "wait 1", "show",
             })));
             Assert.Contains("countHealthPotion: x 2", shows[0]);
-            Assert.Matches(@"BattleText1: Used the Health Potion to heal 200 HP\.", shows[1]);
+            Assert.Matches(@"BattleText\d: Used the Health Potion to heal 200 HP\.", shows[1]);
             Assert.Contains("countHealthPotion: x 1", shows[1]);
-            Assert.Matches(@"BattleText1: Casted the Fire Scroll spell to cause \d+ damage\.", shows[2]);
+            Assert.Matches(@"BattleText\d: Casted the Fire Scroll spell to cause \d+ damage\.", shows[2]);
             Assert.Contains("countFire: x 0", shows[2]);
-            Assert.Contains("BattleText1: You are now defending.", shows[3]);
-            Assert.Contains("BattleText2: Prepared to counterattack.", shows[3]);
+            Assert.Matches(@"BattleText\d: You are now defending\.", shows[3]);
+            Assert.Matches(@"BattleText\d: Prepared to counterattack\.", shows[3]);
+            // (A monster turn may come between an action and the show, pushing its line down the log.)
             // (A block's counter attack empties the bar too: the wait covers a monster turn and a refill.)
             // Run at the monster's level always escapes: back on the map with nothing won.
             Assert.StartsWith("CityMapScene", shows[4]);
