@@ -1,6 +1,3 @@
-using System.Collections.Generic;
-using System.IO;
-using Newtonsoft.Json;
 using Xunit;
 
 public class StartTests
@@ -35,8 +32,8 @@ public class StartTests
             Assert.Contains("MessageBoxLabel: Warning: In this diffuclty mode, / dying only once will reset the / game!", shows[0]);
             Assert.Contains("MessageBoxLabel: Warning: When playing without steps, you", shows[1]);
             Assert.StartsWith("_Loading", shows[2]);
-            var prefs = JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(Path.Combine(play.DataPath, "PlayerPrefs.json")));
-            Assert.Equal(("3", "0", "False"), (prefs["difficulty"], prefs["stepsetting"], prefs["flash"]));
+            var prefs = SavedGames.Prefs(play, out _);
+            Assert.Equal(("3", "0", "False"), ((string)prefs["difficulty"], (string)prefs["stepsetting"], (string)prefs["flash"]));
         }
     }
 }

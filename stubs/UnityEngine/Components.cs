@@ -29,7 +29,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float orthographicSize = 5f;
         /// <summary>No projection here: screen pixels map to world units as they are.</summary>
         public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
         public static Camera main { get { return GameObject.Find("Main Camera").GetComponent<Camera>(); } }

@@ -160,13 +160,12 @@ namespace UnityEngine
         public bool enabled = true;
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
         Transform parent_;
         public Vector3 position;
         public Vector3 localScale = Vector3.one;
-        public Quaternion rotation = Quaternion.identity;
 
         public Transform parent
         {
@@ -174,14 +173,9 @@ namespace UnityEngine
             set { parent_?.children.Remove(this); parent_ = value; value?.children.Add(this); }
         }
 
-        public void SetParent(Transform p) { parent = p; }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
         public void Translate(float x, float y, float z) { position += new Vector3(x, y, z); }
         public void Translate(Vector3 v) { position += v; }
         public void Rotate(float x, float y, float z) { }
-        public void Rotate(Vector3 v) { }
     }
 
     public class Coroutine
@@ -205,10 +199,7 @@ namespace UnityEngine
         internal bool started;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public void StopAllCoroutines() { Engine.coroutines.RemoveAll(c => c.owner == this); }
         public void Invoke(string methodName, float time) { Engine.invokes.Add((this, methodName, Time.time + time)); }
-        public bool IsInvoking(string methodName) { return Engine.invokes.Any(i => i.owner == this && i.method == methodName); }
-        public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
