@@ -1,6 +1,7 @@
 // The scene table: for each scene, the objects that carry its scripts, on the names the scripts look them
 // up by, with what the unwritten scene would hand them. Objects a script only looks up are made by Find.
 using System;
+using System.Reflection;
 using UnityEngine;
 
 public static partial class SceneTable
@@ -45,7 +46,7 @@ public static partial class SceneTable
     internal static GameObject Button(string name, Type input, string id, Transform parent = null)
     {
         GameObject go = Make(name, typeof(SpriteRenderer), typeof(BoxCollider2D));
-        input.GetField("ButtonId").SetValue(go.AddComponent(input), id);
+        input.GetField("ButtonId", BindingFlags.IgnoreCase | BindingFlags.Public | BindingFlags.Instance).SetValue(go.AddComponent(input), id);
         go.transform.parent = parent;
         return go;
     }
@@ -78,6 +79,13 @@ public static partial class SceneTable
     static void MainOptions()
     {
         Make("SceneLoad", typeof(Options_Setup));
+        foreach (string[] b in new[] { new[] { "btnMusicOn", "music_on" }, new[] { "btnMusicOff", "music_off" }, new[] { "btnSfxOn", "sfx_on" },
+            new[] { "btnSfxOff", "sfx_off" }, new[] { "btnFlashingOn", "flashing_on" }, new[] { "btnFlashingOff", "flashing_off" },
+            new[] { "btnDifficultyEasy", "difficulty_easy" }, new[] { "btnDifficultyNormal", "difficulty_normal" },
+            new[] { "btnDifficultyHard", "difficulty_hard" }, new[] { "btnDifficultyHardcore", "difficulty_hardcore" },
+            new[] { "btnStepNone", "step_none" }, new[] { "btnStepLow", "step_low" }, new[] { "btnStepNormal", "step_normal" },
+            new[] { "btnStepHigh", "step_high" }, new[] { "btnYes", "yes" }, new[] { "btnContinue", "continue" } })
+            Button(b[0], typeof(Options_Input), b[1]);
     }
 
     static void Loading()

@@ -13,7 +13,7 @@ public class HomeTests
         using (Play play = new Play())
         {
             string[] screens = Play.Shows(play.Run(SavedGames.Concat(
-                new[] { "button SceneLoad Go", "tap btnContinue Options_Input buttonId=continue", "wait 3", "show", "tap THIEF_F", "wait 4", "show" })));
+                new[] { "button SceneLoad Go", "tap btnContinue", "wait 3", "show", "tap THIEF_F", "wait 4", "show" })));
             Assert.StartsWith("CharacterSelectionScene", screens[0]);
             Assert.StartsWith("CityMapScene", screens[1]);
             // IntroPhase 1: the intro's first line, and none of normal play's map buttons.
@@ -60,11 +60,11 @@ public class HomeTests
         {
             SavedGames.SkippedIntro(play);
             string[] s = Play.Shows(play.Run(SavedGames.Concat(ToHouse, new[] {
-                "tap Options", "show", "tap btnMusicOff Options_Input buttonId=music_off", "show",
-                "tap btnDifficultyEasy Options_Input buttonId=difficulty_easy", "show",
-                "tap btnContinue Options_Input buttonId=continue", "show", // the message box holds the screen
-                "tap btnYes Options_Input buttonId=yes", "tap btnStepHigh Options_Input buttonId=step_high", "show",
-                "tap btnYes Options_Input buttonId=yes", "tap btnContinue Options_Input buttonId=continue", "show" })));
+                "tap Options", "show", "tap btnMusicOff", "show",
+                "tap btnDifficultyEasy", "show",
+                "tap btnContinue", "show", // the message box holds the screen
+                "tap btnYes", "tap btnStepHigh", "show",
+                "tap btnYes", "tap btnContinue", "show" })));
             Assert.StartsWith("_MainOptions", s[0]);
             Assert.Contains("music: 0_Intro", s[0]);
             Assert.DoesNotContain("music:", s[1]);

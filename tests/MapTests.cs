@@ -10,7 +10,7 @@ public class MapTests
     internal static string[] NewGame(params string[] options)
     {
         return new[] { "button SceneLoad Go" }.Concat(options)
-            .Concat(new[] { "tap btnContinue Options_Input buttonId=continue", "wait 1", "tap THIEF_F", "wait 1" }).ToArray();
+            .Concat(new[] { "tap btnContinue", "wait 1", "tap THIEF_F", "wait 1" }).ToArray();
     }
 
     /// <summary>A save left by earlier play: 30 levels won, level 3, the camera limit at node 31 (Forest).</summary>
@@ -29,7 +29,7 @@ public class MapTests
         using (Play play = new Play())
         {
             string[] frames = Enumerable.Repeat(new[] { "wait 0", "show" }, 8).SelectMany(c => c).ToArray();
-            string[] first = Play.Shows(play.Run(new[] { "button SceneLoad Go", "tap btnContinue Options_Input buttonId=continue", "show" }.Concat(frames).Append("tap THIEF_F").ToArray()));
+            string[] first = Play.Shows(play.Run(new[] { "button SceneLoad Go", "tap btnContinue", "show" }.Concat(frames).Append("tap THIEF_F").ToArray()));
             Assert.StartsWith("_Loading", first[0]);
             Assert.Contains("LoadingText: Authenticating ...", first[0]);
             Assert.Contains("Tip: Tip: ", first[0]);
@@ -89,8 +89,8 @@ public class MapTests
             Assert.Contains("music: 0_Intro", shows[1]);
             Assert.Contains("sound: Beep_02", shows[1]);
 
-            shows = Play.Shows(off.Run(new[] { "button SceneLoad Go", "tap btnMusicOff Options_Input buttonId=music_off",
-                "tap btnSfxOff Options_Input buttonId=sfx_off", "show" }.Concat(NewGame().Skip(1)).Concat(new[] { "show" }).ToArray()));
+            shows = Play.Shows(off.Run(new[] { "button SceneLoad Go", "tap btnMusicOff",
+                "tap btnSfxOff", "show" }.Concat(NewGame().Skip(1)).Concat(new[] { "show" }).ToArray()));
             Assert.DoesNotContain("music:", shows[0]);
             Assert.StartsWith("CityMapScene", shows[1]);
             Assert.DoesNotContain("music:", shows[1]);

@@ -7,7 +7,7 @@ using System.Text.Json.Nodes;
 public static class SavedGames
 {
     /// <summary>Splash, options, loading, character selection: the map opens with the intro.</summary>
-    public static readonly string[] NewGame = { "button SceneLoad Go", "tap btnContinue Options_Input buttonId=continue", "wait 3", "tap THIEF_F" };
+    public static readonly string[] NewGame = { "button SceneLoad Go", "tap btnContinue", "wait 3", "tap THIEF_F" };
 
     static readonly Lazy<string> skippedIntro = new Lazy<string>(() =>
     {

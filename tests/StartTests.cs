@@ -26,9 +26,9 @@ public class StartTests
         using (Play play = new Play())
         {
             string[] shows = Play.Shows(play.Run("button SceneLoad Go",
-                "tap btnDifficultyHardcore Options_Input buttonId=difficulty_hardcore", "show", "tap btnYes Options_Input buttonId=yes",
-                "tap btnStepNone Options_Input buttonId=step_none", "show", "tap btnYes Options_Input buttonId=yes",
-                "tap btnFlashingOff Options_Input buttonId=flashing_off", "tap btnContinue Options_Input buttonId=continue", "show"));
+                "tap btnDifficultyHardcore", "show", "tap btnYes",
+                "tap btnStepNone", "show", "tap btnYes",
+                "tap btnFlashingOff", "tap btnContinue", "show"));
             Assert.Contains("MessageBoxLabel: Warning: In this diffuclty mode, / dying only once will reset the / game!", shows[0]);
             Assert.Contains("MessageBoxLabel: Warning: When playing without steps, you", shows[1]);
             Assert.StartsWith("_Loading", shows[2]);
