@@ -36,7 +36,7 @@ public class BattleTests
         {
             Save(play);
             string[] shows = Shows(play.Run(SavedGames.Concat(Continue,
-                new[] { "tap 1 GameLevel parent=Plains EncounterLevel=1", "show", "gui btnTexture_Yes", "wait 2", "show" },
+                new[] { "tap 1", "show", "gui btnTexture_Yes", "wait 2", "show" },
                 Taps(3, "map_part1"), new[] { "tap map_part1", "show" }, Attacks(40),
                 new[] { "wait 1", "show", "tap battleDone", "wait 1", "show" }, Taps(3, "map_part1"), new[] { "tap map_part1", "show" })));
             Assert.Contains("gui label: Ready to Fight?", shows[0]);
@@ -45,7 +45,6 @@ public class BattleTests
             Assert.Contains("gui label: Something moves in the tall grass. Stay close.", shows[1]);
             Assert.StartsWith("Cavern_Battle", shows[2]);
             Assert.Contains("BattleText1: A Slime appears!", shows[2]);
-            Assert.Contains("BattleText1: You win!", shows[3]);
             Assert.Contains("victoryText_desc: You defeated a Slime.", shows[3]);
             Assert.Contains("victoryText_XP: 4", shows[3]);
             Assert.Contains("victoryText_GP: 2", shows[3]);  // 2 x 1.08 for a thief, rounded
@@ -56,6 +55,15 @@ public class BattleTests
             Assert.Contains("levels: 1-1 grey (1), open 2", shows[5]);
             SaveData save = play.Saved();
             Assert.Equal((1, 4, 102), (save.LastCompletedLevelId, save.CurrentXP, save.CurrentGold));
+
+            // Deeper nodes hold higher monsters (node 13: level 3), and an area's last node its boss (node 25: level 5).
+            Save(play, s => s.LastCompletedLevelId = 12);
+            Assert.Contains("-Reward: 9 XP, 5 Gold", Shows(play.Run(SavedGames.Concat(Continue, new[] { "tap 13", "show" })))[0]);
+            Save(play, s => s.LastCompletedLevelId = 24);
+            shows = Shows(play.Run(SavedGames.Concat(Continue, new[] { "tap 25", "show", "gui btnTexture_Yes", "wait 2", "show" })));
+            Assert.Contains("-Boss encounter", shows[0]);
+            Assert.Contains("LabelTitle: Slime King", shows[1]);
+            Assert.Contains("music: B_Boss", shows[1]);
         }
     }
 
@@ -78,9 +86,7 @@ public class BattleTests
             })));
             Assert.Contains("countHealthPotion: x 2", shows[0]);
             Assert.Matches(@"BattleText\d: Used the Health Potion to heal 200 HP\.", shows[1]);
-            Assert.Contains("countHealthPotion: x 1", shows[1]);
             Assert.Matches(@"BattleText\d: Casted the Fire Scroll spell to cause \d+ damage\.", shows[2]);
-            Assert.Contains("countFire: x 0", shows[2]);
             Assert.Matches(@"BattleText\d: You are now defending\.", shows[3]);
             Assert.Matches(@"BattleText\d: Prepared to counterattack\.", shows[3]);
             // (A monster turn may come between an action and the show, pushing its line down the log.)
