@@ -3,7 +3,6 @@
 using System;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -31,8 +30,8 @@ public static class Program
         switch (words[0])
         {
             case "show": Show(); return;
-            case "tap": Touch(words[1], 0, 0, words.Skip(2).ToArray()); break;
-            case "swipe": Touch(words[1], Parse(words[2]), Parse(words[3]), words.Skip(4).ToArray()); break;
+            case "tap": Touch(words[1], 0, 0); break;
+            case "swipe": Touch(words[1], Parse(words[2]), Parse(words[3])); break;
             case "button":
                 foreach (MonoBehaviour mb in GameObject.Find(words[1]).GetComponentsInChildren<MonoBehaviour>())
                     if (mb.GetType().GetMethod(words[2]) != null) { Engine.Call(mb, words[2]); break; }
@@ -48,27 +47,10 @@ public static class Program
     static float Parse(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
     /// <summary>A finger on the object: down, moved by (dx, dy) over a few frames, then up.</summary>
-    static void Touch(string objectName, float dx, float dy, string[] rest)
+    static void Touch(string objectName, float dx, float dy)
     {
         GameObject target = GameObject.Find(objectName);
         if (target == null) { Console.Error.WriteLine("no active object " + objectName); return; }
-        string[] fields = rest.Where(r => r.Contains('=')).ToArray();
-        string script = rest.FirstOrDefault(r => !r.Contains('='));
-        if (script != null)
-        {
-            Type type = typeof(GameData).Assembly.GetType(script);
-            if (type == null) { Console.Error.WriteLine("no script " + script); return; }
-            Component c = target.GetComponents<Component>().FirstOrDefault(x => x.GetType() == type) ?? target.AddComponent(type);
-            foreach (string f in fields)
-            {
-                string name = f.Substring(0, f.IndexOf('=')), value = f.Substring(f.IndexOf('=') + 1);
-                if (name == "parent") { target.transform.parent = GameObject.Find(value).transform; continue; }
-                FieldInfo field = type.GetField(name);
-                if (field == null) { Console.Error.WriteLine("no field " + name + " on " + script); continue; }
-                object v = field.FieldType.IsEnum ? Enum.Parse(field.FieldType, value) : Convert.ChangeType(value, field.FieldType, CultureInfo.InvariantCulture);
-                field.SetValue(c, v);
-            }
-        }
         Engine.Frame();
         if (target.GetComponents<Component>().OfType<BoxCollider2D>().Any(b => !b.enabled)) return;
         Input.mousePosition = new Vector3(540, 960, 0);
@@ -88,7 +70,7 @@ public static class Program
         foreach (GameObject go in Engine.Objects.Where(o => o.activeInHierarchy))
             foreach (Component c in go.GetComponents<Component>())
             {
-                string text = c is GUIText g && g.enabled ? g.text : c is Text t && t.enabled ? t.text : null;
+                string text = c is GUIText g && g.enabled && g.color.a > 0 ? g.text : c is Text t && t.enabled && t.color.a > 0 ? t.text : null;
                 if (!string.IsNullOrEmpty(text)) Console.WriteLine(go.name + ": " + text.Replace("\n", " / "));
             }
         foreach (string drawn in GUI.Drawn) Console.WriteLine("gui " + drawn);

@@ -39,7 +39,7 @@ public class EndingTests
             string[] s = Play.Shows(play.Run(SavedGames.Concat(ToCrownFight,
                 new[] { "tap btnAttack", "wait 2", "show" }, TapThrough(130), new[] { "show" })));
             Assert.Contains("gui label: Ready to Fight?", s[0]);
-            Assert.Contains("BattleText1: You win!", s[1]);
+            Assert.Contains("victoryText_desc: You defeated", s[1]);
             Assert.Contains("gui label: A golden crown lies", s[2]);
             Assert.StartsWith("Cavern_Battle", s[3]);
             Assert.Contains("LabelTitle: Cursed Crown", s[3]);
