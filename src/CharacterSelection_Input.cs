@@ -13,7 +13,6 @@ public class CharacterSelection_Input : MonoBehaviour {
 		SfxPlayer.Instance.PlayYesBeep();
 		GameData.ResetGame();
 		GameData._SavedData.SelectedCharacter = ButtonId;
-		Options_Setup.IsStartupMode = false;
 		SaveDataManager.Instance.Save();
 		SceneManager.LoadScene("CityMapScene");
 	}

@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 /// saved data only after it has been pressed ResetPresses times, counted in GameData.ResetButtonCounter.
 /// </summary>
 public class HomeMain_Input : MonoBehaviour {
-	public const int ResetPresses = 3;
+	private const int ResetPresses = 3;
 	public string ButtonId = string.Empty;
 
 	void OnMouseUp() {
@@ -21,7 +21,6 @@ public class HomeMain_Input : MonoBehaviour {
 			SfxPlayer.Instance.PlayNoBeep();
 			GameData.ResetButtonCounter++;
 			if (GameData.ResetButtonCounter < ResetPresses) {
-				GameObject.Find("MessageText").GetComponent<GUIText>().text = "Press Reset " + (ResetPresses - GameData.ResetButtonCounter) + " more times to erase your saved data";
 				return;
 			}
 			GameData.ResetGame();

@@ -24,7 +24,6 @@ namespace UnityEngine
         public int fontSize;
         public Color color = Color.white;
         public Font font;
-        public TextAnchor anchor;
     }
 
     public class Camera : Behaviour
@@ -52,9 +51,8 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public string state;
-        public readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public void Play(string stateName) { state = stateName; }
-        public void SetBool(string name, bool value) { bools[name] = value; }
+        public void SetBool(string name, bool value) { }
     }
 
     public class AudioSource : Behaviour

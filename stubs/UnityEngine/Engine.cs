@@ -93,7 +93,6 @@ namespace UnityEngine
             GUI.BeginFrame();
             foreach (MonoBehaviour mb in LiveScripts()) Call(mb, "OnGUI");
             GUI.EndFrame();
-            Input.EndFrame();
             foreach (var d in destroys.Where(d => d.at <= Time.time).ToList())
             {
                 destroys.Remove(d);

@@ -6,7 +6,7 @@ using Newtonsoft.Json;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None, Escape }
+    public enum KeyCode { Escape }
 
     public static class Input
     {
@@ -18,7 +18,6 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key) { return upNow.Contains(key); }
 
         internal static void BeginFrame() { upNow.Clear(); upNow.UnionWith(upNext); upNext.Clear(); }
-        internal static void EndFrame() { }
         internal static void Reset() { upNow.Clear(); upNext.Clear(); mousePosition = Vector3.zero; }
     }
 
@@ -28,7 +27,7 @@ namespace UnityEngine
         public static int height { get { return 1920; } }
     }
 
-    public enum RuntimePlatform { WindowsEditor, LinuxPlayer, Android }
+    public enum RuntimePlatform { WindowsEditor, LinuxPlayer }
 
     public static class Application
     {
@@ -41,7 +40,7 @@ namespace UnityEngine
             {
                 string path = Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH");
                 if (string.IsNullOrEmpty(path))
-                    path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "stepquest");
+                    path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "game");
                 Directory.CreateDirectory(path);
                 return path;
             }
