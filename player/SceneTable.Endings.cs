@@ -7,10 +7,6 @@ public static partial class SceneTable
     {
         Ending(typeof(global::GoodEnding), typeof(GoodEndingInput));
         // Walks that end in a dialog or the next step are short; those a fade cuts off are long (notes §2.15).
-        Walk("StartToCrown", 0, -150, 0, -149);
-        Walk("CrownToDraphylia", 0, -149, 1, -149);
-        Walk("DraphiliaToMorgoth", 1, -149, 1, -150);
-        Walk("MorgothToLairExit", 1, -150, 1, -120);
         Walk("LairToJazak", 0, -131, 0.5f, -131, 1, -131);
         Walk("PushJazakA", 1, -131, 6, -131);
         Walk("PushJazakB", 0, -118, 0.2f, -118);
@@ -29,10 +25,6 @@ public static partial class SceneTable
     static void BadEnding()
     {
         Ending(typeof(global::BadEnding), typeof(BadEndingInput));
-        Walk("StartToCrown", 0, -150, 0, -149);
-        Walk("CrownToDraphylia", 0, -149, 1, -149);
-        Walk("DraphiliaToMorgoth", 1, -149, 1, -150);
-        Walk("MorgothToLairExit", 1, -150, 1, -120);
         Walk("LairToJazak", 0, -131, 1, -131);
         Walk("MoveAtVolcano", 1, -131, 1, -101);
         Walk("MoveToTown", 0, -10, 1, -10);
@@ -40,7 +32,7 @@ public static partial class SceneTable
     }
 
     /// <summary>What both endings share: the Setup script with its dialog texture, the dialog, the camera, the
-    /// hero, and a screen-wide collider whose taps go to the Setup's DialogAction.</summary>
+    /// hero, a screen-wide collider whose taps go to the Setup's DialogAction, and the walks out of the lair.</summary>
     static void Ending(Type setup, Type input)
     {
         Make("DialogWindow", typeof(DialogBoxHud));
@@ -48,6 +40,10 @@ public static partial class SceneTable
         WithSprite("Character", typeof(Animator));
         Textures((MonoBehaviour)Make("SceneLoad", setup).GetComponent<MonoBehaviour>());
         Make("Screen", typeof(BoxCollider2D), input);
+        Walk("StartToCrown", 0, -150, 0, -149);
+        Walk("CrownToDraphylia", 0, -149, 1, -149);
+        Walk("DraphiliaToMorgoth", 1, -149, 1, -150);
+        Walk("MorgothToLairExit", 1, -150, 1, -120);
     }
 
     /// <summary>A walk's waypoint group: one child with a SpriteRenderer per point (x, y), in order.</summary>
