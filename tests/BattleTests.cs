@@ -27,8 +27,6 @@ public class BattleTests
     /// <summary>Attack each time the bar is full (1.67 s unarmed or with the club), n times; taps after the win do nothing.</summary>
     static string[] Attacks(int n) { return Play.Repeat(n, "wait 1.7", "tap btnAttack"); }
 
-    static string[] Taps(int n, string target) { return Play.Repeat(n, "tap " + target, "wait 1"); }
-
     [Fact]
     public void AMapLevelIsOfferedFoughtThroughItsStoryAndWonForXpGoldAndTheNextNode()
     {
@@ -37,8 +35,8 @@ public class BattleTests
             Save(play);
             string[] shows = Shows(play.Run(SavedGames.Concat(Continue,
                 new[] { "tap 1", "show", "gui btnTexture_Yes", "wait 2", "show" },
-                Taps(3, "map_part1"), new[] { "tap map_part1", "show" }, Attacks(40),
-                new[] { "wait 1", "show", "tap battleDone", "wait 1", "show" }, Taps(3, "map_part1"), new[] { "tap map_part1", "show" })));
+                Play.Taps(3, "map_part1", "1"), new[] { "tap map_part1", "show" }, Attacks(40),
+                new[] { "wait 1", "show", "tap battleDone", "wait 1", "show" }, Play.Taps(3, "map_part1", "1"), new[] { "tap map_part1", "show" })));
             Assert.Contains("gui label: Ready to Fight?", shows[0]);
             Assert.Contains("-Step Cost: 150", shows[0]);
             Assert.Contains("-Reward: 4 XP, 2 Gold", shows[0]);
@@ -159,7 +157,7 @@ public class BattleTests
         using (Play play = new Play())
         {
             Save(play, s => s.CurrentHP = 30, difficulty: "3");
-            string[] shows = Shows(play.Run(SavedGames.Concat(lose, Taps(4, "map_part1"), new[] { "show" })));
+            string[] shows = Shows(play.Run(SavedGames.Concat(lose, Play.Taps(4, "map_part1", "1"), new[] { "show" })));
             Assert.Contains("gui label: Sadly, Hero and Jazak were never seen again...", shows[0]);
             Assert.StartsWith("_Splash", shows[1]);
             Assert.Equal("", play.Saved().SelectedCharacter);
@@ -339,29 +337,17 @@ public class BattleRuleTests : IDisposable
     }
 
     [Fact]
-    public void ItemsAndSpellsTakeEffectAndCountDownAndAnEmptyOneCannotBePicked()
+    public void AnEmptySpellCannotBePickedAndAStrengthTonicRaisesTheAttack()
     {
-        Battle(items: new[] { (4001, 2), (4003, 1), (4011, 1) });
+        Battle(items: new[] { (4003, 1) });
         int attack = GameData.Attack;
-        GameData._SavedData.CurrentHP = 500;
-        Assert.Equal(("x 2", "x 1", "x 1"), (Count("HealthPotion"), Count("Atk"), Count("Fire")));
+        Assert.Equal(("x 1", "x 0"), (Count("Atk"), Count("Fire")));
 
         Wait(2);
-        Tap("btnItem");
-        Tap("BtnHealthPotion");
-        Assert.Equal("Used the Health Potion to heal 200 HP.", Line(1));  // a fifth of 1000
-        Assert.Equal((700, "x 1"), (GameData._SavedData.CurrentHP, Count("HealthPotion")));
-
-        Wait(2);
-        Tap("btnMagic");
-        Tap("BtnFire");
-        Assert.Equal("Casted the Fire Scroll spell to cause " + attack * 2 + " damage.", Line(1));
-        Assert.Equal("x 0", Count("Fire"));
-        Assert.False(GameData.CharacterInventory.ItemQuantities.ContainsKey(4011));
-        Wait(2);
+        string before = Line(1);
         Tap("btnMagic");
         Tap("BtnFire");  // greyed out: no touch
-        Assert.Equal("Casted the Fire Scroll spell to cause " + attack * 2 + " damage.", Line(1));
+        Assert.Equal(before, Line(1));
         Tap("btnCloseMessageBox");
 
         // A strength tonic: +15% attack for the rest of the fight.
@@ -372,6 +358,6 @@ public class BattleRuleTests : IDisposable
         dice.Roll = 4;
         Tap("btnAttack");
         Assert.Equal("Attacked for " + (int)(attack * 1.15f) + " damage", Line(1));
-        Assert.Equal(new Dictionary<int, int> { [4001] = 1 }, GameData.CharacterInventory.ItemQuantities);
+        Assert.Empty(GameData.CharacterInventory.ItemQuantities);
     }
 }

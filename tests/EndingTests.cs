@@ -4,7 +4,6 @@
 // and full HP so the level-291 boss (the Demon King) can be beaten. From there the player does the rest: node 291,
 // the battle, the post dialog, the crown fight, the ending.
 using System.Linq;
-using System.Text.Json.Nodes;
 using Xunit;
 
 public class EndingTests
@@ -14,9 +13,9 @@ public class EndingTests
         Play play = new Play { FitSteps = "20000" }; // the battle's step cost
         SavedGames.SkippedIntro(play, save =>
         {
-            save["LastCompletedLevelId"] = 290;
-            save["CurrentLevel"] = 99;
-            save["CurrentHP"] = 10800;
+            save.LastCompletedLevelId = 290;
+            save.CurrentLevel = 99;
+            save.CurrentHP = 10800;
         });
         return play;
     }
@@ -46,8 +45,7 @@ public class EndingTests
             Assert.StartsWith("GoodEnding", s[4]);
             Assert.Contains("gui label: No! I won't do it! I won't wear the crown!", s[4]);
             Assert.StartsWith("CityMapScene", s[5]);
-            SavedGames.Prefs(play, out JsonObject save);
-            Assert.Equal(290, (int)save["LastCompletedLevelId"]);
+            Assert.Equal(290, play.Saved().LastCompletedLevelId);
             // The next start: node 291 is open again.
             string log = play.Run("button SceneLoad Go", "wait 3", "tap 291", "show");
             Assert.Contains("gui label: Ready to Fight?", log);
@@ -69,8 +67,7 @@ public class EndingTests
             Assert.StartsWith("BadEnding", s[5]);
             Assert.Contains("gui label: Come to me and feel my power!", s[5]);
             Assert.StartsWith("CityMapScene", s[6]);
-            SavedGames.Prefs(play, out JsonObject save);
-            Assert.Equal(290, (int)save["LastCompletedLevelId"]);
+            Assert.Equal(290, play.Saved().LastCompletedLevelId);
         }
     }
 }

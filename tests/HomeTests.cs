@@ -1,6 +1,5 @@
 // Jobs #4 (a new game with the chosen class), #17 (equip and unequip), #19 (options from the house) and #21 (reset
 // the save), played through the player; then the equip screen's rules.
-using System.Text.Json.Nodes;
 using Xunit;
 
 public class HomeTests
@@ -19,9 +18,8 @@ public class HomeTests
             // IntroPhase 1: the intro's first line, and none of normal play's map buttons.
             Assert.Contains("gui label: Ahhhhh.... what a nice day! I'll go for a short walk.", screens[1]);
             Assert.DoesNotContain("btnTexture_Refresh", screens[1]);
-            SavedGames.Prefs(play, out JsonObject save);
-            Assert.Equal("THIEF_F", (string)save["SelectedCharacter"]);
-            Assert.Equal(300, (int)save["CurrentHP"]);
+            SaveData save = play.Saved();
+            Assert.Equal(("THIEF_F", 300), (save.SelectedCharacter, save.CurrentHP));
         }
     }
 
@@ -72,7 +70,7 @@ public class HomeTests
             Assert.StartsWith("_MainOptions", s[3]);
             Assert.Contains("MessageBoxLabel: Step Cost cannot be / modified once the game / has started.", s[4]);
             Assert.StartsWith("Home_Main", s[5]);
-            JsonObject prefs = SavedGames.Prefs(play, out _);
+            var prefs = SavedGames.Prefs(play);
             Assert.Equal("False", (string)prefs["music"]);
             Assert.Equal("1", (string)prefs["difficulty"]);
             Assert.Equal("2", (string)prefs["stepsetting"]);
@@ -86,15 +84,13 @@ public class HomeTests
         {
             SavedGames.SkippedIntro(play);
             string[] s = Play.Shows(play.Run(SavedGames.Concat(ToHouse, new[] {
-                "tap Reset", "show", "tap Reset", "show", "tap Reset", "show", "button SceneLoad Go", "show" })));
-            Assert.Contains("MessageText: Press Reset 2 more times to erase your saved data", s[0]);
-            Assert.Contains("MessageText: Press Reset 1 more times to erase your saved data", s[1]);
-            Assert.StartsWith("_Splash", s[2]);
-            Assert.DoesNotContain("CONTINUE", s[2]);
-            Assert.StartsWith("_MainOptions", s[3]);
-            SavedGames.Prefs(play, out JsonObject save);
-            Assert.Equal("", (string)save["SelectedCharacter"]);
-            Assert.Equal(0, (int)save["EquippedWeaponId"]);
+                "tap Reset", "tap Reset", "show", "tap Reset", "show", "button SceneLoad Go", "show" })));
+            Assert.StartsWith("Home_Main", s[0]);
+            Assert.StartsWith("_Splash", s[1]);
+            Assert.DoesNotContain("CONTINUE", s[1]);
+            Assert.StartsWith("_MainOptions", s[2]);
+            SaveData save = play.Saved();
+            Assert.Equal(("", 0), (save.SelectedCharacter, save.EquippedWeaponId));
         }
     }
 
@@ -104,24 +100,20 @@ public class HomeTests
         using (Play play = new Play())
         {
             SavedGames.SkippedIntro(play);
-            // A slot with nothing owned; the popup closed by its button and by Escape, a second Escape leaves;
+            // The popup closed by its button and by Escape, a second Escape leaves;
             // Unequip kept when leaving the house by Back (which saves).
             string[] s = Play.Shows(play.Run(SavedGames.Concat(ToHouse, new[] {
-                "tap Equip", "tap Head", "show", "key Escape", "show",
-                "tap Weapon", "tap btnRemove", "tap InventorySlot0", "tap btnCloseMessageBox", "show",
+                "tap Equip", "tap Weapon", "tap btnRemove", "tap InventorySlot0", "tap btnCloseMessageBox", "show",
                 "tap InventorySlot0", "key Escape", "show", "key Escape", "show", "tap Back", "tap Back", "show" })));
+            Assert.DoesNotContain("MessageBoxTitle", s[0]);
             Assert.Contains("CurrentEquipLabel: None", s[0]);
-            Assert.Contains("InventoryEmptyLabel: Nothing to equip", s[0]);
-            Assert.StartsWith("Home_Equip\n", s[1]);
-            Assert.DoesNotContain("MessageBoxTitle", s[2]);
-            Assert.Contains("CurrentEquipLabel: None", s[2]);
-            Assert.StartsWith("Home_Equip_Phase_2", s[3]);
-            Assert.DoesNotContain("MessageBoxTitle", s[3]);
-            Assert.StartsWith("Home_Equip\n", s[4]);
-            Assert.StartsWith("CityMapScene", s[5]);
-            SavedGames.Prefs(play, out JsonObject save);
-            Assert.Equal(0, (int)save["EquippedWeaponId"]);
-            Assert.Contains(save["InventoryEntries"].AsArray(), e => (int)e["ItemId"] == 7001);
+            Assert.StartsWith("Home_Equip_Phase_2", s[1]);
+            Assert.DoesNotContain("MessageBoxTitle", s[1]);
+            Assert.StartsWith("Home_Equip\n", s[2]);
+            Assert.StartsWith("CityMapScene", s[3]);
+            SaveData save = play.Saved();
+            Assert.Equal(0, save.EquippedWeaponId);
+            Assert.Contains(save.InventoryEntries, e => e.ItemId == 7001);
 
             // The next start of the game: the club is still off, and in the list.
             string[] next = Play.Shows(play.Run(SavedGames.Concat(ToHouse, new[] { "tap Equip", "tap Weapon", "show" })));

@@ -6,13 +6,6 @@ using Xunit;
 
 public class MapTests
 {
-    /// <summary>The commands of a new game up to the map with the intro, options changed first.</summary>
-    internal static string[] NewGame(params string[] options)
-    {
-        return new[] { "button SceneLoad Go" }.Concat(options)
-            .Concat(new[] { "tap btnContinue", "wait 1", "tap THIEF_F", "wait 1" }).ToArray();
-    }
-
     /// <summary>A save left by earlier play: 30 levels won, level 3, the camera limit at node 31 (Forest).</summary>
     static void SavedGame(Play play)
     {
@@ -83,14 +76,13 @@ public class MapTests
     {
         using (Play on = new Play(), off = new Play())
         {
-            string[] shows = Play.Shows(on.Run(new[] { "button SceneLoad Go", "show" }.Concat(NewGame().Skip(1)).Concat(new[] { "show" }).ToArray()));
+            string[] shows = Play.Shows(on.Run(SavedGames.NewGame("show").Append("show").ToArray()));
             Assert.Contains("music: F_Levelup", shows[0]);
             Assert.Contains("sound: Beep_02", shows[0]);
             Assert.Contains("music: 0_Intro", shows[1]);
             Assert.Contains("sound: Beep_02", shows[1]);
 
-            shows = Play.Shows(off.Run(new[] { "button SceneLoad Go", "tap btnMusicOff",
-                "tap btnSfxOff", "show" }.Concat(NewGame().Skip(1)).Concat(new[] { "show" }).ToArray()));
+            shows = Play.Shows(off.Run(SavedGames.NewGame("tap btnMusicOff", "tap btnSfxOff", "show").Append("show").ToArray()));
             Assert.DoesNotContain("music:", shows[0]);
             Assert.StartsWith("CityMapScene", shows[1]);
             Assert.DoesNotContain("music:", shows[1]);
@@ -108,7 +100,7 @@ public class SkipIntroTests
     {
         using (Play play = new Play { Paced = true })
         {
-            string[] shows = Play.Shows(play.Run(MapTests.NewGame().Concat(new[] { "wait 4", "show", "gui SKIP INTRO", "wait 2", "show" }).ToArray()));
+            string[] shows = Play.Shows(play.Run(SavedGames.NewGame().Concat(new[] { "wait 4", "show", "gui SKIP INTRO", "wait 2", "show" }).ToArray()));
             Assert.Contains("gui button: SKIP INTRO", shows[0]);
             Assert.Contains("txtHP: 300/1000", shows[0]);
             Assert.DoesNotContain("SKIP INTRO", shows[1]);
@@ -126,29 +118,24 @@ public class SkipIntroTests
 /// <summary>The tutorial played through, and failed.</summary>
 public class IntroTests
 {
-    static string[] Taps(int count, string target, string wait = null)
-    {
-        return wait == null ? Play.Repeat(count, "tap " + target) : Play.Repeat(count, "tap " + target, "wait " + wait);
-    }
-
     /// <summary>The tutorial from a new game, up to the arena's "Ready for a fight?" (phase 9).</summary>
     static List<string> TutorialToTheArena()
     {
-        List<string> c = MapTests.NewGame().ToList();
+        List<string> c = SavedGames.NewGame().ToList();
         // Phase 1: the walks and dialogs to the shop. Phase 2: the shop, combine the shells.
-        c.Add("wait 1.5"); c.AddRange(Taps(3, "map_part1")); c.Add("wait 3.5"); c.AddRange(Taps(12, "map_part1")); c.Add("wait 13");
-        c.AddRange(Taps(12, "map_part1")); c.Add("wait 4"); c.AddRange(Taps(4, "map_part1"));
-        c.Add("tap Store"); c.AddRange(Taps(4, "Talk", "3")); c.AddRange(Taps(2, "Transmute"));
+        c.Add("wait 2.5"); c.AddRange(Play.Taps(3, "map_part1")); c.Add("wait 3.5"); c.AddRange(Play.Taps(12, "map_part1")); c.Add("wait 13");
+        c.AddRange(Play.Taps(12, "map_part1")); c.Add("wait 4"); c.AddRange(Play.Taps(4, "map_part1"));
+        c.Add("tap Store"); c.AddRange(Play.Taps(4, "Talk", "3")); c.AddRange(Play.Taps(2, "Transmute"));
         c.AddRange(new[] { "tap btnBuy", "tap btnYes", "tap btnYes", "tap btnBack" });
         // Phase 3: back to the field and the scripted loss (4); 5-7: knocked out, woken in the shop.
-        c.AddRange(Taps(3, "Talk", "3")); c.AddRange(Taps(2, "Back")); c.Add("wait 1"); c.AddRange(Taps(3, "map_part1")); c.Add("wait 4");
-        c.AddRange(Taps(5, "map_part1")); c.Add("wait 15");
-        c.AddRange(Taps(3, "map_part1")); c.Add("wait 3"); c.AddRange(Taps(5, "map_part1", "2")); c.AddRange(Taps(8, "Talk", "3"));
-        c.AddRange(Taps(2, "Back")); c.Add("wait 1");
+        c.AddRange(Play.Taps(3, "Talk", "3")); c.AddRange(Play.Taps(2, "Back")); c.Add("wait 1"); c.AddRange(Play.Taps(3, "map_part1")); c.Add("wait 4");
+        c.AddRange(Play.Taps(5, "map_part1")); c.Add("wait 15");
+        c.AddRange(Play.Taps(3, "map_part1")); c.Add("wait 3"); c.AddRange(Play.Taps(5, "map_part1", "2")); c.AddRange(Play.Taps(8, "Talk", "3"));
+        c.AddRange(Play.Taps(2, "Back")); c.Add("wait 1");
         // Phase 8: the temple heals. Phase 9: the arena.
-        c.AddRange(new[] { "tap Temple", "wait 3" }); c.AddRange(Taps(5, "ButtonHeal", "3")); c.AddRange(new[] { "tap btnYes", "wait 3" });
-        c.AddRange(Taps(4, "ButtonBack", "3"));
-        c.AddRange(new[] { "tap Cavern", "wait 3" }); c.AddRange(Taps(6, "Button_Normal", "3"));
+        c.AddRange(new[] { "tap Temple", "wait 3" }); c.AddRange(Play.Taps(5, "ButtonHeal", "3")); c.AddRange(new[] { "tap btnYes", "wait 3" });
+        c.AddRange(Play.Taps(4, "ButtonBack", "3"));
+        c.AddRange(new[] { "tap Cavern", "wait 3" }); c.AddRange(Play.Taps(6, "Button_Normal", "3"));
         return c;
     }
 
@@ -158,11 +145,11 @@ public class IntroTests
         using (Play play = new Play())
         {
             List<string> c = TutorialToTheArena();
-            c.Add("tap btnYes"); c.AddRange(Taps(50, "btnAttack", "1.7")); c.Add("wait 3");
+            c.Add("tap btnYes"); c.AddRange(Play.Taps(50, "btnAttack", "1.7")); c.Add("wait 3");
             // Phase 10: the arena's praise; 11: home, equip the club; 12: the last words on the map.
-            c.AddRange(Taps(6, "ButtonBack", "3"));
+            c.AddRange(Play.Taps(6, "ButtonBack", "3"));
             c.AddRange(new[] { "tap Home", "tap Equip", "tap Weapon", "tap InventorySlot0", "tap btnEquip", "tap Back", "tap Back", "wait 1", "show" });
-            c.AddRange(Taps(5, "map_part1", "2")); c.AddRange(new[] { "wait 1", "show" });
+            c.AddRange(Play.Taps(5, "map_part1", "2")); c.AddRange(new[] { "wait 1", "show" });
             string[] shows = Play.Shows(play.Run(c.ToArray()));
             Assert.StartsWith("CityMapScene", shows[0]);
             Assert.Contains("gui label: Ah, Jazak I'm coming for you!", shows[0]);
@@ -185,11 +172,11 @@ public class IntroTests
             List<string> c = TutorialToTheArena();
             for (int loss = 1; loss <= 3; loss++)
             {
-                if (loss > 1) c.AddRange(Taps(6, "Button_Normal", "3"));
+                if (loss > 1) c.AddRange(Play.Taps(6, "Button_Normal", "3"));
                 c.AddRange(new[] { "tap btnYes", "wait 90" });
             }
-            c.AddRange(new[] { "tap ButtonBack", "wait 3", "show" }); c.AddRange(Taps(3, "ButtonBack", "3")); c.Add("show");
-            c.AddRange(Taps(5, "map_part1", "2")); c.Add("show");
+            c.AddRange(new[] { "tap ButtonBack", "wait 3", "show" }); c.AddRange(Play.Taps(3, "ButtonBack", "3")); c.Add("show");
+            c.AddRange(Play.Taps(5, "map_part1", "2")); c.Add("show");
             string[] shows = Play.Shows(play.Run(c.ToArray()));
             Assert.Contains("TextArea: GAME OVER", shows[0]);
             Assert.StartsWith("CityMapScene", shows[1]);

@@ -45,7 +45,13 @@ public sealed class Play : IDisposable
     /// <summary>The commands repeated n times.</summary>
     public static string[] Repeat(int n, params string[] commands) { return Enumerable.Repeat(commands, n).SelectMany(c => c).ToArray(); }
 
-    string PrefsFile { get { return Path.Combine(DataPath, "PlayerPrefs.json"); } }
+    /// <summary>n taps on the target, each followed by a wait of that many seconds if given.</summary>
+    public static string[] Taps(int n, string target, string wait = null)
+    {
+        return wait == null ? Repeat(n, "tap " + target) : Repeat(n, "tap " + target, "wait " + wait);
+    }
+
+    public string PrefsFile { get { return Path.Combine(DataPath, "PlayerPrefs.json"); } }
 
     /// <summary>A save left by earlier play: the save data and the other PlayerPrefs keys (step cost on unless given).</summary>
     public void Save(SaveData save, params (string key, string value)[] prefs)

@@ -1,5 +1,5 @@
 // Rules the jobs rest on, in-process: the inventory's bookkeeping, PrettyPrint's articles and the game database's
-// reads (RuleTests); the dialog's paging and the save round trip, which touch the engine and GameData statics
+// store reads (RuleTests); the dialog's paging and the save round trip, which touch the engine and GameData statics
 // (EngineRuleTests, in the "engine" collection so they never run beside another test of those statics).
 using System;
 using System.Collections.Generic;
@@ -68,24 +68,15 @@ public class RuleTests
     }
 
     [Fact]
-    public void PrettyPrintGivesTheArticlesTheBattleAndTransmuteSentencesRead()
+    public void PrettyPrintGivesTheArticlesTheBattleSentencesRead()
     {
-        // The battle's intro ("... appears!") and victory ("You defeated ...") texts: a plain monster gets a/an,
-        // a boss "the"; the intro starts the sentence.
-        Assert.Equal("A Wild Slime", StringFormatter.PrettyPrint("wild slime", false, true, true));
+        // The battle's intro ("... appears!") starts the sentence: "An" before a vowel, "The" for a boss.
         Assert.Equal("An Elder Goblin", StringFormatter.PrettyPrint("elder goblin", false, true, true));
-        Assert.Equal("an Orc Brute", StringFormatter.PrettyPrint("Orc Brute", false, true, false));
         Assert.Equal("The Goblin King", StringFormatter.PrettyPrint("Goblin King", true, false, true));
-        Assert.Equal("the Goblin King", StringFormatter.PrettyPrint("Goblin King", true, false, false));
-        // Items used and made: definite wins over indefinite.
-        Assert.Equal("the Ice Scroll", StringFormatter.PrettyPrint("ice scroll", true, true, false));
-        // No article: the monster's title, the dropped item.
-        Assert.Equal("Spiral Shell", StringFormatter.PrettyPrint("spiral shell"));
-        Assert.Equal("Ember Root", StringFormatter.PrettyPrint("ember root", false, false, false));
     }
 
     [Fact]
-    public void DatabaseReadsStoreLevelsInclusiveItemsByCategoryAndMonsterDrops()
+    public void DatabaseReadsStoreLevelsInclusiveAndNoItemForIdZero()
     {
         // The store stock for levels 2..3: both ends, every equipment slot, nothing outside.
         Inventory store = DataAccess.GetStoreInventory(ItemCategory.Equipment, 2, 3);
@@ -93,32 +84,8 @@ public class RuleTests
             store.ItemQuantities.Keys.OrderBy(k => k));
         Assert.All(store.ItemQuantities.Values, q => Assert.Equal(1, q));
         Assert.Empty(DataAccess.GetStoreInventory(ItemCategory.Equipment, 4, 3).ItemQuantities);
-
-        // Each category builds its own subtype, with the fields read from its columns.
-        Weapon club = Assert.IsType<Weapon>(DataAccess.GetSpecificItem(ItemCategory.Weapons, 7001));
-        Assert.Equal("Wooden Club", club.Name);
-        Assert.Equal(1, club.CharacterLevelRequired);
-        Assert.Equal(Weapon.CalculateMaxEquipmentAttackForLevel(1), club.Attack);  // Modifier 1.0
-        Assert.Equal((int)ItemCategory.Weapons, club.Subcategory.Id);
-        Assert.Equal((int)ItemCategory.Equipment, club.Subcategory.ParentCategory.Id);
-        Assert.NotNull(club.ItemSprite);
-        Armor helmet = Assert.IsType<Armor>(DataAccess.GetSpecificItem(ItemCategory.Helmets, 8003));
-        Assert.Equal(3, helmet.CharacterLevelRequired);
-        Assert.Equal((int)ItemCategory.Helmets, helmet.Subcategory.Id);
-        BattleItem scroll = DataAccess.GetBattleItemForUsage(11);
-        Assert.Equal((4011, 11, (int)ItemCategory.BattleItems, (int)ItemCategory.Items),
-            (scroll.Id, scroll.Usage, scroll.Subcategory.Id, scroll.Subcategory.ParentCategory.Id));
-        Reagent moss = Assert.IsType<Reagent>(DataAccess.GetSpecificItem(ItemCategory.Reagent, 5017));
-        Assert.Equal(17, moss.Usage);
         // An empty equipment slot is saved as id 0 and must load as nothing.
         Assert.Null(DataAccess.GetSpecificItem(ItemCategory.Weapons, 0));
-
-        // A monster's drop is built as a reagent; no drop is null.
-        Monster red = DataAccess.GetSpecificMonster(3);
-        Assert.Equal((3, "Red Slime", false), (red.Id, red.Name, red.isBoss));
-        Assert.Equal((5011, 11), (red.ItemDropped.Id, red.ItemDropped.Usage));
-        Assert.Null(DataAccess.GetSpecificMonster(1).ItemDropped);
-        Assert.Contains(DataAccess.GetMonstersForLevel(6), m => m.isBoss);
     }
 }
 

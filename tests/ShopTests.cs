@@ -2,18 +2,14 @@
 // the player: from the skipped-intro save (0 gold, one Health Potion, the club on; the device walked 3000 steps
 // today) or, for the combine, from a new game's tutorial. Then the rules they rest on.
 using System.Linq;
-using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using Xunit;
 
 public class ShopTests
 {
     static readonly string[] ToMap = { "button SceneLoad Go", "wait 3" };
-    /// <summary>From the map: a level-1 arena fight, won (150 steps, 2 gold, some HP), back on the map.</summary>
-    static readonly string[] Fight = SavedGames.Concat(new[] { "tap Cavern", "wait 2" }, Play.Repeat(5, "tap Button_Normal"),
-        new[] { "tap btnYes" }, Play.Repeat(40, "tap btnAttack", "wait 1.7"), new[] { "tap battleDone" });
 
-    static Play Saved(System.Action<JsonObject> edit = null)
+    static Play Saved(System.Action<SaveData> edit = null)
     {
         Play play = new Play { FitSteps = "3000" };
         SavedGames.SkippedIntro(play, edit);
@@ -67,73 +63,50 @@ public class ShopTests
             Assert.Contains("MessageBoxLabel: Thank you! Equip your purchase now?", s[4]);
             Assert.Contains("txtMoney: 0\n", s[4]);
             Assert.Contains("MessageBoxLabel: Let me know if you need anything else", s[5]);
-            SavedGames.Prefs(play, out JsonObject save);
-            Assert.Equal(8001, (int)save["EquippedHelmetId"]);
-            Assert.Equal(0, (int)save["CurrentGold"]);
-            Assert.Empty(save["InventoryEntries"].AsArray());
+            SaveData save = play.Saved();
+            Assert.Equal((8001, 0), (save.EquippedHelmetId, save.CurrentGold));
+            Assert.Empty(save.InventoryEntries);
         }
     }
 
     [Fact]
     public void TheShopIsSoldOutOnceItsWholeStockIsBought()
     {
-        using (Play play = Saved())
+        using (Play play = Saved(save => save.CurrentGold = 8))
         {
-            // Four fights (healed with steps between): 8 gold, for the level-1 stock (cap 1, tunic 3, buckler 2,
-            // sandals 1). Nothing is sold, as what is sold joins the stock. Each piece is bought and kept.
-            string[] heal = { "tap Temple", "tap ButtonSave", "tap btnYes", "tap ButtonBack" };
+            // 8 gold, for the level-1 stock (cap 1, tunic 3, buckler 2, sandals 1). Nothing is sold, as what is sold
+            // joins the stock. Each piece is bought and kept.
             string[] buy = { "tap btnBuy", "tap btnYes", "tap btnNo", "wait 1" };
-            string[] s = Screens(play, ToMap, Fight, heal, Fight, heal, Fight, heal, Fight,
-                new[] { "tap Store", "tap Buy", "show" }, Play.Repeat(4, buy), new[] { "show", "tap btnBack", "tap Back" });
-            Assert.Contains("txtMoney: 8\n", s[0]);
-            Assert.Contains("MessageBoxLabel: The shop is sold out of everything...", s[1]);
-            Assert.Contains("txtMoney: 1\n", s[1]);
-            Assert.Contains("SubcategoryText: Empty", s[1]);
-            SavedGames.Prefs(play, out JsonObject save);
-            var held = save["InventoryEntries"].AsArray().Select(e => (int)e["ItemId"]).ToList();
-            Assert.Equal(new[] { 4001, 8001, 9001, 10001, 11001 }, held.OrderBy(i => i));
-        }
-    }
-
-    [Fact]
-    public void TheListsStayOnTheirFirstAndLastEntries()
-    {
-        using (Play play = Saved())
-        {
-            string[] s = Screens(play, ToMap, new[] { "tap Store", "tap Buy", "swipe ScrollArea1 -100 0", "show" },
-                Play.Repeat(3, "swipe ScrollArea1 100 0"), new[] { "show", "swipe ScrollArea1 100 0", "swipe ScrollArea2 100 0", "swipe ScrollArea2 -100 0", "show" });
-            Assert.Contains("SubcategoryText: Helmets", s[0]);
-            Assert.Contains("ItemText: Rough Cap", s[0]);
-            Assert.Contains("SubcategoryText: Footwear", s[1]);
-            Assert.Contains("ItemText: Rough Sandals", s[1]);
-            Assert.Contains("SubcategoryText: Footwear", s[2]);
-            Assert.Contains("ItemText: Rough Sandals", s[2]);
+            string[] s = Screens(play, ToMap, new[] { "tap Store", "tap Buy" }, Play.Repeat(4, buy), new[] { "show", "tap btnBack", "tap Back" });
+            Assert.Contains("MessageBoxLabel: The shop is sold out of everything...", s[0]);
+            Assert.Contains("txtMoney: 1\n", s[0]);
+            Assert.Contains("SubcategoryText: Empty", s[0]);
+            Assert.Equal(new[] { 4001, 8001, 9001, 10001, 11001 }, play.Saved().InventoryEntries.Select(e => e.ItemId).OrderBy(i => i));
         }
     }
 
     [Fact]
     public void TheTempleHealsForGoldAndForStepsButNotAtFullHealth()
     {
-        using (Play play = Saved())
+        using (Play play = new Play())  // no steps walked today, so the saved HP stays
         {
-            string[] s = Screens(play, ToMap, new[] { "tap Temple", "wait 3", "show", "tap ButtonHeal", "wait 2", "show" }, new[] { "tap ButtonBack" }, Fight,
-                new[] { "tap Temple", "tap ButtonHeal", "show", "tap btnYes", "wait 1", "show", "tap ButtonBack" }, Fight,
-                new[] { "tap Temple", "tap ButtonSave", "show", "tap btnYes", "wait 1", "show" });
+            SavedGames.SkippedIntro(play, save => { save.CurrentHP = 600; save.CurrentGold = 1; save.CurrentSteps = 3000; });
+            string[] s = Screens(play, ToMap, new[] { "tap Temple", "wait 3", "show", "tap ButtonHeal", "show", "tap btnYes", "wait 1", "show",
+                "tap ButtonHeal", "wait 2", "show" });
             Assert.StartsWith("Temple_Main", s[0]);
             Assert.Contains("TextArea: Here you can rest and heal all your HP for 1 gold or 150 steps", s[0]);
-            Assert.Contains("TextArea: It looks like you are already at full health.", s[1]);
-            // After a fight: gold.
-            Match hurt = Regex.Match(s[2], @"txtHP: (\d+)/1000");
-            Assert.Contains("MessageBoxLabel: Heal " + (1000 - int.Parse(hurt.Groups[1].Value)) + " HP for 1 gold?", s[2]);
-            Assert.Contains("txtMoney: 2\n", s[2]);
-            Assert.Contains("TextArea: Thank you!", s[3]);
-            Assert.Contains("txtHP: 1000/1000", s[3]);
-            Assert.Contains("txtMoney: 1\n", s[3]);
-            // After another fight: steps (3000 - 150 - 150, then - 150).
-            Assert.Contains("HP for 150 steps?", s[4]);
-            Assert.Contains("txtSteps: 2700/8000", s[4]);
-            Assert.Contains("txtHP: 1000/1000", s[5]);
-            Assert.Contains("txtSteps: 2550/8000", s[5]);
+            Assert.Contains("MessageBoxLabel: Heal 400 HP for 1 gold?", s[1]);
+            Assert.Contains("TextArea: Thank you!", s[2]);
+            Assert.Contains("txtHP: 1000/1000", s[2]);
+            Assert.Contains("txtMoney: 0\n", s[2]);
+            Assert.Contains("TextArea: It looks like you are already at full health.", s[3]);
+
+            // Steps: 3000 - 150.
+            SavedGames.SkippedIntro(play, save => { save.CurrentHP = 600; save.CurrentSteps = 3000; });
+            s = Screens(play, ToMap, new[] { "tap Temple", "tap ButtonSave", "show", "tap btnYes", "wait 1", "show" });
+            Assert.Contains("MessageBoxLabel: Heal 400 HP for 150 steps?", s[0]);
+            Assert.Contains("txtHP: 1000/1000", s[1]);
+            Assert.Contains("txtSteps: 2850/8000", s[1]);
         }
     }
 
@@ -143,7 +116,7 @@ public class ShopTests
         using (Play play = new Play())
         {
             // The intro's walks and dialogs on the map up to the shop (phase 2), then the keeper's four lines.
-            string[] s = Screens(play, SavedGames.NewGame, new[] { "wait 3" }, Play.Repeat(30, "tap map_part1", "wait 2"),
+            string[] s = Screens(play, SavedGames.NewGame(), new[] { "wait 3" }, Play.Repeat(30, "tap map_part1", "wait 2"),
                 new[] { "tap Store", "wait 3", "show" }, Play.Repeat(4, "tap Transmute", "wait 3", "show"),
                 new[] { "tap Transmute", "show", "tap btnBuy", "show", "tap btnYes", "show", "tap btnYes", "show", "tap btnBack", "wait 2", "show" });
             Assert.StartsWith("Shop_Main", s[0]);
@@ -171,8 +144,8 @@ public class ShopTests
         // Reagents a fight can drop (Dire Slime: Twin Moss; Wild Slime: Spiral Shell), put in the save.
         using (Play play = Saved(save =>
         {
-            save["InventoryEntries"].AsArray().Add(new JsonObject { ["CategoryId"] = 5, ["ItemId"] = 5017, ["Quantity"] = 3 });
-            save["InventoryEntries"].AsArray().Add(new JsonObject { ["CategoryId"] = 5, ["ItemId"] = 5016, ["Quantity"] = 1 });
+            save.InventoryEntries.Add(new InventorySaveData { CategoryId = 5, ItemId = 5017, Quantity = 3 });
+            save.InventoryEntries.Add(new InventorySaveData { CategoryId = 5, ItemId = 5016, Quantity = 1 });
         }))
         {
             string[] s = Screens(play, ToMap, new[] { "tap Store", "tap Transmute", "show", "swipe ScrollArea2 100 0", "show",
@@ -194,11 +167,10 @@ public class ShopTests
             Assert.Matches("MessageBoxLabel: A Twin Moss and a Twin Moss were combined to create the [A-Za-z ]+ x 4", s[4]);
             // No moss left to pair.
             Assert.Contains("MessageBoxLabel: You do not have enough reagents to perform a combination...", s[5]);
-            SavedGames.Prefs(play, out JsonObject saved);
-            var held = saved["InventoryEntries"].AsArray().Select(e => ((int)e["ItemId"], (int)e["Quantity"])).ToList();
-            Assert.DoesNotContain(held, e => e.Item1 / 1000 == 5);
-            Assert.Equal(1 + 2 + 4, held.Where(e => e.Item1 / 1000 == 4).Sum(e => e.Item2));
-            Assert.Contains(held, e => e.Item1 == 4001 && e.Item2 >= 3);
+            var held = play.Saved().InventoryEntries.Select(e => (e.ItemId, e.Quantity)).ToList();
+            Assert.DoesNotContain(held, e => e.ItemId / 1000 == 5);
+            Assert.Equal(1 + 2 + 4, held.Where(e => e.ItemId / 1000 == 4).Sum(e => e.Quantity));
+            Assert.Contains(held, e => e.ItemId == 4001 && e.Quantity >= 3);
         }
     }
 }

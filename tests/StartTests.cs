@@ -13,7 +13,7 @@ public class StartTests
             Assert.DoesNotContain("CONTINUE", first);
 
             // Once a new game is started (a character chosen), the next start continues it.
-            play.Run(SavedGames.NewGame);
+            play.Run(SavedGames.NewGame());
             string next = play.Run("show", "button SceneLoad Go", "show");
             Assert.Contains("scene: _Splash\nButtonText: CONTINUE", next);
             Assert.Contains("scene: _Loading", next);
@@ -32,7 +32,7 @@ public class StartTests
             Assert.Contains("MessageBoxLabel: Warning: In this diffuclty mode, / dying only once will reset the / game!", shows[0]);
             Assert.Contains("MessageBoxLabel: Warning: When playing without steps, you", shows[1]);
             Assert.StartsWith("_Loading", shows[2]);
-            var prefs = SavedGames.Prefs(play, out _);
+            var prefs = SavedGames.Prefs(play);
             Assert.Equal(("3", "0", "False"), ((string)prefs["difficulty"], (string)prefs["stepsetting"], (string)prefs["flash"]));
         }
     }

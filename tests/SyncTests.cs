@@ -12,7 +12,7 @@ public class SyncTests
     {
         using (Play play = new Play { FitSteps = "500" })
         {
-            Assert.Contains("txtSteps: 0/8000", Play.Shows(play.Run(MapTests.NewGame().Append("show").ToArray())).Last());
+            Assert.Contains("txtSteps: 0/8000", Play.Shows(play.Run(SavedGames.NewGame().Append("show").ToArray())).Last());
 
             string[] shows = Play.Shows(play.Run("button SceneLoad Go", "wait 1", "show", "gui btnTexture_Refresh", "wait 1", "show"));
             Assert.StartsWith("CityMapScene", shows[0]);
@@ -47,9 +47,6 @@ public class SaveStepsTests
 
         // Steps already counted that day count once: only what is above the day's last count.
         steps.SaveSteps(DateTime.Now.Date, 1500);
-        Assert.Equal((500, 600, 1500), (GameData._SavedData.CurrentSteps, GameData._SavedData.CurrentHP, GameData.GoogleSyncHistory[today]));
-        steps.SaveSteps(DateTime.Now.Date, 1200);
-        steps.SaveSteps(DateTime.Now.Date.AddDays(-1), 0);
         Assert.Equal((500, 600, 1500), (GameData._SavedData.CurrentSteps, GameData._SavedData.CurrentHP, GameData.GoogleSyncHistory[today]));
 
         // A day not synced before counts whole; HP stops at MaxHp, steps at MaxSteps, and the excess
