@@ -70,7 +70,7 @@ public class HomeTests
             Assert.StartsWith("_MainOptions", s[3]);
             Assert.Contains("MessageBoxLabel: Step Cost cannot be / modified once the game / has started.", s[4]);
             Assert.StartsWith("Home_Main", s[5]);
-            var prefs = SavedGames.Prefs(play);
+            var prefs = play.Prefs();
             Assert.Equal("False", (string)prefs["music"]);
             Assert.Equal("1", (string)prefs["difficulty"]);
             Assert.Equal("2", (string)prefs["stepsetting"]);

@@ -6,6 +6,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 
 public sealed class Play : IDisposable
 {
@@ -61,11 +62,11 @@ public sealed class Play : IDisposable
         File.WriteAllText(PrefsFile, JsonConvert.SerializeObject(all));
     }
 
+    /// <summary>The PlayerPrefs the game saved (key to string).</summary>
+    public JObject Prefs() { return JObject.Parse(File.ReadAllText(PrefsFile)); }
+
     /// <summary>The save data the game wrote.</summary>
-    public SaveData Saved()
-    {
-        return JsonConvert.DeserializeObject<SaveData>(JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(PrefsFile))["save"]);
-    }
+    public SaveData Saved() { return JsonConvert.DeserializeObject<SaveData>((string)Prefs()["save"]); }
 
     public void Dispose() { Directory.Delete(DataPath, true); }
 }

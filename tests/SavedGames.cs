@@ -1,5 +1,5 @@
 // Saves the tests start from, written by the game itself: a new game (THIEF_F) with the intro skipped, made once by
-// a paced run and copied into each test's save folder, and the PlayerPrefs of a Play read back.
+// a paced run and copied into each test's save folder.
 using System;
 using System.IO;
 using System.Linq;
@@ -32,9 +32,6 @@ public static class SavedGames
         prefs["save"] = JsonConvert.SerializeObject(save);
         File.WriteAllText(play.PrefsFile, prefs.ToString());
     }
-
-    /// <summary>The PlayerPrefs the game saved (key to string); the save data itself is Play.Saved.</summary>
-    public static JObject Prefs(Play play) { return JObject.Parse(File.ReadAllText(play.PrefsFile)); }
 
     public static string[] Concat(params string[][] parts) { return parts.SelectMany(p => p).ToArray(); }
 }

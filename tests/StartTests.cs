@@ -32,7 +32,7 @@ public class StartTests
             Assert.Contains("MessageBoxLabel: Warning: In this diffuclty mode, / dying only once will reset the / game!", shows[0]);
             Assert.Contains("MessageBoxLabel: Warning: When playing without steps, you", shows[1]);
             Assert.StartsWith("_Loading", shows[2]);
-            var prefs = SavedGames.Prefs(play);
+            var prefs = play.Prefs();
             Assert.Equal(("3", "0", "False"), ((string)prefs["difficulty"], (string)prefs["stepsetting"], (string)prefs["flash"]));
         }
     }
