@@ -15,8 +15,8 @@ public static partial class SceneTable
         foreach (string id in new[] { "Store", "Home", "Temple", "Cavern" })
             Make(id, typeof(BoxCollider2D), typeof(CityMapButtonInput)).GetComponent<CityMapButtonInput>().buttonId = id;
         // The nine areas and the level nodes 1-291 under them, their encounter levels rising from 1 to 50 and a boss on
-        // each area's last node. An area's first node and the camera height that shows it
-        // (4 units above the node) follow the thresholds of the area music, battle backgrounds and MaxY floor.
+        // each area's last node. An area's first node and the camera height that shows it (4 units above the node)
+        // follow the thresholds of the area music, battle backgrounds and MaxY floor.
         string[] areas = { "Plains", "Forest", "Caverns", "Mines", "Keep", "Glacier", "Desert", "Volcano", "Lair" };
         int[] firstId = { 1, 26, 64, 79, 110, 138, 174, 214, 266, 292 };
         float[] cameraY = { -3f, -16f, -31.6f, -41.6f, -50.8f, -63f, -82.3f, -106f, -130.5f, -148.8f };
