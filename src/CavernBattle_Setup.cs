@@ -1639,9 +1639,9 @@ public class CavernBattle_Setup : MonoBehaviour
 			{
 				DamageReceived *= 2;
 			}
-			// DefModifier scales the HP actually lost. The log line below reports DamageReceived
+			// DefModifier divides the HP actually lost. The log line below reports DamageReceived
 			// before that scaling.
-			GameData._SavedData.CurrentHP -= (int)Math.Round((double)(DamageReceived * DefModifier), 0);
+			GameData._SavedData.CurrentHP -= (int)Math.Round((double)(DamageReceived / DefModifier), 0);
 			SfxPlayer.Instance.PlayTrack("Sound/Sfx/Hurt_" + GameData.RNG.Next(1, 4));
 			// HP is floored at 0, so the HP bar's pct never drops below 0.
 			if (GameData._SavedData.CurrentHP < 0)
@@ -2366,11 +2366,11 @@ public class CavernBattle_Setup : MonoBehaviour
 			GameData.TimeSynched = DateTime.Now;
 			if (GameData.CurrentEncounterIsBoss || GameData.CurrentEncounterIsMiniBoss)
 			{
-				SfxPlayer.Instance.PlayTrack("Sound/Sfx/Monster_Dead");
+				SfxPlayer.Instance.PlayTrack("Sound/Sfx/Boss_Dead");
 			}
 			else
 			{
-				SfxPlayer.Instance.PlayTrack("Sound/Sfx/Boss_Dead");
+				SfxPlayer.Instance.PlayTrack("Sound/Sfx/Monster_Dead");
 			}
 			// In a chained fight the next monster takes over. isBattleDone holds the ATB still
 			// during the one second pause and is cleared afterwards. The player recovers 10% of

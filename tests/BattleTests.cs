@@ -337,7 +337,7 @@ public class BattleRuleTests : IDisposable
     }
 
     [Fact]
-    public void AnEmptySpellCannotBePickedAndAStrengthTonicRaisesTheAttack()
+    public void AnEmptySpellCannotBePickedAndTonicsRaiseTheAttackAndTheDefense()
     {
         Battle(items: new[] { (4003, 1) });
         int attack = GameData.Attack;
@@ -359,5 +359,16 @@ public class BattleRuleTests : IDisposable
         Tap("btnAttack");
         Assert.Equal("Attacked for " + (int)(attack * 1.15f) + " damage", Line(1));
         Assert.Empty(GameData.CharacterInventory.ItemQuantities);
+
+        // A stone tonic: a blow takes 15% less HP than the damage it reports.
+        Battle(attackSpeed: 0.5f, items: new[] { (4007, 1) }).Damage = 100;
+        dice.Roll = 99;
+        Wait(2);
+        Tap("btnItem");
+        Tap("BtnDef");
+        int hp = GameData._SavedData.CurrentHP;
+        Wait(0.85f);
+        int blow = int.Parse(System.Text.RegularExpressions.Regex.Match(Line(1), @"^Got hit for (\d+) damage$").Groups[1].Value);
+        Assert.Equal(hp - (int)Math.Round(blow / 1.15f), GameData._SavedData.CurrentHP);
     }
 }
