@@ -772,8 +772,7 @@ public class ShopBrowseSetup : MonoBehaviour
             GameData.CharacterInventory.Remove(selectedItem as Item, 1);
 
 
-            // Subcategories without a slot fall through every case. The item is then removed from
-            // the inventory but not equipped.
+            // Subcategories without a slot go back to the inventory, unequipped.
             switch ((selectedSubCategory as Subcategory).Id)
             {
 
@@ -816,6 +815,9 @@ public class ShopBrowseSetup : MonoBehaviour
                         this.ItemJustRemoved = GameData.EquippedWeapon;
                     }
                     GameData.EquippedWeapon = (Weapon)selectedItem;
+                    break;
+                default:
+                    GameData.CharacterInventory.Add(selectedItem as Item, 1);
                     break;
 
             }

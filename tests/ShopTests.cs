@@ -49,7 +49,8 @@ public class ShopTests
         {
             string[] s = Screens(play, ToMap, new[] { "tap Store", "tap Buy", "show", "tap btnBuy", "show", "wait 1", "show", "tap btnBack" },
                 new[] { "tap Sell", "tap btnSell", "tap btnYes", "wait 1", "tap btnBack" },
-                new[] { "tap Buy", "tap btnBuy", "show", "tap btnYes", "show", "tap btnYes", "show", "wait 1", "tap btnBack", "tap Back" });
+                new[] { "tap Buy", "tap btnBuy", "show", "tap btnYes", "show", "tap btnYes", "show", "wait 1" },
+                Play.Repeat(3, "swipe ScrollArea1 100 0"), new[] { "show", "tap btnBuy", "tap btnYes", "tap btnYes", "wait 1", "tap btnBack", "tap Back" });
             Assert.Contains("ItemText: Rough Cap", s[0]);
             Assert.Contains("CostLabel: 1 $", s[0]);
             Assert.Contains("text3: 7 (+7)", s[0]);
@@ -63,9 +64,11 @@ public class ShopTests
             Assert.Contains("MessageBoxLabel: Thank you! Equip your purchase now?", s[4]);
             Assert.Contains("txtMoney: 0\n", s[4]);
             Assert.Contains("MessageBoxLabel: Let me know if you need anything else", s[5]);
+            // The sold potion, bought back for 0$: equipping it now keeps it, as it has no slot.
+            Assert.Contains("ItemText: Health Potion", s[6]);
             SaveData save = play.Saved();
             Assert.Equal((8001, 0), (save.EquippedHelmetId, save.CurrentGold));
-            Assert.Empty(save.InventoryEntries);
+            Assert.Equal(new[] { (4001, 1) }, save.InventoryEntries.Select(e => (e.ItemId, e.Quantity)));
         }
     }
 
