@@ -25,7 +25,7 @@ public class Options_Setup : MonoBehaviour {
 		} else {
 			GameObject.Find(buttonName).GetComponent<SpriteRenderer>().color = new Color(.15f, .15f, .15f, 1f);
 			GameObject.Find(buttonName).GetComponent<BoxCollider2D>().enabled = true;
-			GameObject.Find(textName).GetComponent<GUIText>().color = Color.black;
+			GameObject.Find(textName).GetComponent<GUIText>().color = Color.white;
 		}
 	}
 

@@ -93,6 +93,21 @@ public class RuleTests
 public class EngineRuleTests
 {
     [Fact]
+    public void TheOptionsLabelTheChosenSettingDarkOnWhiteAndTheOthersLightOnDark()
+    {
+        Engine.Reset();
+        Engine.Paced = false;
+        SceneTable.Register();
+        new GameObject("MusicPlayer").AddComponent<AudioSource>().gameObject.AddComponent<MusicPlayer>();
+        GameData.SoundEnabled = true;
+        Engine.Start("_MainOptions");
+        Engine.Frame();
+        Color Label(string name) { return GameObject.Find(name).GetComponent<GUIText>().color; }
+        Assert.Equal((Color.black, Color.white), (Label("TextSfxOn"), Label("TextSfxOff")));
+        Engine.Reset();
+    }
+
+    [Fact]
     public void DialogTypesOnCompletesOnActionIsDoneOnlyPastTheLastLineThenLoadsTheScreen()
     {
         Engine.Reset();
