@@ -502,9 +502,9 @@ public class SaveDataManager : MonoBehaviour
             PlayerPrefs.SetString("googleSyncv2", GameData.GoogleSyncHistory.Serialize());
             PlayerPrefs.SetString("timeSynched", GameData.TimeSynched.ToString());
         }
-        catch (Exception)
+        catch (Exception ex)
         {
-            
+            Debug.LogError(ex);
         }
     }
 
@@ -640,9 +640,9 @@ public class SaveDataManager : MonoBehaviour
                 PlayerPrefs.SetString("timeSynched", GameData.TimeSynched.ToString());
             }
         }
-        catch (System.Exception)
+        catch (System.Exception ex)
         {
-            
+            Debug.LogError(ex);
         }
         
     }

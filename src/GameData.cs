@@ -152,6 +152,7 @@ public class GameData : MonoBehaviour
         GameData.EquippedHelmet = null;
         GameData.EquippedBodyArmor = null;
         GameData.EquippedFootwear = null;
+        GameData.EquippedRelic = null;
 		GameData._SavedData.SelectedCharacter = string.Empty;
         GameData._SavedData.LastCompletedLevelId = 0;
         GameData._SavedData.LastCompletedLevelLevel = 0;

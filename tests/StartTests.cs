@@ -17,6 +17,12 @@ public class StartTests
             string next = play.Run("show", "button SceneLoad Go", "show");
             Assert.Contains("scene: _Splash\nButtonText: CONTINUE", next);
             Assert.Contains("scene: _Loading", next);
+
+            // A sync time written in another phone's date format stops the load, which says so.
+            var prefs = play.Prefs();
+            prefs["timeSynched"] = "31/12/2026 10:00:00";
+            System.IO.File.WriteAllText(play.PrefsFile, prefs.ToString());
+            Assert.Contains("System.FormatException", play.Run("button SceneLoad Go"));
         }
     }
 
