@@ -167,6 +167,7 @@ public class sync : MonoBehaviour
             {
                 if (poppedup)
                 {
+                    poppedup = false;
                     this.CityMapScreen.HidePopup();
                 }
 
@@ -254,6 +255,12 @@ public class sync : MonoBehaviour
                     {
                         GetSteps();
                     }
+                }
+                else
+                {
+                    // The loading screen asks again, and shows the error once its tries run out.
+                    StartgameOnsync = false;
+                    SceneManager.LoadScene("_Loading");
                 }
             }
             else
