@@ -362,11 +362,10 @@ public class BadEnding : MonoBehaviour {
 				Rect nameTagSize= new Rect(Screen.width*.05f, Screen.height*.95f, Screen.width*.19f, Screen.height*.03f);
 				Rect dialogElipsisSize= new Rect(Screen.width*.9f, Screen.height*.95f, Screen.width*.1f, Screen.height*.1f);
 				GUI.Label(dialogTextSize, DialogBoxHud.CurrentTextToDisplay, dialogTextStyle);
-				// Names that hold a line break are always drawn small at the right-side name
-				// position, even for a left-side speaker. Names longer than 10 characters use the
-				// small style at their usual place.
+				// Names that hold a line break are drawn small and a little higher. Names longer
+				// than 10 characters use the small style at their usual place.
 				if (DialogBoxHud.CurrentNameTagToDisplay.Contains("\n")) {
-					nameTagSize = new Rect (Screen.width * .75f, Screen.height * .945f, Screen.width * .21f, Screen.height * .03f);
+					nameTagSize = new Rect (Screen.width * .05f, Screen.height * .945f, Screen.width * .19f, Screen.height * .03f);
 					GUI.Label (nameTagSize, DialogBoxHud.CurrentNameTagToDisplay, nameTagTextStyleSmall);
 				} else if (DialogBoxHud.CurrentNameTagToDisplay.Length > 10) {
 					GUI.Label (nameTagSize, DialogBoxHud.CurrentNameTagToDisplay, nameTagTextStyleSmall);

@@ -30,6 +30,7 @@ public class BattlePopup : MonoBehaviour
 
         GameObject popup = Instantiate(prefab, pos, Quaternion.identity);
         popup.transform.parent = transform;
+        AtivePopups.Add(popup);
         // Each popup removes itself after 1.5 seconds.
         Destroy(popup, 1.5f);
     }

@@ -1425,7 +1425,7 @@ public class CityMapScreenSetup : MonoBehaviour {
 				// A name with a line break, or one over 10 characters, uses the smaller name
 				// style.
 				if (DialogBoxHud.CurrentNameTagToDisplay.Contains ("\n")) {
-					nameText = new Rect (Screen.width * 0.75f, Screen.height * 0.945f, Screen.width * 0.21f, Screen.height * 0.03f);
+					nameText = new Rect (Screen.width * 0.05f, Screen.height * 0.945f, Screen.width * 0.19f, Screen.height * 0.03f);
 					GUI.Label (nameText, DialogBoxHud.CurrentNameTagToDisplay, nameTagTextStyleSmall);
 				}else if (DialogBoxHud.CurrentNameTagToDisplay.Length > 10) {
 					GUI.Label (nameText, DialogBoxHud.CurrentNameTagToDisplay, nameTagTextStyleSmall);

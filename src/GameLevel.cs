@@ -463,11 +463,10 @@ public class GameLevel : MonoBehaviour {
                 }
             }
             
-            // When the attribute is present the name shows as "???" whatever its value, even
-            // "False". The parsed flag is only stored in a local.
+            // When the attribute is true the name shows as "???".
             if (big.Attributes["hidename"] != null) {
                 hidename = Convert.ToBoolean(big.Attributes["hidename"].Value);
-                who = "???";
+                if (hidename) who = "???";
             }
             
             // Get the text that will be displayed.

@@ -495,7 +495,7 @@ public class GoodEnding : MonoBehaviour
                 // slightly higher rect so both lines fit.
                 if (DialogBoxHud.CurrentNameTagToDisplay.Contains("\n"))
                 {
-                    nameTagRect = new Rect(Screen.width * 0.75f, Screen.height * 0.945f, Screen.width * 0.21f, Screen.height * 0.03f);
+                    nameTagRect = new Rect(Screen.width * 0.05f, Screen.height * 0.945f, Screen.width * 0.19f, Screen.height * 0.03f);
                     GUI.Label(nameTagRect, DialogBoxHud.CurrentNameTagToDisplay, nameTagTextStyleSmall);
                 }
                 else if (DialogBoxHud.CurrentNameTagToDisplay.Length > 10)

@@ -672,9 +672,9 @@ public class ShopBrowseSetup : MonoBehaviour
 
 
         subcategoryLabel.text = "Empty";
-        itemLabel.text = "Empty";
 
         ShowMessageBox("Your inventory is empty and have nothing to sell...", true, true, false, false, false, 0, string.Empty);
+        itemLabel.text = "Empty";
 
         // This raises the back button above the grey overlay and recolors it, because it is the
         // only way out of this state.
@@ -706,8 +706,8 @@ public class ShopBrowseSetup : MonoBehaviour
         itemMenu.selectedIndex = 0;
 
         subcategoryLabel.text = "Empty";
-        itemLabel.text = "Empty";
         ShowMessageBox("The shop is sold out of everything...", true, true, false, false, false, 0, string.Empty);
+        itemLabel.text = "Empty";
         btnBackRenderer.sortingOrder = 7;
         backText.color = Color.blue;
     }

@@ -480,7 +480,7 @@ public class ShopTransmuteSetup : MonoBehaviour
 
         // Yes and No are shown with the result, then No is hidden below so Yes alone dismisses the
         // message.
-        ShowMessageBox(messageBoxText, false, false, true, true, true, 0f, string.Empty);
+        ShowMessageBox(messageBoxText, false, false, true, true);
 
         this.btnNoCollider.enabled = false;
         this.btnNoRenderer.enabled = false;
@@ -510,9 +510,9 @@ public class ShopTransmuteSetup : MonoBehaviour
         this.reagentMenu2.selectedIndex = 0;
 
         this.reagent1Label.text = "Empty";
-        this.reagent2Label.text = "Empty";
 
         ShowMessageBox("You do not have enough reagents to perform a combination...", true, true, false, false);
+        this.reagent2Label.text = "Empty";
 
         // Buy and back stay enabled so the player can still leave. The back text is re-coloured
         // after ShowMessageBox greyed it.
