@@ -235,6 +235,8 @@ public class BattleRuleTests : IDisposable
     static void Tap(string name) { Touch(name); Engine.Frame(); }
 
     static string Line(int i) { return GameObject.Find("BattleText" + i).GetComponent<GUIText>().text.Replace("\n", " "); }
+    /// <summary>The damage the last line reports the monster dealt.</summary>
+    static int Blow() { return int.Parse(System.Text.RegularExpressions.Regex.Match(Line(1), @"^Got hit for (\d+) damage$").Groups[1].Value); }
     static string Count(string name) { return GameObject.Find("count" + name).GetComponent<GUIText>().text; }
 
     [Fact]
@@ -276,7 +278,7 @@ public class BattleRuleTests : IDisposable
         monster.Damage = 100;
         dice.Roll = 99;
         Wait(1);
-        int blow = int.Parse(System.Text.RegularExpressions.Regex.Match(Line(1), @"^Got hit for (\d+) damage$").Groups[1].Value);
+        int blow = Blow();
         Assert.InRange(blow, 1, 100);  // less the hero's defense
         Assert.Equal(1000 - blow, GameData._SavedData.CurrentHP);
 
@@ -368,7 +370,7 @@ public class BattleRuleTests : IDisposable
         Tap("BtnDef");
         int hp = GameData._SavedData.CurrentHP;
         Wait(0.85f);
-        int blow = int.Parse(System.Text.RegularExpressions.Regex.Match(Line(1), @"^Got hit for (\d+) damage$").Groups[1].Value);
+        int blow = Blow();
         Assert.Equal(hp - (int)Math.Round(blow / 1.15f), GameData._SavedData.CurrentHP);
     }
 }
