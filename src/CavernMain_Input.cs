@@ -84,11 +84,11 @@ public class CavernMain_Input : MonoBehaviour {
 
                     // StepSetting 0 leaves the step cost out of the prompt text; any other value
                     // shows it.
-                    setupScript.ShowMessageBox(w.ToString("Fight a monster between level ", embLowRange, " and ", embHighRange, "?"));
+                    setupScript.ShowMessageBox(DialogText.ToString("Fight a monster between level ", embLowRange, " and ", embHighRange, "?"));
 
                 } else {
 
-                    setupScript.ShowMessageBox(w.ToString("Fight a monster between level ", embLowRange, " and ", embHighRange, " for ", GameData.StepsForNextBattle(GameData._SavedData.CurrentLevel), " steps?"));
+                    setupScript.ShowMessageBox(DialogText.ToString("Fight a monster between level ", embLowRange, " and ", embHighRange, " for ", GameData.StepsForNextBattle(GameData._SavedData.CurrentLevel), " steps?"));
 
                 }
 
@@ -96,7 +96,7 @@ public class CavernMain_Input : MonoBehaviour {
 
                 // Shortfall uses the player's level cost, which can differ from the cost the check
                 // above used; in that case the shortfall shown can be zero or negative.
-                setupScript.ShowMessageBox(w.ToString("You need ", GameData.StepsForNextBattle(GameData._SavedData.CurrentLevel) - GameData._SavedData.CurrentSteps, " more steps before you can fight this monster"));
+                setupScript.ShowMessageBox(DialogText.ToString("You need ", GameData.StepsForNextBattle(GameData._SavedData.CurrentLevel) - GameData._SavedData.CurrentSteps, " more steps before you can fight this monster"));
 
             }
 
@@ -111,17 +111,17 @@ public class CavernMain_Input : MonoBehaviour {
 
                 if (GameData.StepSetting == 0) {
 
-                    setupScript.ShowMessageBox(w.ToString("Fight a monster between level ", verEasyLowRange, " and ", verEasyHighRange, "?"));
+                    setupScript.ShowMessageBox(DialogText.ToString("Fight a monster between level ", verEasyLowRange, " and ", verEasyHighRange, "?"));
 
                 } else {
 
-                    setupScript.ShowMessageBox(w.ToString("Fight a monster between level ", verEasyLowRange, " and ", verEasyHighRange, " for ", GameData.StepsForNextBattle(GameData._SavedData.CurrentLevel), " steps?"));
+                    setupScript.ShowMessageBox(DialogText.ToString("Fight a monster between level ", verEasyLowRange, " and ", verEasyHighRange, " for ", GameData.StepsForNextBattle(GameData._SavedData.CurrentLevel), " steps?"));
 
                 }
 
             } else {
 
-                setupScript.ShowMessageBox(w.ToString("You need ", GameData.StepsForNextBattle(GameData._SavedData.CurrentLevel) - GameData._SavedData.CurrentSteps, " more steps before you can fight this monster"));
+                setupScript.ShowMessageBox(DialogText.ToString("You need ", GameData.StepsForNextBattle(GameData._SavedData.CurrentLevel) - GameData._SavedData.CurrentSteps, " more steps before you can fight this monster"));
 
             }
 
@@ -136,17 +136,17 @@ public class CavernMain_Input : MonoBehaviour {
 
                 if (GameData.StepSetting == 0) {
 
-                    setupScript.ShowMessageBox(w.ToString("Fight a monster between level ", easyLowRange, " and ", easyHighRange, "?"));
+                    setupScript.ShowMessageBox(DialogText.ToString("Fight a monster between level ", easyLowRange, " and ", easyHighRange, "?"));
 
                 } else {
 
-                    setupScript.ShowMessageBox(w.ToString("Fight a monster between level ", easyLowRange, " and ", easyHighRange, " for ", GameData.StepsForNextBattle(GameData._SavedData.CurrentLevel), " steps?"));
+                    setupScript.ShowMessageBox(DialogText.ToString("Fight a monster between level ", easyLowRange, " and ", easyHighRange, " for ", GameData.StepsForNextBattle(GameData._SavedData.CurrentLevel), " steps?"));
 
                 }
 
             } else {
 
-                setupScript.ShowMessageBox(w.ToString("You need ", GameData.StepsForNextBattle(GameData._SavedData.CurrentLevel) - GameData._SavedData.CurrentSteps, " more steps before you can fight this monster"));
+                setupScript.ShowMessageBox(DialogText.ToString("You need ", GameData.StepsForNextBattle(GameData._SavedData.CurrentLevel) - GameData._SavedData.CurrentSteps, " more steps before you can fight this monster"));
 
             }
 
@@ -162,14 +162,14 @@ public class CavernMain_Input : MonoBehaviour {
 
                 SfxPlayer.Instance.PlayMenuBeep();
 
-                setupScript.ShowMessageBox(w.ToString("Ready for a fight?"));
+                setupScript.ShowMessageBox(DialogText.ToString("Ready for a fight?"));
 
             //Intro fight with Jazak not equipping his new weapon
             } else if (GameData.IntroPhase == 10) {
 
                 SfxPlayer.Instance.PlayNoBeep();
 
-                setupScript.MakeShopOwnerTalk(new List<string>(w.ToList(
+                setupScript.MakeShopOwnerTalk(new List<string>(DialogText.ToList(
                     "Now is not the time to fight, go back home and equip your new weapon!"
                 )));
 
@@ -178,7 +178,7 @@ public class CavernMain_Input : MonoBehaviour {
 
                 SfxPlayer.Instance.PlayNoBeep();
 
-                setupScript.MakeShopOwnerTalk(new List<string>(w.ToList(
+                setupScript.MakeShopOwnerTalk(new List<string>(DialogText.ToList(
                     "Just go...  You are not worth my time"
                 )));
 
@@ -189,11 +189,11 @@ public class CavernMain_Input : MonoBehaviour {
 
                 if (GameData.StepSetting == 0) {
 
-                    setupScript.ShowMessageBox(w.ToString("Fight a level ", GameData.CurrentEncounterLevel, " monster?"));
+                    setupScript.ShowMessageBox(DialogText.ToString("Fight a level ", GameData.CurrentEncounterLevel, " monster?"));
 
                 } else {
 
-                    setupScript.ShowMessageBox(w.ToString("Fight a level ", GameData.CurrentEncounterLevel, " monster for ", GameData.StepsForNextBattle(GameData._SavedData.CurrentLevel), " steps?"));
+                    setupScript.ShowMessageBox(DialogText.ToString("Fight a level ", GameData.CurrentEncounterLevel, " monster for ", GameData.StepsForNextBattle(GameData._SavedData.CurrentLevel), " steps?"));
 
                 }
 
@@ -202,7 +202,7 @@ public class CavernMain_Input : MonoBehaviour {
 
                 SfxPlayer.Instance.PlayNoBeep();
 
-                setupScript.ShowMessageBox(w.ToString("You need ", GameData.StepsForNextBattle(GameData._SavedData.CurrentLevel) - GameData._SavedData.CurrentSteps, " more steps before you can fight this monster"));
+                setupScript.ShowMessageBox(DialogText.ToString("You need ", GameData.StepsForNextBattle(GameData._SavedData.CurrentLevel) - GameData._SavedData.CurrentSteps, " more steps before you can fight this monster"));
 
             }
 
@@ -218,7 +218,7 @@ public class CavernMain_Input : MonoBehaviour {
 
                 setupScript.HideMessageBox();
 
-                setupScript.MakeShopOwnerTalk(new List<string>(w.ToList(
+                setupScript.MakeShopOwnerTalk(new List<string>(DialogText.ToList(
                     "We need some one to find Jazak! Train with me.",
                     "(Tap on \"Normal\" to beat a monster)"
                 )));
@@ -240,7 +240,7 @@ public class CavernMain_Input : MonoBehaviour {
 
                 setupScript.HideMessageBox();
 
-                setupScript.MakeShopOwnerTalk(new List<string>(w.ToList(
+                setupScript.MakeShopOwnerTalk(new List<string>(DialogText.ToList(
                     "Come back if you change your mind..."
                 )));
 
@@ -287,7 +287,7 @@ public class CavernMain_Input : MonoBehaviour {
                 // In phase 9 the player cannot leave; Back only repeats the hint to fight.
                 SfxPlayer.Instance.PlayNoBeep();
 
-                setupScript.MakeShopOwnerTalk(new List<string>(w.ToList(
+                setupScript.MakeShopOwnerTalk(new List<string>(DialogText.ToList(
                     "We need some one to find Jazak! Train with me.",
                     "(Tap on \"Normal\" to beat a monster)"
                 )));

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 /// <summary>
 /// Short string helpers for the dialog texts.
 /// </summary>
-public static class w
+public static class DialogText
 {
 	/// <summary>
 	/// Joins the parts with no separator; the spaces are in the literals.
