@@ -1,5 +1,5 @@
-// The battle jobs through the player, each from a saved game: a map level fought and won (#8), the battle actions
-// (#9), training in the arena (#10), a level up (#11), passing out and the hardcore game over (#12). Then the battle
+// The battle jobs through the player, each from a saved game: a map level fought and won, the battle actions,
+// training in the arena, a level up, passing out and the hardcore game over. Then the battle
 // rules they rest on, in-process on the player's Cavern_Battle scene with the dice scripted (BattleRuleTests).
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Jobs #22 and #23: the crown fight after level 291 and the two endings, played through to the map at level 290.
+// The crown fight after level 291 and the two endings, played through to the map at level 290.
 // Reaching level 291 honestly takes the whole game, so each test starts from a save the game wrote (a new game with
 // the intro skipped) edited to the state of a hero who has finished level 290: LastCompletedLevelId 290, level 99
 // and full HP so the level-291 boss (the Demon King) can be beaten. From there the player does the rest: node 291,

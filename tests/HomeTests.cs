@@ -1,5 +1,5 @@
-// Jobs #4 (a new game with the chosen class), #17 (equip and unequip), #19 (options from the house) and #21 (reset
-// the save), played through the player; then the equip screen's rules.
+// A new game with the chosen class, equipping and unequipping, the options from the house and resetting the save,
+// played through the player; then the equip screen's rules.
 using Xunit;
 
 public class HomeTests

@@ -1,5 +1,5 @@
-// The map scene's jobs through the player: loading (#3), skip intro (#6), continue (#20), scroll and
-// navigation (#24), music and sound (#25), the tutorial played (#5) and failed (#7).
+// The map scene's jobs through the player: loading, skip intro, continue, scroll and navigation, music and sound,
+// the tutorial played and failed.
 using System.Collections.Generic;
 using System.Linq;
 using Xunit;

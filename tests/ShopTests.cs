@@ -1,4 +1,4 @@
-// Jobs #13 (buy), #14 (sell), #15 (combine) and #16 (heal at the temple), and the keepers' dialogs, played through
+// Buying, selling, combining and healing at the temple, and the keepers' dialogs, played through
 // the player: from the skipped-intro save (0 gold, one Health Potion, the club on; the device walked 3000 steps
 // today) or, for the combine, from a new game's tutorial. Then the rules they rest on.
 using System.Linq;

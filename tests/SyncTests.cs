@@ -1,4 +1,4 @@
-// Step sync (#18): through the player, and the rules of sync.SaveSteps.
+// Step sync: through the player, and the rules of sync.SaveSteps.
 using System;
 using System.Collections.Generic;
 using System.Linq;
