@@ -6,7 +6,7 @@ CREATE TABLE tbl_ItemCategory (PKey INTEGER PRIMARY KEY, Name TEXT NOT NULL, Spr
 CREATE TABLE tbl_Items (PKey INTEGER PRIMARY KEY, CategoryId INTEGER NOT NULL, Name TEXT NOT NULL, Description TEXT, CharacterLevelRequired INTEGER NOT NULL, SpritePath TEXT NOT NULL, Modifier REAL, Modifier2 INTEGER);
 CREATE TABLE tbl_monsters (id INTEGER PRIMARY KEY, level INTEGER NOT NULL, name TEXT NOT NULL, sprite TEXT NOT NULL, isBoss INTEGER NOT NULL, itemdrop INTEGER);
 
--- PKey = the ItemCategory enum value (src/ITEMCATEGORY.cs), ParentCategory = its [ParentCategory].
+-- PKey = the ItemCategory enum value (src/ItemCategory.cs), ParentCategory = its [ParentCategory].
 INSERT INTO tbl_ItemCategory (PKey, Name, SpritePath, ParentCategory) VALUES
 (0, 'Equipment', 'Graphics/Categories/Equipment', -1),
 (1, 'Items', 'Graphics/Categories/Items', -1),
