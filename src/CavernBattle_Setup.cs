@@ -241,47 +241,47 @@ public class CavernBattle_Setup : MonoBehaviour
 		// ShowVictoryScreen later activates it through this reference.
 		VictoryPanel = GameObject.Find("VictoryFrame");
 		VictoryPanel.SetActive(false);
-		GameObject debugButton1 = GameObject.Find("ButtonMode1");
-		GameObject debugButton2 = GameObject.Find("ButtonMode2");
-		GameObject debugButton3 = GameObject.Find("ButtonMode3");
-		GameObject debugButton4 = GameObject.Find("ButtonMode4");
+		GameObject buttonMode1 = GameObject.Find("ButtonMode1");
+		GameObject buttonMode2 = GameObject.Find("ButtonMode2");
+		GameObject buttonMode3 = GameObject.Find("ButtonMode3");
+		GameObject buttonMode4 = GameObject.Find("ButtonMode4");
 		// Exactly one of the four ButtonMode layouts stays active. Tutorial, training and scripted
 		// fights always get the first one. Otherwise the highest unlocked level threshold decides:
 		// defend, then item, then run.
 		if (GameData.IntroPhase > 0 || GameData.ShouldLose || GameData.CrownFight)
 		{
-			debugButton1.SetActive(true);
-			debugButton2.SetActive(false);
-			debugButton3.SetActive(false);
-			debugButton4.SetActive(false);
+			buttonMode1.SetActive(true);
+			buttonMode2.SetActive(false);
+			buttonMode3.SetActive(false);
+			buttonMode4.SetActive(false);
 		}
 		else if (GameData._SavedData.LastCompletedLevelId >= GameData._LEVEL_DEFEND_IS_AVAILABLE)
 		{
-			debugButton1.SetActive(false);
-			debugButton2.SetActive(false);
-			debugButton3.SetActive(false);
-			debugButton4.SetActive(true);
+			buttonMode1.SetActive(false);
+			buttonMode2.SetActive(false);
+			buttonMode3.SetActive(false);
+			buttonMode4.SetActive(true);
 		}
 		else if (GameData._SavedData.LastCompletedLevelId >= GameData._LEVEL_ITEM_IS_AVAILABLE)
 		{
-			debugButton1.SetActive(false);
-			debugButton2.SetActive(false);
-			debugButton3.SetActive(true);
-			debugButton4.SetActive(false);
+			buttonMode1.SetActive(false);
+			buttonMode2.SetActive(false);
+			buttonMode3.SetActive(true);
+			buttonMode4.SetActive(false);
 		}
 		else if (GameData._SavedData.LastCompletedLevelId >= GameData._LEVEL_RUN_IS_AVAILABLE)
 		{
-			debugButton1.SetActive(false);
-			debugButton2.SetActive(true);
-			debugButton3.SetActive(false);
-			debugButton4.SetActive(false);
+			buttonMode1.SetActive(false);
+			buttonMode2.SetActive(true);
+			buttonMode3.SetActive(false);
+			buttonMode4.SetActive(false);
 		}
 		else
 		{
-			debugButton1.SetActive(true);
-			debugButton2.SetActive(false);
-			debugButton3.SetActive(false);
-			debugButton4.SetActive(false);
+			buttonMode1.SetActive(true);
+			buttonMode2.SetActive(false);
+			buttonMode3.SetActive(false);
+			buttonMode4.SetActive(false);
 		}
 		// Cleared at the start, so only a win or a training loss in this scene sets it again.
 		GameData.WonLastFight = false;
@@ -349,10 +349,9 @@ public class CavernBattle_Setup : MonoBehaviour
 
 		if (!GameData.CrownFight)
 		{
-			// True for ordinary encounters despite its name. The intro text and the victory text
-			// pass it and its negation to PrettyPrint the same way.
-			bool IsBoss = !GameData.CurrentEncounterIsBoss && !GameData.CurrentEncounterIsMiniBoss;
-			AddText(StringFormatter.PrettyPrint(monster.Name, !IsBoss, IsBoss, true) + " appears!");
+			// The intro text and the victory text pass it and its negation to PrettyPrint the same way.
+			bool isOrdinaryEncounter = !GameData.CurrentEncounterIsBoss && !GameData.CurrentEncounterIsMiniBoss;
+			AddText(StringFormatter.PrettyPrint(monster.Name, !isOrdinaryEncounter, isOrdinaryEncounter, true) + " appears!");
 		}
 		else
 		{
@@ -615,7 +614,7 @@ public class CavernBattle_Setup : MonoBehaviour
 	/// stays visible. With 10 frames, 5% HP gives max(1, 0-1) = 1. A pct above 1 would index past
 	/// the end; the shown code keeps CurrentHP at or below MaxHp.
 	/// </summary>
-	private Sprite GetHpprite(float pct)
+	private Sprite GetHpSprite(float pct)
 	{
 		var steps = hpSprites.Length;
 		var index = Math.Max(1, ((int)(steps * pct))-1);
@@ -1301,13 +1300,13 @@ public class CavernBattle_Setup : MonoBehaviour
 
 	private void UpdateCharacterHpBar()
 	{
-		characterHpBar.sprite = GetHpprite((float)GameData._SavedData.CurrentHP / (float)GameData.MaxHp);
+		characterHpBar.sprite = GetHpSprite((float)GameData._SavedData.CurrentHP / (float)GameData.MaxHp);
 		currentHpLabel.text = "" + GameData._SavedData.CurrentHP + " / " + GameData.MaxHp;
 	}
 
 	private void UpdateEnemyHpBar()
 	{
-		monsterHpBar.sprite = GetHpprite((float)currentEnemyHp / (float)monster.MaxHp);
+		monsterHpBar.sprite = GetHpSprite((float)currentEnemyHp / (float)monster.MaxHp);
 	}
 
 	/// <summary>
@@ -1378,7 +1377,7 @@ public class CavernBattle_Setup : MonoBehaviour
 			}
 			if (GameData.ShouldLose)
 			{
-				DamageOutput = (int)(DamageOutput / 4);
+				DamageOutput = DamageOutput / 4;
 			}
 			else if (GameData.CrownFight)
 			{
@@ -1390,23 +1389,22 @@ public class CavernBattle_Setup : MonoBehaviour
 			// Difficulties outside 0 to 3 keep the damage unchanged.
 			switch (GameData.Difficulty)
 			{
-				case 0:
+				case (int)GameData.DifficultyEnum.Easy:
 					DamageOutput = (int)(DamageOutput * 1.1f);
 					break;
-				case 1:
-					DamageOutput = (int)(DamageOutput * 1);
+				case (int)GameData.DifficultyEnum.Normal:
+					DamageOutput = DamageOutput * 1;
 					break;
-				case 2:
+				case (int)GameData.DifficultyEnum.Hard:
 					DamageOutput = (int)(DamageOutput * 0.9f);
 					break;
-				case 3:
+				case (int)GameData.DifficultyEnum.Hardcore:
 					DamageOutput = (int)(DamageOutput * 0.9f);
 					break;
 			}
 
 			StartCoroutine(FlashMonster(true));
-			GameObject popupListener = GameObject.Find("PopupCanvas");
-			popupListener.GetComponent<BattlePopup>().Add("" + DamageOutput + "!", 2, new Color(0.75f, 0, 0));
+			GameObject.Find("PopupCanvas").GetComponent<BattlePopup>().Add("" + DamageOutput + "!", 2, new Color(0.75f, 0, 0));
 			SfxPlayer.Instance.PlayTrack("Sound/Sfx/Critical_" + GameData.RNG.Next(1, 5));
 			currentEnemyHp -= DamageOutput;
 			if (isCounterAttack)
@@ -1435,7 +1433,7 @@ public class CavernBattle_Setup : MonoBehaviour
 			}
 			if (GameData.ShouldLose)
 			{
-				DamageOutput = (int)(DamageOutput / 2);
+				DamageOutput = DamageOutput / 2;
 			}
 			else if (GameData.CrownFight)
 			{
@@ -1443,32 +1441,30 @@ public class CavernBattle_Setup : MonoBehaviour
 			}
 			switch (GameData.Difficulty)
 			{
-				case 0:
+				case (int)GameData.DifficultyEnum.Easy:
 					DamageOutput = (int)(DamageOutput * 1.1f);
 					break;
-				case 1:
-					DamageOutput = (int)(DamageOutput * 1);
+				case (int)GameData.DifficultyEnum.Normal:
+					DamageOutput = DamageOutput * 1;
 					break;
-				case 2:
+				case (int)GameData.DifficultyEnum.Hard:
 					DamageOutput = (int)(DamageOutput * 0.9f);
 					break;
-				case 3:
+				case (int)GameData.DifficultyEnum.Hardcore:
 					DamageOutput = (int)(DamageOutput * 0.9f);
 					break;
 			}
 
 			StartCoroutine(FlashMonster(false));
-			GameObject popupListener = GameObject.Find("PopupCanvas");
 			// The popup size scales with the charge factor but never goes below 0.85.
-			popupListener.GetComponent<BattlePopup>().Add("" + DamageOutput, Math.Max(0.85f, atkPctModifier), Color.red);
+			GameObject.Find("PopupCanvas").GetComponent<BattlePopup>().Add("" + DamageOutput, Math.Max(0.85f, atkPctModifier), Color.red);
 			SfxPlayer.Instance.PlayTrack("Sound/Sfx/Hit_" + GameData.RNG.Next(1, 11));
 			currentEnemyHp -= DamageOutput;
 			AddText("Attacked for " + DamageOutput + " damage");
 		}
 		else
 		{
-			GameObject popupListener = GameObject.Find("PopupCanvas");
-			popupListener.GetComponent<BattlePopup>().Add("Miss", 0.75f, Color.cyan);
+			GameObject.Find("PopupCanvas").GetComponent<BattlePopup>().Add("Miss", 0.75f, Color.cyan);
 			SfxPlayer.Instance.PlayTrack("Sound/Sfx/Miss");
 			AddText("You missed...");
 		}
@@ -1621,16 +1617,16 @@ public class CavernBattle_Setup : MonoBehaviour
 			int DamageReceived = (int)Mathf.Max(0, Mathf.Round((totalReduction * (100 + rand)) / 100));
 			switch (GameData.Difficulty)
 			{
-				case 0:
+				case (int)GameData.DifficultyEnum.Easy:
 					DamageReceived = (int)(DamageReceived * 0.9f);
 					break;
-				case 1:
-					DamageReceived = (int)(DamageReceived * 1);
+				case (int)GameData.DifficultyEnum.Normal:
+					DamageReceived = DamageReceived * 1;
 					break;
-				case 2:
+				case (int)GameData.DifficultyEnum.Hard:
 					DamageReceived = (int)(DamageReceived * 1.1f);
 					break;
-				case 3:
+				case (int)GameData.DifficultyEnum.Hardcore:
 					DamageReceived = (int)(DamageReceived * 1.15f);
 					break;
 			}
@@ -1686,8 +1682,8 @@ public class CavernBattle_Setup : MonoBehaviour
 		attackButtonCollider.enabled = false;
 
 		VictoryPanel.SetActive(true);
-		bool IsBoss = !GameData.CurrentEncounterIsBoss && !GameData.CurrentEncounterIsMiniBoss;
-		GameObject.Find("victoryText_desc").GetComponent<GUIText>().text = "You defeated " + StringFormatter.PrettyPrint(monster.Name, !IsBoss, IsBoss, false) + ".";
+		bool isOrdinaryEncounter = !GameData.CurrentEncounterIsBoss && !GameData.CurrentEncounterIsMiniBoss;
+		GameObject.Find("victoryText_desc").GetComponent<GUIText>().text = "You defeated " + StringFormatter.PrettyPrint(monster.Name, !isOrdinaryEncounter, isOrdinaryEncounter, false) + ".";
 		GameObject.Find("victoryText_XP").GetComponent<GUIText>().text = "" + xpyield;
 		GameObject.Find("victoryText_GP").GetComponent<GUIText>().text = "" + goldyield;
 		if (itemDropped != null)
@@ -2327,7 +2323,7 @@ public class CavernBattle_Setup : MonoBehaviour
 					yield return new WaitForSeconds(0.7f);
 					// On difficulty 3 the scene leaves without saving, with the game-over flag
 					// set.
-					if (GameData.Difficulty == 3)
+					if (GameData.Difficulty == (int)GameData.DifficultyEnum.Hardcore)
 					{
 						GameData.isGameOver = true;
 						MusicPlayer.Instance.StopTrack();
