@@ -63,17 +63,17 @@ public class CavernBattle_Input : MonoBehaviour
 
             // The difficulty adjustment comes after the floor, so on difficulty 3 the chance can
             // fall to 25.
-            if (GameData.Difficulty == 0)
+            if (GameData.Difficulty == (int)GameData.DifficultyEnum.Easy)
             {
                 levelDfference += 5;
             }
 
-            if (GameData.Difficulty == 2)
+            if (GameData.Difficulty == (int)GameData.DifficultyEnum.Hard)
             {
                 levelDfference -= 5;
             }
 
-            if (GameData.Difficulty == 3)
+            if (GameData.Difficulty == (int)GameData.DifficultyEnum.Hardcore)
             {
                 levelDfference -= 10;
             }

@@ -80,7 +80,7 @@ public class CavernMain_Input : MonoBehaviour {
             // and later charged uses the player's own level.
             if (GameData._SavedData.CurrentSteps >= GameData.StepsForNextBattle(GameData.CurrentEncounterLevel)) {
 
-                if (GameData.StepSetting == 0) {
+                if (GameData.StepSetting == (int)GameData.StepSettingEnum.None) {
 
                     // StepSetting 0 leaves the step cost out of the prompt text; any other value
                     // shows it.
@@ -109,7 +109,7 @@ public class CavernMain_Input : MonoBehaviour {
 
             if (GameData._SavedData.CurrentSteps >= GameData.StepsForNextBattle(GameData.CurrentEncounterLevel)) {
 
-                if (GameData.StepSetting == 0) {
+                if (GameData.StepSetting == (int)GameData.StepSettingEnum.None) {
 
                     setupScript.ShowMessageBox(DialogText.ToString("Fight a monster between level ", verEasyLowRange, " and ", verEasyHighRange, "?"));
 
@@ -134,7 +134,7 @@ public class CavernMain_Input : MonoBehaviour {
 
             if (GameData._SavedData.CurrentSteps >= GameData.StepsForNextBattle(GameData.CurrentEncounterLevel)) {
 
-                if (GameData.StepSetting == 0) {
+                if (GameData.StepSetting == (int)GameData.StepSettingEnum.None) {
 
                     setupScript.ShowMessageBox(DialogText.ToString("Fight a monster between level ", easyLowRange, " and ", easyHighRange, "?"));
 
@@ -187,7 +187,7 @@ public class CavernMain_Input : MonoBehaviour {
 
                 SfxPlayer.Instance.PlayMenuBeep();
 
-                if (GameData.StepSetting == 0) {
+                if (GameData.StepSetting == (int)GameData.StepSettingEnum.None) {
 
                     setupScript.ShowMessageBox(DialogText.ToString("Fight a level ", GameData.CurrentEncounterLevel, " monster?"));
 

@@ -210,7 +210,7 @@ public class CavernMain_Setup : MonoBehaviour {
 			string strNormal = "\r\n\t-Normal: Lvl." + GameData._SavedData.CurrentLevel;
 			
 			// With StepSetting 0 the step cost is left out of the prompt text.
-			if(GameData.StepSetting == 0){
+			if(GameData.StepSetting == (int)GameData.StepSettingEnum.None){
 				List<string> text = new List<string>();
 				text.Add("Do you wish to train? " + strEmbarassing + strVeryEasy + strEasy + strNormal);
 				MakeShopOwnerTalk(text);

@@ -440,8 +440,8 @@ public class CityMapScreenSetup : MonoBehaviour {
 					"\n  -HP: +" + (GameData.MaxHp - oldHp) +
 					"\n  -ATK: +" + (GameData.CalculateBaseAttackForLevel (GameData._SavedData.CurrentLevel) - oldAtk) +
 					"\n  -DEF: +" + (GameData.CalculateBaseDefenseForLevel (GameData._SavedData.CurrentLevel) - oldDef);
-					// Step capacity is listed only when step tracking is on (StepSetting > 0).
-					if (GameData.StepSetting > 0) {
+					// Step capacity is listed only when step tracking is on (StepSetting > (int)GameData.StepSettingEnum.None).
+					if (GameData.StepSetting > (int)GameData.StepSettingEnum.None) {
 						displayText += "\n  -Step Capacity: +" + (GameData.MaxSteps - oldMaxSteps);
 					}
 
@@ -875,7 +875,7 @@ public class CityMapScreenSetup : MonoBehaviour {
 
 		// The sync hint line is included only when step tracking is on. The extra trailing texture
 		// and position entries are ignored, because SetupDialog loops only over the text count.
-		if (GameData.StepSetting > 0) {
+		if (GameData.StepSetting > (int)GameData.StepSettingEnum.None) {
 			SetupDialog (new List<string> () {
 				"Ah, Jazak I'm coming for you!",
 				"(Scroll down the map to start clearing levels)",
@@ -1601,7 +1601,7 @@ public class CityMapScreenSetup : MonoBehaviour {
 			Rect navButton = new Rect (padding * 1.5f, Screen.height - padding * 1.25f, padding, padding);
 			// With step tracking, the left slot is the sync button and navigation sits next to it.
 			// Without it, navigation takes the left slot.
-			if (GameData.StepSetting > 0) {
+			if (GameData.StepSetting > (int)GameData.StepSettingEnum.None) {
 				GUI.color = new Color (1f, 1f, 1f, 1f);
 				GUI.DrawTexture (refreshButton, btnTexture_Refresh);
 				if (GUI.Button (refreshButton, string.Empty)) {
@@ -1664,7 +1664,7 @@ public class CityMapScreenSetup : MonoBehaviour {
 	/// it does nothing.
 	/// </summary>
 	public IEnumerator RefreshData(bool background = false){
-		if (GameData.StepSetting > 0) {
+		if (GameData.StepSetting > (int)GameData.StepSettingEnum.None) {
 			yield return new WaitForSeconds (0f);
 			GameObject.Find ("AndroidGoogleIntegration").GetComponent<sync> ().GetMultidaySteps (background, false);
 			GameObject.Find ("Hud").GetComponent<HudLogic>().RefreshAll();
@@ -1817,7 +1817,7 @@ public class CityMapScreenSetup : MonoBehaviour {
 			                     "\n  -HP: +" + (GameData.MaxHp - oldHp) +
 			                     "\n  -ATK: +" + (GameData.CalculateBaseAttackForLevel (GameData._SavedData.CurrentLevel) - oldAtk) +
 			                     "\n  -DEF: +" + (GameData.CalculateBaseDefenseForLevel (GameData._SavedData.CurrentLevel) - oldDef);
-			if (GameData.StepSetting > 0) {
+			if (GameData.StepSetting > (int)GameData.StepSettingEnum.None) {
 				displayText += "\n  -Step Capacity: +" + (GameData.MaxSteps - oldMaxSteps);
 			}
 

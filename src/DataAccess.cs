@@ -603,7 +603,7 @@ public class SaveDataManager : MonoBehaviour
             }
             else
             {
-                GameData.Difficulty = 1;
+                GameData.Difficulty = (int)GameData.DifficultyEnum.Normal;
                 PlayerPrefs.SetString("difficulty", GameData.Difficulty.ToString());
             }
 
@@ -613,7 +613,7 @@ public class SaveDataManager : MonoBehaviour
             }
             else
             {
-                GameData.StepSetting = 2;
+                GameData.StepSetting = (int)GameData.StepSettingEnum.Normal;
                 PlayerPrefs.SetString("stepsetting", GameData.StepSetting.ToString());
             }
 

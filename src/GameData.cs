@@ -39,15 +39,15 @@ public class GameData : MonoBehaviour
     public static List<string> PretextsAlreadyDisplayed = new List<string>();
 
     // player options
-    // Difficulty and StepSetting stay ints; these name their values 0..3 (Options_Setup).
+    // Difficulty and StepSetting stay ints; these name their values 0..3.
     public enum DifficultyEnum { Easy = 0, Normal = 1, Hard = 2, Hardcore = 3 }
     public enum StepSettingEnum { None = 0, Low = 1, Normal = 2, High = 3 }
 
     public static bool MusicEnabled = true;
     public static bool SoundEnabled = true;
     public static bool FlashEnabled = true;
-    public static int StepSetting = 2;
-    public static int Difficulty = 1;
+    public static int StepSetting = (int)StepSettingEnum.Normal;
+    public static int Difficulty = (int)DifficultyEnum.Normal;
 
     // player stuff
     public static Inventory CharacterInventory = new Inventory();
@@ -746,21 +746,21 @@ public class GameData : MonoBehaviour
         if (Application.platform == RuntimePlatform.WindowsEditor)
             return 0;
 
-        if (StepSetting == 0) // easy
+        if (StepSetting == (int)StepSettingEnum.None)
         {
             return 0;
         }
-        else if (StepSetting == 1) // medium
+        else if (StepSetting == (int)StepSettingEnum.Low)
         {
             // The 0.75 factor is truncated by the cast. Example: at level 10 the base is 145 + 50
             // = 195, which becomes 146 here.
             return (int)((GameData._STEP_PER_BATTLE_BASE + GameData._STEP_PER_BATTLE_INC * level) * 0.75);
         }
-        else if (StepSetting == 2) // hard
+        else if (StepSetting == (int)StepSettingEnum.Normal)
         {
             return GameData._STEP_PER_BATTLE_BASE + GameData._STEP_PER_BATTLE_INC * level;
         }
-        else // extreme
+        else // High
         {
             // Example: at level 10 the 195 base becomes 243 (243.75 truncated).
             return (int)((GameData._STEP_PER_BATTLE_BASE + GameData._STEP_PER_BATTLE_INC * level) * 1.25);
@@ -774,19 +774,19 @@ public class GameData : MonoBehaviour
             // Mirrors CalculateMaxStepsForLevel for the current level, and 0 is returned on the
             // easiest setting. Example: level 3 on setting 2 gives 8000 + 1000 = 9000; setting 1
             // gives 6750 and setting 3 gives 11250.
-            if (StepSetting == 0) // easy
+            if (StepSetting == (int)StepSettingEnum.None)
             {
                 return 0;
             }
-            else if (StepSetting == 1) // medium
+            else if (StepSetting == (int)StepSettingEnum.Low)
             {
                 return (int)(0.75 * (8000 + 500 * (GameData._SavedData.CurrentLevel - 1)));
             }
-            else if (StepSetting == 2) // hard
+            else if (StepSetting == (int)StepSettingEnum.Normal)
             {
                 return (8000 + 500 * (GameData._SavedData.CurrentLevel - 1));
             }
-            else // extreme
+            else // High
             {
                 return (int)(1.25 * (8000 + 500 * (GameData._SavedData.CurrentLevel - 1)));
             }
@@ -795,19 +795,19 @@ public class GameData : MonoBehaviour
 
     public static int CalculateMaxStepsForLevel(int level)
     {
-        if (StepSetting == 0) // easy
+        if (StepSetting == (int)StepSettingEnum.None)
         {
             return 0;
         }
-        else if (StepSetting == 1) // medium
+        else if (StepSetting == (int)StepSettingEnum.Low)
         {
             return (int)(0.75 * (8000 + 500 * (level - 1)));
         }
-        else if (StepSetting == 2) // hard
+        else if (StepSetting == (int)StepSettingEnum.Normal)
         {
             return (8000 + 500 * (level - 1));
         }
-        else // extreme
+        else // High
         {
             return (int)(1.25 * (8000 + 500 * (level - 1)));
         }

@@ -236,7 +236,7 @@ public class GameLevel : MonoBehaviour {
                 var SetupScript = GameObject.Find("SceneLoad").GetComponent<CityMapScreenSetup>();
                 if (GameData._SavedData.CurrentHP <= GameData.MaxHp / 4) {
                     // With StepSetting 0 the step cost line is left out of the popup.
-                    if (GameData.StepSetting == 0) {
+                    if (GameData.StepSetting == (int)GameData.StepSettingEnum.None) {
                         SetupScript.DisplayPopUp("Heal up!", "You are not doing well and should heal before the next battle. Are you sure you want to continue?" +
                                                          "\n  -Reward: " + possibles[0].XpYield + " XP, " + possibles[0].GoldYield + " Gold" + 
                                                          "\n  -Possible Monsters: " + monsterText, true, true);
@@ -248,7 +248,7 @@ public class GameLevel : MonoBehaviour {
                     }
                 }
                 else {
-                    if (GameData.StepSetting == 0) {
+                    if (GameData.StepSetting == (int)GameData.StepSettingEnum.None) {
                         SetupScript.DisplayPopUp("Ready to Fight?", "Are you ready to start the next level?" + 
                                                          "\n  -Reward: " + possibles[0].XpYield + " XP, " + possibles[0].GoldYield + " Gold" + 
                                                          "\n  -Possible Monsters: " + monsterText, true, true);

@@ -76,7 +76,7 @@ public class HudLogic : MonoBehaviour {
     
     public void RefreshSteps() {
         if (txtSteps != null) {
-            if (GameData.StepSetting > 0) {
+            if (GameData.StepSetting > (int)GameData.StepSettingEnum.None) {
                 txtSteps.text = GameData._SavedData.CurrentSteps + "/" + GameData.MaxSteps;
             }
             else {
@@ -90,7 +90,7 @@ public class HudLogic : MonoBehaviour {
 	/// sync turns into whole HP.
 	/// </summary>
 	public void Update() {
-        if (GameData.StepSetting == 0 && GameData.IntroPhase <= 0) {
+        if (GameData.StepSetting == (int)GameData.StepSettingEnum.None && GameData.IntroPhase <= 0) {
             // If the clock is behind TimeSynched, the negative double cast to ulong gives an
             // undefined, possibly huge value; the MaxHp clamp below bounds it.
             ulong difference = (ulong)(DateTime.Now - GameData.TimeSynched).TotalSeconds;

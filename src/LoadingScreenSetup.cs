@@ -130,7 +130,7 @@ public class LoadingScreenSetup : MonoBehaviour
         {
             // Step setting 0 plays without steps, so no sync is needed. Nothing else in this
             // branch sets loading before Load runs, but the coroutine sets it on its first line.
-            if(Application.platform == RuntimePlatform.WindowsEditor || GameData.StepSetting == 0)
+            if(Application.platform == RuntimePlatform.WindowsEditor || GameData.StepSetting == (int)GameData.StepSettingEnum.None)
             {
                 StartCoroutine(Load());
             }
@@ -216,7 +216,7 @@ public class LoadingScreenSetup : MonoBehaviour
         // options in startup mode.
         if (GameData._SavedData.SelectedCharacter != string.Empty)
         {
-            if(Application.platform == RuntimePlatform.WindowsEditor || GameData.StepSetting == 0)
+            if(Application.platform == RuntimePlatform.WindowsEditor || GameData.StepSetting == (int)GameData.StepSettingEnum.None)
             {
                 SceneManager.LoadScene("CityMapScene");
             }

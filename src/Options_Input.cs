@@ -69,7 +69,7 @@ public class Options_Input : MonoBehaviour
             // Otherwise the value is kept and only a notice is shown.
             if (Options_Setup.IsStartupMode)
             {
-                GameData.Difficulty = 0;
+                GameData.Difficulty = (int)GameData.DifficultyEnum.Easy;
                 optSetup.SetDifficultyState();
                 SfxPlayer.Instance.PlayMenuBeep();
                 // The last argument differs only with message length: longer warnings pass a
@@ -85,7 +85,7 @@ public class Options_Input : MonoBehaviour
         {
             if (Options_Setup.IsStartupMode)
             {
-                GameData.Difficulty = 1;
+                GameData.Difficulty = (int)GameData.DifficultyEnum.Normal;
                 optSetup.SetDifficultyState();
                 SfxPlayer.Instance.PlayMenuBeep();
                 optSetup.ShowMessageBox("Warning: Difficulty cannot be modified once the game has started.", 0.07f);
@@ -99,7 +99,7 @@ public class Options_Input : MonoBehaviour
         {
             if (Options_Setup.IsStartupMode)
             {
-                GameData.Difficulty = 2;
+                GameData.Difficulty = (int)GameData.DifficultyEnum.Hard;
                 optSetup.SetDifficultyState();
                 SfxPlayer.Instance.PlayMenuBeep();
                 optSetup.ShowMessageBox("Warning: Difficulty cannot be modified once the game has started.", 0.07f);
@@ -113,7 +113,7 @@ public class Options_Input : MonoBehaviour
         {
             if (Options_Setup.IsStartupMode)
             {
-                GameData.Difficulty = 3;
+                GameData.Difficulty = (int)GameData.DifficultyEnum.Hardcore;
                 optSetup.SetDifficultyState();
                 SfxPlayer.Instance.PlayMenuBeep();
                 optSetup.ShowMessageBox("Warning: In this diffuclty mode, dying only once will reset the game! This cannot be modified once the game has started.", 0.055f);
@@ -128,7 +128,7 @@ public class Options_Input : MonoBehaviour
             if (Options_Setup.IsStartupMode)
             {
                 // Step setting 0 makes the loading screen skip the step sync entirely.
-                GameData.StepSetting = 0;
+                GameData.StepSetting = (int)GameData.StepSettingEnum.None;
                 optSetup.SetStepModeState();
                 SfxPlayer.Instance.PlayMenuBeep();
                 optSetup.ShowMessageBox("Warning: When playing without steps, you will not be able to use some features such as healing your character by walking, or spending steps to heal at the temple. This cannot be modified one the game has started", 0.045f);
@@ -142,7 +142,7 @@ public class Options_Input : MonoBehaviour
         {
             if (Options_Setup.IsStartupMode)
             {
-                GameData.StepSetting = 1;
+                GameData.StepSetting = (int)GameData.StepSettingEnum.Low;
                 optSetup.SetStepModeState();
                 SfxPlayer.Instance.PlayMenuBeep();
                 optSetup.ShowMessageBox("Warning: Step Cost cannot be modified once the game has started.", 0.07f);
@@ -156,7 +156,7 @@ public class Options_Input : MonoBehaviour
         {
             if (Options_Setup.IsStartupMode)
             {
-                GameData.StepSetting = 2;
+                GameData.StepSetting = (int)GameData.StepSettingEnum.Normal;
                 optSetup.SetStepModeState();
                 SfxPlayer.Instance.PlayMenuBeep();
                 optSetup.ShowMessageBox("Warning: Step Cost cannot be modified once the game has started.", 0.07f);
@@ -170,7 +170,7 @@ public class Options_Input : MonoBehaviour
         {
             if (Options_Setup.IsStartupMode)
             {
-                GameData.StepSetting = 3;
+                GameData.StepSetting = (int)GameData.StepSettingEnum.High;
                 optSetup.SetStepModeState();
                 SfxPlayer.Instance.PlayMenuBeep();
                 optSetup.ShowMessageBox("Warning: Step Cost cannot be modified once the game has started.", 0.07f);

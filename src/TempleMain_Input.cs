@@ -152,7 +152,7 @@ public class TempleMain_Input : MonoBehaviour
             {
                 SfxPlayer.Instance.PlayNoBeep();
 
-                if (GameData.StepSetting == 0)
+                if (GameData.StepSetting == (int)GameData.StepSettingEnum.None)
                 {
                     text = new List<string>();
                     text.Add("You don't have enough gold. Be patient and let time heal you my friend. The rate is " + GameData.CostForInn + " gold.");

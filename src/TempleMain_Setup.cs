@@ -43,7 +43,7 @@ public class TempleMain_Setup : MonoBehaviour
 
         if (GameData.IntroPhase > 0)
         {
-            if (GameData.StepSetting == 0)
+            if (GameData.StepSetting == (int)GameData.StepSettingEnum.None)
             {
                 text = new List<string>();
                 text.Add("Oh you are hurt!");
@@ -64,7 +64,7 @@ public class TempleMain_Setup : MonoBehaviour
         }
         else
         {
-            if (GameData.StepSetting == 0)
+            if (GameData.StepSetting == (int)GameData.StepSettingEnum.None)
             {
                 text = new List<string>();
                 text.Add("Here you can rest and heal all your HP for " + GameData.CostForInn + " gold");
@@ -198,7 +198,7 @@ public class TempleMain_Setup : MonoBehaviour
         this.btnBackRenderer.enabled = true;
         this.btnBackCollider.enabled = true;
 
-        if (GameData.StepSetting == 0)
+        if (GameData.StepSetting == (int)GameData.StepSettingEnum.None)
         {
             this.disableStepButton();
         }

@@ -32,7 +32,7 @@ public class sync : MonoBehaviour
             syncText = GameObject.Find("syncText").GetComponent<Text>();
         }
 
-        if (Application.platform != RuntimePlatform.WindowsEditor && GameData.StepSetting != 0)
+        if (Application.platform != RuntimePlatform.WindowsEditor && GameData.StepSetting != (int)GameData.StepSettingEnum.None)
         {
             try
             {
@@ -52,7 +52,7 @@ public class sync : MonoBehaviour
 
     public void Login()
     {
-        if (Application.platform != RuntimePlatform.WindowsEditor && GameData.StepSetting != 0)
+        if (Application.platform != RuntimePlatform.WindowsEditor && GameData.StepSetting != (int)GameData.StepSettingEnum.None)
         {
 
             try
@@ -68,7 +68,7 @@ public class sync : MonoBehaviour
 
     public void Logout()
     {
-        if (Application.platform != RuntimePlatform.WindowsEditor && GameData.StepSetting != 0)
+        if (Application.platform != RuntimePlatform.WindowsEditor && GameData.StepSetting != (int)GameData.StepSettingEnum.None)
         {
 
             try
@@ -87,7 +87,7 @@ public class sync : MonoBehaviour
         totalStepsForBatch = 0;
         currentOperationIsBackground = background;
 
-        if (Application.platform != RuntimePlatform.WindowsEditor && GameData.StepSetting != 0)
+        if (Application.platform != RuntimePlatform.WindowsEditor && GameData.StepSetting != (int)GameData.StepSettingEnum.None)
         {
            
             datesToSync = new List<DateTime>();
@@ -116,7 +116,7 @@ public class sync : MonoBehaviour
             }
             else
             {
-                if (GameData.StepSetting > 0)
+                if (GameData.StepSetting > (int)GameData.StepSettingEnum.None)
                 {
                     SaveSteps(DateTime.Now.Date, 1000);
                 }
