@@ -152,11 +152,11 @@ public class ShopBrowseSetup : MonoBehaviour
 
 
         //right here, we should have a subinventory.
-        object t = subCategoryMenu.getSelectedValue();
+        object newSubCategory = subCategoryMenu.getSelectedValue();
 
         // A null selection is either an empty subcategory or the placeholder entry that the empty
         // displays put into the menus.
-        if (t == null)
+        if (newSubCategory == null)
         {
             //we selected an empty subcategory - display some message and return;
             DisplayInventoryEmpty();
@@ -166,9 +166,9 @@ public class ShopBrowseSetup : MonoBehaviour
 
         // This is a reference comparison, so rebuilding the subcategory list with the same objects
         // does not refill the item menu by itself.
-        if (t != selectedSubCategory)
+        if (newSubCategory != selectedSubCategory)
         {
-            selectedSubCategory = t;
+            selectedSubCategory = newSubCategory;
             // The item menu is rebuilt only when the subcategory changes, so the item selection
             // survives ordinary frames.
             PopulateIngredient();
@@ -336,8 +336,8 @@ public class ShopBrowseSetup : MonoBehaviour
                 // below 1. For example, a cost of 25 with a constant of 2 gives 12, and a cost of
                 // 1 gives 1. The same formula appears in four other places and must stay in step
                 // with this one.
-                int sellConstant = Math.Max(1, (int)Math.Floor((double)((selectedItem as Item).Cost / GameData.SellConstant)));
-                costLabel.text = sellConstant.ToString("0 $");
+                int sellValue = Math.Max(1, (int)Math.Floor((double)((selectedItem as Item).Cost / GameData.SellConstant)));
+                costLabel.text = sellValue.ToString("0 $");
             }
 
 
@@ -597,9 +597,9 @@ public class ShopBrowseSetup : MonoBehaviour
             GameData.CharacterInventory.Remove(selectedItem as Item, 1);
             GameData.EquipmentStore.ShopInventory.Add(selectedItem as Item, 1);
 
-            int sellConstant = Math.Max(1, (int)Math.Floor((double)((selectedItem as Item).Cost / GameData.SellConstant)));
+            int sellValue = Math.Max(1, (int)Math.Floor((double)((selectedItem as Item).Cost / GameData.SellConstant)));
 
-            GameData._SavedData.CurrentGold = GameData._SavedData.CurrentGold += sellConstant;
+            GameData._SavedData.CurrentGold = GameData._SavedData.CurrentGold += sellValue;
             GameObject.Find("Hud").GetComponent<HudLogic>().RefreshAll();
 
             // Selling the last item skips the rebuild and goes straight to the empty-inventory
@@ -858,8 +858,7 @@ public class ShopBrowseSetup : MonoBehaviour
 
             SfxPlayer.Instance.PlayNoBeep();
             CurrentState = ShopState.NotEnoughMoney;
-            string noMoney = "You do not have enough funds...";
-            ShowMessageBox(noMoney, false, false, false, false, true, 0.5f, "DisplayBrowsing");
+            ShowMessageBox("You do not have enough funds...", false, false, false, false, true, 0.5f, "DisplayBrowsing");
         }
         else
         {

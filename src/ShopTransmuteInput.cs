@@ -33,11 +33,11 @@ public class ShopTransmuteInput : MonoBehaviour {
             case ShopTransmuteSetup.ShopState.InventoryEmpty:
                 // During tutorial phase 2, leaving is blocked until the inventory has subcategory
                 // 4, the crafted result.
-                if (GameData.IntroPhase == 2 && !GameData.CharacterInventory.ItemsBySubCategory.ContainsKey(4)) {
+                if (GameData.IntroPhase == 2 && !GameData.CharacterInventory.ItemsBySubCategory.ContainsKey((int)ItemCategory.BattleItems)) {
                     SfxPlayer.Instance.PlayNoBeep();
                     setupScript.DisplayDontLeave();
                 }else {
-                    if (GameData.IntroPhase == 2 && GameData.CharacterInventory.ItemsBySubCategory.ContainsKey(4)) {
+                    if (GameData.IntroPhase == 2 && GameData.CharacterInventory.ItemsBySubCategory.ContainsKey((int)ItemCategory.BattleItems)) {
                         // The phase moves from 2 to 3 before Shop_Main loads, so that screen's
                         // Start shows the phase 3 "It worked!" dialog.
                         GameData.IntroPhase++;

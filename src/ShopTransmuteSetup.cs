@@ -491,12 +491,10 @@ public class ShopTransmuteSetup : MonoBehaviour
         CurrentState = ShopState.InventoryEmpty;
 
         // Get the empty sprite
-        string sprite = "Graphics/Empty";
-        Texture2D texture = (Texture2D)Resources.Load(sprite);
+        Texture2D texture = (Texture2D)Resources.Load("Graphics/Empty");
         Sprite emptySprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 
-        string sprite2 = "Graphics/Empty_Small";
-        Texture2D texture2 = (Texture2D)Resources.Load(sprite2);
+        Texture2D texture2 = (Texture2D)Resources.Load("Graphics/Empty_Small");
         Sprite emptySmallSprite = Sprite.Create(texture2, new Rect(0, 0, texture2.width, texture2.height), new Vector2(0.5f, 0.5f));
 
         // Each menu holds one null entry beside a placeholder sprite, so no reagent can be picked.

@@ -29,8 +29,7 @@ public class TempleMain_Setup : MonoBehaviour
         this.btnSaveRenderer.color = (new Color(.15f, .15f, .15f));
         this.saveText.color = (Color.black);
 
-        var saveTextTemp = GameObject.Find("iconSave");
-        saveTextTemp.GetComponent<SpriteRenderer>().color = (new Color(.15f, .15f, .15f));
+        GameObject.Find("iconSave").GetComponent<SpriteRenderer>().color = (new Color(.15f, .15f, .15f));
     }
 
     void Start()
