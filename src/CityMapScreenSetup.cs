@@ -815,22 +815,22 @@ public class CityMapScreenSetup : MonoBehaviour {
 		// renderer itself.
 		if (GameData.IntroPhase > 0  || animationPlaying != AnimationToPlay.None) {
 			Sprite[] characterParts = GameData.getCharacterSprites ();
-			foreach (SpriteRenderer sprite in this.CharacterRenderer.GetComponentsInChildren<SpriteRenderer>()) {
+			foreach (SpriteRenderer partRenderer in this.CharacterRenderer.GetComponentsInChildren<SpriteRenderer>()) {
 				string spriteName = this.CharacterRenderer.sprite.name;
 				// Only a match is copied. When no part has that name, the child keeps its previous
 				// sprite.
-				var magicSprite = System.Array.Find<Sprite> (characterParts, delegate(Sprite Item) { return Item.name == spriteName; });
-				if (magicSprite) {
-					sprite.sprite = magicSprite;
+				var matchingSprite = System.Array.Find<Sprite> (characterParts, delegate(Sprite part) { return part.name == spriteName; });
+				if (matchingSprite) {
+					partRenderer.sprite = matchingSprite;
 				}
 			}
 
 			Sprite[] jazakParts = GameData.GetJazakSprites ();
-			foreach (SpriteRenderer sprite in this.NpcRenderer.GetComponentsInChildren<SpriteRenderer>()) {
+			foreach (SpriteRenderer partRenderer in this.NpcRenderer.GetComponentsInChildren<SpriteRenderer>()) {
 				string spriteName = this.NpcRenderer.sprite.name;
-				var magicSprite = System.Array.Find<Sprite> (jazakParts, delegate(Sprite Item) { return Item.name == spriteName; });
-				if (magicSprite) {
-					sprite.sprite = magicSprite;
+				var matchingSprite = System.Array.Find<Sprite> (jazakParts, delegate(Sprite part) { return part.name == spriteName; });
+				if (matchingSprite) {
+					partRenderer.sprite = matchingSprite;
 				}
 			}
 		}
@@ -1484,7 +1484,7 @@ public class CityMapScreenSetup : MonoBehaviour {
 			}
 		} else if (displayPopup || showNoButton || showYesButton) {
 			int width = (int)(Screen.width * 0.8f);
-			int height = (int)(Screen.height / 2);
+			int height = Screen.height / 2;
 			int btnWidth = (int)(width * 0.85f);
 			int btnHeight = (int)(height * 0.6f);
 			Rect popupRect = new Rect ((Screen.width - width) / 2, (Screen.height - height) / 2, width, height);
@@ -1617,8 +1617,7 @@ public class CityMapScreenSetup : MonoBehaviour {
 					if (GUI.Button (navButton, string.Empty) && GameData.IntroPhase <= 0 && blockEscape == false) {
 						//scroll down
 						cam.transform.position = new Vector3 (cam.transform.position.x, GameData._SavedData.MaxY, cam.transform.position.z);
-						ScreenScroller ss = GameObject.Find ("map_part1").GetComponent<ScreenScroller> ();
-						ss.Reset ();
+						GameObject.Find ("map_part1").GetComponent<ScreenScroller> ().Reset ();
 						PlayBGM ();
 					}
 				} else {
@@ -1626,8 +1625,7 @@ public class CityMapScreenSetup : MonoBehaviour {
 					if (GUI.Button (navButton, string.Empty) && GameData.IntroPhase <= 0 && blockEscape == false) {
 						//scroll up
 						cam.transform.position = new Vector3 (cam.transform.position.x, 0, cam.transform.position.z);
-						ScreenScroller ss = GameObject.Find ("map_part1").GetComponent<ScreenScroller> ();
-						ss.Reset ();
+						GameObject.Find ("map_part1").GetComponent<ScreenScroller> ().Reset ();
 						PlayBGM ();
 					}
 				}
@@ -1640,8 +1638,7 @@ public class CityMapScreenSetup : MonoBehaviour {
 					if (GUI.Button (refreshButton, string.Empty) && GameData.IntroPhase <= 0 && blockEscape == false) {
 						//scroll down
 						cam.transform.position = new Vector3 (cam.transform.position.x, GameData._SavedData.MaxY, cam.transform.position.z);
-						ScreenScroller ss = GameObject.Find ("map_part1").GetComponent<ScreenScroller> ();
-						ss.Reset ();
+						GameObject.Find ("map_part1").GetComponent<ScreenScroller> ().Reset ();
 						PlayBGM ();
 					}
 				} else {
@@ -1649,8 +1646,7 @@ public class CityMapScreenSetup : MonoBehaviour {
 					if (GUI.Button (refreshButton, string.Empty) && GameData.IntroPhase <= 0 && blockEscape == false) {
 						//scroll up
 						cam.transform.position = new Vector3 (cam.transform.position.x, 0, cam.transform.position.z);
-						ScreenScroller ss = GameObject.Find ("map_part1").GetComponent<ScreenScroller> ();
-						ss.Reset ();
+						GameObject.Find ("map_part1").GetComponent<ScreenScroller> ().Reset ();
 						PlayBGM ();
 					}
 				}
@@ -1847,8 +1843,7 @@ public class CityMapScreenSetup : MonoBehaviour {
 		//escape hatch
 		if (Input.GetKeyUp (KeyCode.Escape) && GameData.IntroPhase <= 0 && blockEscape == false) {
 			Camera cam = GameObject.Find ("Main Camera").GetComponent<Camera> ();
-			ScreenScroller ss = GameObject.Find ("map_part1").GetComponent<ScreenScroller> ();
-			ss.Reset ();
+			GameObject.Find ("map_part1").GetComponent<ScreenScroller> ().Reset ();
 			if (cam.transform.position.y == 0) {
 				//scroll down
 				cam.transform.position = new Vector3 (cam.transform.position.x, GameData._SavedData.MaxY, cam.transform.position.z);

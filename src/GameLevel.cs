@@ -343,7 +343,7 @@ public class GameLevel : MonoBehaviour {
         bool hidename;
         var position = DialogBoxHud.Position.Left;
     
-        foreach (XmlNode big in dialogNode.ChildNodes.Cast<XmlNode>().Where(n => n.Name == "entry")) {
+        foreach (XmlNode entry in dialogNode.ChildNodes.Cast<XmlNode>().Where(n => n.Name == "entry")) {
             // Defaults for an entry with no type attribute or an unrecognised one.
             type = "error";
             who = "error";
@@ -354,8 +354,8 @@ public class GameLevel : MonoBehaviour {
             position = DialogBoxHud.Position.Left;
             
             // Get the speakers name and also who's talking (hero or monster)
-            if (big.Attributes["type"] != null) {
-                type = big.Attributes["type"].Value.ToString().ToLower();
+            if (entry.Attributes["type"] != null) {
+                type = entry.Attributes["type"].Value.ToString().ToLower();
                 if (type == "hero") {
                     position = DialogBoxHud.Position.Left;
                     who = GameData.CharacterName;
@@ -464,13 +464,13 @@ public class GameLevel : MonoBehaviour {
             }
             
             // When the attribute is true the name shows as "???".
-            if (big.Attributes["hidename"] != null) {
-                hidename = Convert.ToBoolean(big.Attributes["hidename"].Value);
+            if (entry.Attributes["hidename"] != null) {
+                hidename = Convert.ToBoolean(entry.Attributes["hidename"].Value);
                 if (hidename) who = "???";
             }
             
             // Get the text that will be displayed.
-            text = big.InnerText.Trim();
+            text = entry.InnerText.Trim();
     
             positions.Add(position);
             textures.Add(texture);

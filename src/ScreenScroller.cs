@@ -133,12 +133,11 @@ public class ScreenScroller : MonoBehaviour {
         isMouseDown = false;
 
         RaycastHit2D[] hits;
-        var tryMousePos = Input.mousePosition;
-        var tryWorldPos = Camera.main.ScreenToWorldPoint(tryMousePos);
+        var worldPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         
         // A zero-length linecast gives every collider at the point, so overlapping buttons and
         // levels all get the click.
-        hits = Physics2D.LinecastAll(tryWorldPos, tryWorldPos);  // Since we are raycasting from the mouse position, this is a single pixel point (vs "multiple pixel points" if I was raycasting a line)
+        hits = Physics2D.LinecastAll(worldPos, worldPos);  // Since we are raycasting from the mouse position, this is a single pixel point (vs "multiple pixel points" if I was raycasting a line)
         if(hits.Length != 0) {
             foreach (RaycastHit2D rayHit in hits) {
                 var buttonScript = rayHit.transform.gameObject.GetComponent<CityMapButtonInput>();
