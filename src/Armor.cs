@@ -35,7 +35,7 @@ public class Armor : Item
 
 	private void calculateBaseStats()
 	{
-		int maxDefense = CalculateMaxEquipmentDefefenseForLevel(this.CharacterLevelRequired);
+		int maxDefense = CalculateMaxEquipmentDefenseForLevel(this.CharacterLevelRequired);
 		// Above level 1 the previous level's figure is added after integer division by
 		// SellConstant.
 		int goldYield = (int)Math.Ceiling(GameData.BattlesRequiredForNextLevel(this.CharacterLevelRequired) * Monster.CalculateGoldYield(this.CharacterLevelRequired) * GameData.EquipmentCostConstant);
@@ -47,7 +47,7 @@ public class Armor : Item
 
 		// The four shares 25, 20, 15 and 10 sum to 70, so one piece of each adds up to the level's
 		// full defense and evade.
-		if (this.Subcategory.Id == 9)
+		if (this.Subcategory.Id == (int)ItemCategory.BodyArmor)
 		{
 			// Integer division truncates. At level 1, max defense 35 gives 35*25/70 = 12, and
 			// evade round(10*25/70) = 4.
@@ -55,19 +55,19 @@ public class Armor : Item
 			this._evade = (int)(Math.Round(maxEvade * 25.0f / 70.0f));
 			this.Cost = Math.Max(3, (int)(goldYield * .25));
 		}
-		else if (this.Subcategory.Id == 10)
+		else if (this.Subcategory.Id == (int)ItemCategory.Shields)
 		{
 			this._defense = maxDefense * 20 / 70;
 			this._evade = (int)(Math.Round(maxEvade * 20.0f / 70.0f));
 			this.Cost = Math.Max(2, (int)(goldYield * .20));
 		}
-		else if (this.Subcategory.Id == 8)
+		else if (this.Subcategory.Id == (int)ItemCategory.Helmets)
 		{
 			this._defense = maxDefense * 15 / 70;
 			this._evade = (int)(Math.Round(maxEvade * 15.0f / 70.0f));
 			this.Cost = Math.Max(1, (int)(goldYield * .15));
 		}
-		else if (this.Subcategory.Id == 11)
+		else if (this.Subcategory.Id == (int)ItemCategory.Footwear)
 		{
 			this._defense = maxDefense * 10 / 70;
 			this._evade = (int)(Math.Round(maxEvade * 10.0f / 70.0f));
@@ -84,7 +84,7 @@ public class Armor : Item
 	/// <summary>
 	/// Returns the max defense of an equippable armor of the corresponding level.
 	/// </summary>
-	public static int CalculateMaxEquipmentDefefenseForLevel(int level)
+	public static int CalculateMaxEquipmentDefenseForLevel(int level)
 	{
 		// Level 1 gives 30 + 5 = 35, and level 4 gives 30 + 5*10 = 80.
 		return (int)(30 + Math.Round((5.0f * ((double)level * ((double)level + 1.0f) / 2.0f))));

@@ -11,7 +11,7 @@ public class BattlePopup : MonoBehaviour
 
     public GameObject prefab;
 
-    List<GameObject> AtivePopups = new List<GameObject>();
+    List<GameObject> ActivePopups = new List<GameObject>();
 
     public void Add(string s, float fontMultiplier, Color c)
     {
@@ -30,14 +30,14 @@ public class BattlePopup : MonoBehaviour
 
         GameObject popup = Instantiate(prefab, pos, Quaternion.identity);
         popup.transform.parent = transform;
-        AtivePopups.Add(popup);
+        ActivePopups.Add(popup);
         // Each popup removes itself after 1.5 seconds.
         Destroy(popup, 1.5f);
     }
 
     public void Clear()
     {
-        foreach (var popup in AtivePopups)
+        foreach (var popup in ActivePopups)
         {
             Destroy(popup);
         }

@@ -45,8 +45,7 @@ public class CavernBattle_Input : MonoBehaviour
         {
             // Everything after the five-letter "Usage" prefix must be an integer, e.g. "Usage3"
             // passes 3; anything else throws.
-            int value = Convert.ToInt32(ButtonId.Substring(5));
-            setupScript.UseBattleItem(value);
+            setupScript.UseBattleItem(Convert.ToInt32(ButtonId.Substring(5)));
         }
         else if (ButtonId == "no")
         {
@@ -57,33 +56,33 @@ public class CavernBattle_Input : MonoBehaviour
         {
             // Escape chance in percent: starts at 100 and drops 10 per level the monster is above
             // the hero, floored at 35. A monster two levels higher gives 80.
-            int levelDfference = 100;
-            levelDfference -= (setupScript.monster.Level - GameData._SavedData.CurrentLevel) * 10;
-            levelDfference = Mathf.Max(35, levelDfference);
+            int escapeChance = 100;
+            escapeChance -= (setupScript.monster.Level - GameData._SavedData.CurrentLevel) * 10;
+            escapeChance = Mathf.Max(35, escapeChance);
 
             // The difficulty adjustment comes after the floor, so on difficulty 3 the chance can
             // fall to 25.
             if (GameData.Difficulty == (int)GameData.DifficultyEnum.Easy)
             {
-                levelDfference += 5;
+                escapeChance += 5;
             }
 
             if (GameData.Difficulty == (int)GameData.DifficultyEnum.Hard)
             {
-                levelDfference -= 5;
+                escapeChance -= 5;
             }
 
             if (GameData.Difficulty == (int)GameData.DifficultyEnum.Hardcore)
             {
-                levelDfference -= 10;
+                escapeChance -= 10;
             }
 
             // A chance of 100 or more always escapes without a roll.
-            if (levelDfference >= 100)
+            if (escapeChance >= 100)
             {
                 StartCoroutine(setupScript.CharacterRun());
             }
-            else if (GameData.RNG.Next(1, 101) <= levelDfference)
+            else if (GameData.RNG.Next(1, 101) <= escapeChance)
             {
                 StartCoroutine(setupScript.CharacterRun());
             }

@@ -45,14 +45,14 @@ public class DataAccess : MonoBehaviour
     {
         Inventory Inventory = new Inventory();
 
-        var items = GetSubCategoriesIdsForCategory(mainCategory);
-        foreach (var type in items)
+        var subCategoryIds = GetSubCategoriesIdsForCategory(mainCategory);
+        foreach (var subCategoryId in subCategoryIds)
         {
             // Subcategory id 6 is never put in store stock, even when it is listed under the main
             // category.
-            if (type == 6) continue;
+            if (subCategoryId == (int)ItemCategory.Relics) continue;
 
-            var itemsInCategory = GetItems((ItemCategory)type);
+            var itemsInCategory = GetItems((ItemCategory)subCategoryId);
             for (int i = 0; i < itemsInCategory.Count; i++)
             {
                 if (itemsInCategory[i].CharacterLevelRequired <= maxLevel)
@@ -289,16 +289,12 @@ public class DataAccess : MonoBehaviour
 
     private static Armor BuildArmorFromDataRow(DataRow row)
     {
-        Armor armor = new Armor(BuildBaseItemFromDataRow(row));
-
-        return armor;
+        return new Armor(BuildBaseItemFromDataRow(row));
     }
 
     private static Weapon BuildWeaponFromDataRow(DataRow row)
     {
-        Weapon weapon = new Weapon(BuildBaseItemFromDataRow(row), (double)row["Modifier"]);
-
-        return weapon;
+        return new Weapon(BuildBaseItemFromDataRow(row), (double)row["Modifier"]);
     }
 
     private static BattleItem BuildBattleItemFromDataRow(DataRow row)
@@ -517,7 +513,7 @@ public class SaveDataManager : MonoBehaviour
                 Debug.Log("LOADING DATA");
                 // This branch restores the progress of an earlier launch, and the else branch
                 // handles a first launch.
-                GameData._SavedData = (SaveData)PlayerPrefs.GetString("save").Deserialize<SaveData>();
+                GameData._SavedData = PlayerPrefs.GetString("save").Deserialize<SaveData>();
 
                 GameData.EquippedHelmet = (Armor)DataAccess.GetSpecificItem(ItemCategory.Helmets, GameData._SavedData.EquippedHelmetId);
                 GameData.EquippedBodyArmor = (Armor)DataAccess.GetSpecificItem(ItemCategory.BodyArmor, GameData._SavedData.EquippedBodyArmorId);

@@ -60,7 +60,7 @@ public class GameData : MonoBehaviour
 
     public static Dictionary<int, string> LevelIdMap = new Dictionary<int, string>();
     private static XmlDocument _storyXml = null;
-    private static string currentSroyPartLoaded = string.Empty;
+    private static string currentStoryPartLoaded = string.Empty;
     private static List<Sprite> _allCharacterSprites = null;
     public static Dictionary<string, List<Sprite>> BattleBackgrounds = new Dictionary<string, List<Sprite>>();
 
@@ -239,7 +239,7 @@ public class GameData : MonoBehaviour
         // The Dictionary indexer throws KeyNotFoundException for a level outside the map, so
         // PopulateLevelStoryMap must run first.
         string storyFile = GameData.LevelIdMap[levelId];
-		if (storyFile != GameData.currentSroyPartLoaded)
+		if (storyFile != GameData.currentStoryPartLoaded)
         {
             TextAsset bindData = (TextAsset)Resources.Load(GameData.LevelIdMap[levelId]);
             GameData._storyXml = new XmlDocument();
@@ -1042,11 +1042,11 @@ public class GameData : MonoBehaviour
             int costForInn = (int)Math.Ceiling(GameData.BattlesRequiredForNextLevel(GameData._SavedData.CurrentLevel) * Monster.CalculateGoldYield(GameData._SavedData.CurrentLevel) * GameData.EquipmentCostConstant);
             if (GameData._SavedData.SelectedCharacter == "PRIEST_M" || GameData._SavedData.SelectedCharacter == "PRIESTESS_F")
             {
-                return (int)Math.Max(1, (costForInn / 40));
+                return Math.Max(1, (costForInn / 40));
             }
             else
             {
-                return (int)Math.Max(1, (costForInn / 20));
+                return Math.Max(1, (costForInn / 20));
             }
         }
     }
@@ -1092,7 +1092,7 @@ public class GameData : MonoBehaviour
         // Uses the same Defense / (2500 + Defense) curve as EffectiveDamageReductionPct, fed with
         // the base defense plus the best armour defense for the level, so the two can be compared
         // directly.
-        return (float)(GameData.CalculateBaseDefenseForLevel(level) + Armor.CalculateMaxEquipmentDefefenseForLevel(level)) / (2500f + GameData.CalculateBaseDefenseForLevel(level) + Armor.CalculateMaxEquipmentDefefenseForLevel(level));
+        return (float)(GameData.CalculateBaseDefenseForLevel(level) + Armor.CalculateMaxEquipmentDefenseForLevel(level)) / (2500f + GameData.CalculateBaseDefenseForLevel(level) + Armor.CalculateMaxEquipmentDefenseForLevel(level));
     }
 
     public static float CalculateMaxFlatDamageReductionForLevel(int level)

@@ -58,7 +58,7 @@ public class HomeEquip_phase2_Setup : MonoBehaviour {
 	/// <summary>
 	/// Holds the items of the current category, rebuilt by BuildDisplayableItemList.
 	/// </summary>
-	private List<Item> ingredientsInSelectedCategory = new List<Item>();
+	private List<Item> itemsInSelectedCategory = new List<Item>();
 
 	/// <summary>
 	/// Maps every visible slot 0 to 15 to its item, or to null when the slot is empty.
@@ -215,15 +215,15 @@ public class HomeEquip_phase2_Setup : MonoBehaviour {
 	/// </summary>
 	private void BuildDisplayableItemList()
 	{
-		ingredientsInSelectedCategory.Clear();
+		itemsInSelectedCategory.Clear();
 		if (InventoryData.ItemsBySubCategory.ContainsKey((int) HomeEquip_setup.EquipmentCategoryForEquipmentScreen))
 		{
-			List<Item> ingredientsBySubCategory =
+			List<Item> itemsInCategory =
 				InventoryData.ItemsBySubCategory[(int) HomeEquip_setup.EquipmentCategoryForEquipmentScreen];
 
-			foreach (Item item in ingredientsBySubCategory)
+			foreach (Item item in itemsInCategory)
 			{
-				ingredientsInSelectedCategory.Add(item);
+				itemsInSelectedCategory.Add(item);
 			}
 
 			GUIText inventoryEmptyLabel = GameObject.Find("InventoryEmptyLabel").GetComponent<GUIText>();
@@ -244,7 +244,7 @@ public class HomeEquip_phase2_Setup : MonoBehaviour {
 	private void AdjustPagingButtons() {
 		// The Next button shows only if items exist past this page. With 33 items, page 0 needs
 		// more than 16 and page 1 more than 32, so both show it.
-		if (ingredientsInSelectedCategory.Count > (currentPage + 1) * ItemsPerPage) {
+		if (itemsInSelectedCategory.Count > (currentPage + 1) * ItemsPerPage) {
 			btnNextRenderer.enabled = true;
 			btnNextCollider.enabled = true;
 		} else {
@@ -270,11 +270,11 @@ public class HomeEquip_phase2_Setup : MonoBehaviour {
 		int slotToPopulate = 0;
 		// A new map each time, because Add would throw on keys left from the previous page.
 		SlotToItemMap = new Dictionary<int, Item>();
-		for (int i = startIndex; i < startIndex + ItemsPerPage && i < ingredientsInSelectedCategory.Count; i++)
+		for (int i = startIndex; i < startIndex + ItemsPerPage && i < itemsInSelectedCategory.Count; i++)
 		{
-			InventorySlotRenderers[slotToPopulate].sprite = ingredientsInSelectedCategory[i].ItemSprite;
+			InventorySlotRenderers[slotToPopulate].sprite = itemsInSelectedCategory[i].ItemSprite;
 			InventorySlotColliders[slotToPopulate].enabled = true;
-			SlotToItemMap.Add(slotToPopulate, ingredientsInSelectedCategory[i]);
+			SlotToItemMap.Add(slotToPopulate, itemsInSelectedCategory[i]);
 			slotToPopulate++;
 		}
 
@@ -287,7 +287,7 @@ public class HomeEquip_phase2_Setup : MonoBehaviour {
 	}
 
 	public void NextPage() {
-		if (ingredientsInSelectedCategory.Count > (currentPage + 1) * ItemsPerPage) {
+		if (itemsInSelectedCategory.Count > (currentPage + 1) * ItemsPerPage) {
 			currentPage++;
 			PopulateSubPageAndSelectionInformation();
 		}
@@ -416,7 +416,7 @@ public class HomeEquip_phase2_Setup : MonoBehaviour {
 
 		// Subcategory 7 takes the weapon branch and casts to Weapon. Every other item goes through
 		// the Armor casts.
-		if (itemToDescribe.Subcategory.Id == 7) {
+		if (itemToDescribe.Subcategory.Id == (int)ItemCategory.Weapons) {
 			icon1.enabled = true;
 			icon2.enabled = true;
 			icon3.enabled = false;

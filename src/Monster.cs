@@ -51,7 +51,7 @@ public class Monster
 	public static int CalculateXpYield(int level)
 	{
 		// Level 1 gives 3 + 1 = 4, and level 4 gives 3 + 10 = 13.
-		return (int)Math.Ceiling(3 + (double)((double)level * ((double)level + 1) / 2.0));
+		return (int)Math.Ceiling(3 + (double)level * ((double)level + 1) / 2.0);
 	}
 
 	private static int CalculateEnemyAttack(int monsterLevel)

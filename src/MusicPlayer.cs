@@ -114,12 +114,12 @@ public class MusicPlayer : MonoBehaviour
             resources[resources.Length - 1] = "Sound/9_Lair";
         }
 
-        foreach (string sfx in resources)
+        foreach (string trackPath in resources)
         {
-            if(!audioCache.ContainsKey(sfx))
+            if(!audioCache.ContainsKey(trackPath))
             {
-                AudioClip track = (AudioClip)Resources.Load(sfx);
-                audioCache.Add(sfx, track);
+                AudioClip track = (AudioClip)Resources.Load(trackPath);
+                audioCache.Add(trackPath, track);
             }
         }
     }
@@ -130,7 +130,6 @@ public class MusicPlayer : MonoBehaviour
     public void StopTrack()
     {
         currentlyPlaying = string.Empty;
-        AudioSource audio = gameObject.GetComponent<AudioSource>();
-        audio.Stop();
+        gameObject.GetComponent<AudioSource>().Stop();
     }
 }

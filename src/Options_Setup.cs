@@ -17,7 +17,7 @@ public class Options_Setup : MonoBehaviour {
 	/// be clicked again. false dims it and makes it clickable. Names must match scene objects, or
 	/// Find returns null and this throws.
 	/// </summary>
-	private void SetButtonSate(string buttonName, string textName, bool state) {
+	private void SetButtonState(string buttonName, string textName, bool state) {
 		if (state == true) {
 			GameObject.Find(buttonName).GetComponent<SpriteRenderer>().color = Color.white;
 			GameObject.Find(buttonName).GetComponent<BoxCollider2D>().enabled = false;
@@ -30,63 +30,63 @@ public class Options_Setup : MonoBehaviour {
 	}
 
 	public void SetSFXState() {
-		SetButtonSate("btnSfxOn", "TextSfxOn", GameData.SoundEnabled);
-		SetButtonSate("btnSfxOff", "TextSfxOff", !GameData.SoundEnabled);
+		SetButtonState("btnSfxOn", "TextSfxOn", GameData.SoundEnabled);
+		SetButtonState("btnSfxOff", "TextSfxOff", !GameData.SoundEnabled);
 	}
 
 	public void SetBGMstate() {
-		SetButtonSate("btnMusicOn", "TextMusicOn", GameData.MusicEnabled);
-		SetButtonSate("btnMusicOff", "TextMusicOff", !GameData.MusicEnabled);
+		SetButtonState("btnMusicOn", "TextMusicOn", GameData.MusicEnabled);
+		SetButtonState("btnMusicOff", "TextMusicOff", !GameData.MusicEnabled);
 	}
 
 	public void SetFlashstate() {
-		SetButtonSate("btnFlashingOn", "TextFlashingOn", GameData.FlashEnabled);
-		SetButtonSate("btnFlashingOff", "TextFlashingOff", !GameData.FlashEnabled);
+		SetButtonState("btnFlashingOn", "TextFlashingOn", GameData.FlashEnabled);
+		SetButtonState("btnFlashingOff", "TextFlashingOff", !GameData.FlashEnabled);
 	}
 
 	public void SetDifficultyState() {
 		// Reset all four first, or a previously selected button would stay white and unclickable.
 		// A Difficulty value outside the cases leaves all four dimmed and clickable.
-		SetButtonSate("btnDifficultyEasy", "TextDifficultyEasy", false);
-		SetButtonSate("btnDifficultyNormal", "TextDifficultyNormal", false);
-		SetButtonSate("btnDifficultyHard", "TextDifficultyHard", false);
-		SetButtonSate("btnDifficultyHardcore", "TextDifficultyHardcore", false);
+		SetButtonState("btnDifficultyEasy", "TextDifficultyEasy", false);
+		SetButtonState("btnDifficultyNormal", "TextDifficultyNormal", false);
+		SetButtonState("btnDifficultyHard", "TextDifficultyHard", false);
+		SetButtonState("btnDifficultyHardcore", "TextDifficultyHardcore", false);
 
-		switch ((int)GameData.Difficulty) {
+		switch (GameData.Difficulty) {
 		case (int)GameData.DifficultyEnum.Easy:
-			SetButtonSate("btnDifficultyEasy", "TextDifficultyEasy", true);
+			SetButtonState("btnDifficultyEasy", "TextDifficultyEasy", true);
 			break;
 		case (int)GameData.DifficultyEnum.Normal:
-			SetButtonSate("btnDifficultyNormal", "TextDifficultyNormal", true);
+			SetButtonState("btnDifficultyNormal", "TextDifficultyNormal", true);
 			break;
 		case (int)GameData.DifficultyEnum.Hard:
-			SetButtonSate("btnDifficultyHard", "TextDifficultyHard", true);
+			SetButtonState("btnDifficultyHard", "TextDifficultyHard", true);
 			break;
 		case (int)GameData.DifficultyEnum.Hardcore:
-			SetButtonSate("btnDifficultyHardcore", "TextDifficultyHardcore", true);
+			SetButtonState("btnDifficultyHardcore", "TextDifficultyHardcore", true);
 			break;
 		}
 	}
 
 	public void SetStepModeState() {
 		// Same reset-then-select order as the difficulty buttons.
-		SetButtonSate("btnStepNone", "TextStepNone", false);
-		SetButtonSate("btnStepLow", "TextStepLow", false);
-		SetButtonSate("btnStepNormal", "TextStepNormal", false);
-		SetButtonSate("btnStepHigh", "TextStepHigh", false);
+		SetButtonState("btnStepNone", "TextStepNone", false);
+		SetButtonState("btnStepLow", "TextStepLow", false);
+		SetButtonState("btnStepNormal", "TextStepNormal", false);
+		SetButtonState("btnStepHigh", "TextStepHigh", false);
 
-		switch ((int)GameData.StepSetting) {
+		switch (GameData.StepSetting) {
 		case (int)GameData.StepSettingEnum.None:
-			SetButtonSate("btnStepNone", "TextStepNone", true);
+			SetButtonState("btnStepNone", "TextStepNone", true);
 			break;
 		case (int)GameData.StepSettingEnum.Low:
-			SetButtonSate("btnStepLow", "TextStepLow", true);
+			SetButtonState("btnStepLow", "TextStepLow", true);
 			break;
 		case (int)GameData.StepSettingEnum.Normal:
-			SetButtonSate("btnStepNormal", "TextStepNormal", true);
+			SetButtonState("btnStepNormal", "TextStepNormal", true);
 			break;
 		case (int)GameData.StepSettingEnum.High:
-			SetButtonSate("btnStepHigh", "TextStepHigh", true);
+			SetButtonState("btnStepHigh", "TextStepHigh", true);
 			break;
 		}
 	}

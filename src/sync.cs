@@ -82,7 +82,7 @@ public class sync : MonoBehaviour
         }
     }
 
-    public void GetMultidaySteps(bool background, bool bogus)
+    public void GetMultidaySteps(bool background, bool todayOnly)
     {
         totalStepsForBatch = 0;
         currentOperationIsBackground = background;
@@ -92,7 +92,7 @@ public class sync : MonoBehaviour
            
             datesToSync = new List<DateTime>();
 
-            if (bogus)
+            if (todayOnly)
             {
                 datesToSync.Add(DateTime.Now.Date);
             }
@@ -216,10 +216,10 @@ public class sync : MonoBehaviour
 
                 if (GameData._SavedData.CurrentSteps >= GameData.MaxSteps)
                 {
-                    int tempSteps = GameData._SavedData.CurrentSteps - GameData.MaxSteps;
+                    int excessSteps = GameData._SavedData.CurrentSteps - GameData.MaxSteps;
 
                     // excess steps * (encounter level - 1) / (max steps / 4) = gold inc
-                    int goldInc = ((GameData.CurrentEncounterLevel - 1) * tempSteps) / (GameData.MaxSteps / 4);
+                    int goldInc = ((GameData.CurrentEncounterLevel - 1) * excessSteps) / (GameData.MaxSteps / 4);
 
                     GameData._SavedData.CurrentSteps = GameData.MaxSteps;
                     GameData._SavedData.CurrentGold += Math.Max(0, goldInc);
@@ -241,8 +241,7 @@ public class sync : MonoBehaviour
             {
                 if (!string.IsNullOrEmpty(result) && !result.Contains("ERROR") && !result.Contains("Exception"))
                 {
-                    int i = Convert.ToInt32(result);
-                    SaveSteps(currentDaySyncing.Date, i);
+                    SaveSteps(currentDaySyncing.Date, Convert.ToInt32(result));
 
 
                     if (datesToSync.Count == 0)
@@ -269,8 +268,7 @@ public class sync : MonoBehaviour
                 {
                     if (!string.IsNullOrEmpty(result) && !result.Contains("ERROR") && !result.Contains("Exception"))
                     {
-                        int i = Convert.ToInt32(result);
-                        SaveSteps(currentDaySyncing.Date, i);
+                        SaveSteps(currentDaySyncing.Date, Convert.ToInt32(result));
 
                         if (datesToSync.Count == 0)
                         {
