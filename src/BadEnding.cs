@@ -154,7 +154,7 @@ public class BadEnding : MonoBehaviour {
 			MoveCharacterTo (renderer, animator, waypointList[nextCharacterWaypoint], cameraFollows);
 			// On arrival the sprite is snapped exactly onto the waypoint, so small overshoot or
 			// float drift never carries into the next leg.
-			if (HasReachedNextWaypont(renderer, waypointList)) {// if sprite reached destination
+			if (HasReachedNextWaypoint(renderer, waypointList)) {// if sprite reached destination
 				renderer.transform.position = waypointList[nextCharacterWaypoint];
 				if (waypointList.Count > nextCharacterWaypoint + 1) { // if not done animating
 					// Go to next destination
@@ -191,29 +191,29 @@ public class BadEnding : MonoBehaviour {
 	/// leg the up or down clip wins, because its Play call comes last.
 	/// </summary>
 	void MoveCharacterTo(SpriteRenderer renderer, Animator animator, Vector3 to, bool cameraFollow) {
-		Vector3 titlePosition = new Vector3 ();
+		Vector3 jazakTarget = new Vector3 ();
 		isCharacterMovingLeft = false;
 		isCharacterMovingRight = false;
 		isCharacterMovingUp = false;
 		isCharacterMovingDown = false;
 		if (to.x > renderer.transform.position.x) {
-			titlePosition = new Vector3(to.x + .5f, to.y, to.z);
+			jazakTarget = new Vector3(to.x + .5f, to.y, to.z);
 			isCharacterMovingRight = true;
 			animator.Play("PlayerMoveRight");
 		}
 		else if (to.x < renderer.transform.position.x) {
-			titlePosition = new Vector3(to.x - .5f, to.y, to.z);
+			jazakTarget = new Vector3(to.x - .5f, to.y, to.z);
 			isCharacterMovingLeft = true;
 			animator.Play("PlayerMoveLeft");
 		}
 
 		if (to.y < renderer.transform.position.y) {
-			titlePosition = new Vector3(to.x, to.y - .5f, to.z);
+			jazakTarget = new Vector3(to.x, to.y - .5f, to.z);
 			isCharacterMovingDown = true;
 			animator.Play("PlayerMoveDown");
 		}
 		else if (to.y > renderer.transform.position.y) {
-			titlePosition = new Vector3(to.x, to.y + .5f, to.z);
+			jazakTarget = new Vector3(to.x, to.y + .5f, to.z);
 			isCharacterMovingUp = true;
 			animator.Play("PlayerMoveUp");
 		}
@@ -230,7 +230,7 @@ public class BadEnding : MonoBehaviour {
 	}
 
 	// Determines if the sprite has reached or passed its next waypoint along its current direction of movement.
-	bool HasReachedNextWaypont (SpriteRenderer renderer, List<Vector3> currentAnimationWaypoints) {
+	bool HasReachedNextWaypoint (SpriteRenderer renderer, List<Vector3> currentAnimationWaypoints) {
 		// Horizontal Movement
 		if (isCharacterMovingLeft) {
 			if (renderer.transform.position.x <= currentAnimationWaypoints[nextCharacterWaypoint].x) {
@@ -397,51 +397,51 @@ public class BadEnding : MonoBehaviour {
 	/// </summary>
 	void LoadAnimationWaypoints () {
 		// Start to Crown
-		GameObject animationTransform = GameObject.Find("StartToCrown");
-		foreach (SpriteRenderer wayPoint in animationTransform.GetComponentsInChildren<SpriteRenderer> ()) {
+		GameObject waypointParent = GameObject.Find("StartToCrown");
+		foreach (SpriteRenderer wayPoint in waypointParent.GetComponentsInChildren<SpriteRenderer> ()) {
 			StartToCrown_waypoints.Add(new Vector3 (wayPoint.transform.position.x, wayPoint.transform.position.y, 0));
 
 		}
 
 		// Crown to Draphylia
-		animationTransform = GameObject.Find("CrownToDraphylia");
-		foreach (SpriteRenderer wayPoint in animationTransform.GetComponentsInChildren<SpriteRenderer> ()) {
+		waypointParent = GameObject.Find("CrownToDraphylia");
+		foreach (SpriteRenderer wayPoint in waypointParent.GetComponentsInChildren<SpriteRenderer> ()) {
 			CrownToDraphylia_waypoints.Add(new Vector3 (wayPoint.transform.position.x, wayPoint.transform.position.y, 0));
 		}
 
 		// Draphylia to Morgoth
-		animationTransform = GameObject.Find("DraphiliaToMorgoth");
-		foreach (SpriteRenderer wayPoint in animationTransform.GetComponentsInChildren<SpriteRenderer> ()) {
+		waypointParent = GameObject.Find("DraphiliaToMorgoth");
+		foreach (SpriteRenderer wayPoint in waypointParent.GetComponentsInChildren<SpriteRenderer> ()) {
 			DraphiliaToMorgoth_waypoints.Add(new Vector3 (wayPoint.transform.position.x, wayPoint.transform.position.y, 0));
 		}
 
 		// Morgoth To Lair Exit
-		animationTransform = GameObject.Find("MorgothToLairExit");
-		foreach (SpriteRenderer wayPoint in animationTransform.GetComponentsInChildren<SpriteRenderer> ()) {
+		waypointParent = GameObject.Find("MorgothToLairExit");
+		foreach (SpriteRenderer wayPoint in waypointParent.GetComponentsInChildren<SpriteRenderer> ()) {
 			MorgothToLairExit_waypoints.Add(new Vector3 (wayPoint.transform.position.x, wayPoint.transform.position.y, 0));
 		}
 
 		// Lair To Jazak
-		animationTransform = GameObject.Find("LairToJazak");
-		foreach (SpriteRenderer wayPoint in animationTransform.GetComponentsInChildren<SpriteRenderer> ()) {
+		waypointParent = GameObject.Find("LairToJazak");
+		foreach (SpriteRenderer wayPoint in waypointParent.GetComponentsInChildren<SpriteRenderer> ()) {
 			LairToJazak_waypoints.Add(new Vector3 (wayPoint.transform.position.x, wayPoint.transform.position.y, 0));
 		}
 
 		// MoveAtVolcano
-		animationTransform = GameObject.Find("MoveAtVolcano");
-		foreach (SpriteRenderer wayPoint in animationTransform.GetComponentsInChildren<SpriteRenderer> ()) {
+		waypointParent = GameObject.Find("MoveAtVolcano");
+		foreach (SpriteRenderer wayPoint in waypointParent.GetComponentsInChildren<SpriteRenderer> ()) {
 			MoveAtVolcano_waypoints.Add(new Vector3 (wayPoint.transform.position.x, wayPoint.transform.position.y, 0));
 		}
 
 		// MoveToTown
-		animationTransform = GameObject.Find("MoveToTown");
-		foreach (SpriteRenderer wayPoint in animationTransform.GetComponentsInChildren<SpriteRenderer> ()) {
+		waypointParent = GameObject.Find("MoveToTown");
+		foreach (SpriteRenderer wayPoint in waypointParent.GetComponentsInChildren<SpriteRenderer> ()) {
 			MoveToTown_waypoints.Add(new Vector3 (wayPoint.transform.position.x, wayPoint.transform.position.y, 0));
 		}
 
 		// RunIntoDistance
-		animationTransform = GameObject.Find("RunIntoDistance");
-		foreach (SpriteRenderer wayPoint in animationTransform.GetComponentsInChildren<SpriteRenderer> ()) {
+		waypointParent = GameObject.Find("RunIntoDistance");
+		foreach (SpriteRenderer wayPoint in waypointParent.GetComponentsInChildren<SpriteRenderer> ()) {
 			RunIntoDistance_waypoints.Add(new Vector3 (wayPoint.transform.position.x, wayPoint.transform.position.y, 0));
 		}
 	}

@@ -48,7 +48,7 @@ public class CityMapScreenSetup : MonoBehaviour {
 	//Character Animation waypoints
 	private bool isCharacterMovingLeft = false;
 	/// <summary>
-	/// Set by MoveCharacterTo for the current segment and read by HasReachedNextWaypont to pick
+	/// Set by MoveCharacterTo for the current segment and read by HasReachedNextWaypoint to pick
 	/// which axis decides arrival.
 	/// </summary>
 	private bool isCharacterMovingRight = false;
@@ -1133,7 +1133,7 @@ public class CityMapScreenSetup : MonoBehaviour {
 				renderer.transform.position = waypointList [0];
 			} else if (!isCharacterDoneMoving) {
 				MoveCharacterTo (renderer, animator, waypointList [nextCharacterWaypoint], cameraFollows, character, npc);
-				if (HasReachedNextWaypont(renderer, waypointList, character, npc))
+				if (HasReachedNextWaypoint(renderer, waypointList, character, npc))
 				{
 					renderer.transform.position = waypointList [nextCharacterWaypoint];
 					//more waypoints
@@ -1167,7 +1167,7 @@ public class CityMapScreenSetup : MonoBehaviour {
 				renderer.transform.position = waypointList [0];
 			} else if (!isNpcDoneMoving) {
 				MoveCharacterTo (renderer, animator, waypointList [nextNpcWaypoint], cameraFollows, character, npc);
-				if (HasReachedNextWaypont(renderer, waypointList, character, npc))
+				if (HasReachedNextWaypoint(renderer, waypointList, character, npc))
 				{
 					renderer.transform.position = waypointList [nextNpcWaypoint];
 					//more waypoints
@@ -1254,7 +1254,7 @@ public class CityMapScreenSetup : MonoBehaviour {
 	/// &lt;= still catches an overshoot. With no flags set, meaning the sprite is already on the
 	/// point, it returns false.
 	/// </summary>
-	bool HasReachedNextWaypont(SpriteRenderer renderer, List<Vector3> currentAnimationWaypoints, bool character, bool jazak){
+	bool HasReachedNextWaypoint(SpriteRenderer renderer, List<Vector3> currentAnimationWaypoints, bool character, bool jazak){
 		if (character) {
 			if (isCharacterMovingLeft) {
 				if (renderer.transform.position.x <= currentAnimationWaypoints [nextCharacterWaypoint].x) {

@@ -89,7 +89,7 @@ public class GoodEnding : MonoBehaviour
     List<Vector3> RunIntoDistance_waypoints;
 
     /// <summary>
-    /// Set by MoveCharacterTo each frame and read right after by HasReachedNextWaypont. They hold
+    /// Set by MoveCharacterTo each frame and read right after by HasReachedNextWaypoint. They hold
     /// only the direction of the latest step.
     /// </summary>
     bool isCharacterMovingLeft, isCharacterMovingRight, isCharacterMovingUp, isCharacterMovingDown;
@@ -221,7 +221,7 @@ public class GoodEnding : MonoBehaviour
         else if (isCharacterDoneMoving == false)
         {
             MoveCharacterTo(renderer, animator, waypointList[nextCharacterWaypoint], cameraFollows);
-            if (HasReachedNextWaypont(renderer, waypointList)) //if current pos same as end pos
+            if (HasReachedNextWaypoint(renderer, waypointList)) //if current pos same as end pos
             {
                 // Snaps exactly onto the waypoint, because the arrival check accepts overshoot on
                 // either axis.
@@ -274,7 +274,7 @@ public class GoodEnding : MonoBehaviour
     /// </summary>
     void MoveCharacterTo(SpriteRenderer renderer, Animator animator, Vector3 to, bool cameraFollow)
     {
-        Vector3 characterLocation = new Vector3();
+        Vector3 jazakTarget = new Vector3();
         isCharacterMovingLeft = false;
         isCharacterMovingRight = false;
         isCharacterMovingUp = false;
@@ -284,25 +284,25 @@ public class GoodEnding : MonoBehaviour
         {
             // Jazak aims half a unit past the waypoint in the travel direction, so he stays in
             // front of the hero being pushed.
-            characterLocation = new Vector3(to.x + 0.5f, to.y, to.z);
+            jazakTarget = new Vector3(to.x + 0.5f, to.y, to.z);
             isCharacterMovingRight = true;
             animator.Play("PlayerMoveRight");
         }
         else if (to.x < renderer.transform.position.x)
         {
-            characterLocation = new Vector3(to.x - 0.5f, to.y, to.z);
+            jazakTarget = new Vector3(to.x - 0.5f, to.y, to.z);
             isCharacterMovingLeft = true;
             animator.Play("PlayerMoveLeft");
         }
         if (to.y < renderer.transform.position.y)
         {
-            characterLocation = new Vector3(to.x, to.y - 0.5f, to.z);
+            jazakTarget = new Vector3(to.x, to.y - 0.5f, to.z);
             isCharacterMovingDown = true;
             animator.Play("PlayerMoveDown");
         }
         else if (to.y > renderer.transform.position.y)
         {
-            characterLocation = new Vector3(to.x, to.y + 0.5f, to.z);
+            jazakTarget = new Vector3(to.x, to.y + 0.5f, to.z);
             isCharacterMovingUp = true;
             animator.Play("PlayerMoveUp");
         }
@@ -312,7 +312,7 @@ public class GoodEnding : MonoBehaviour
         {
             // Jazak moves at the same speed as the hero, towards the offset target rather than the
             // waypoint itself.
-            JazakRenderer.transform.position = Vector3.MoveTowards(JazakRenderer.transform.position, characterLocation, Time.deltaTime * AnimationSpeed);
+            JazakRenderer.transform.position = Vector3.MoveTowards(JazakRenderer.transform.position, jazakTarget, Time.deltaTime * AnimationSpeed);
 
         }
 
@@ -330,7 +330,7 @@ public class GoodEnding : MonoBehaviour
     /// Treats the waypoint as reached once the hero has moved to or past it on any axis that moved
     /// this frame. A single axis is enough; the caller then snaps to the exact point.
     /// </summary>
-    bool HasReachedNextWaypont(SpriteRenderer renderer, List<Vector3> currentAnimationWaypoints)
+    bool HasReachedNextWaypoint(SpriteRenderer renderer, List<Vector3> currentAnimationWaypoints)
     {
         if (isCharacterMovingLeft)
         {
@@ -590,109 +590,91 @@ public class GoodEnding : MonoBehaviour
         foreach (SpriteRenderer SR in WaypointsStartToCrown)
         {
             // z is forced to 0, so a marker's depth never changes how deep the hero is drawn.
-            Vector3 position = new Vector3(SR.transform.position.x, SR.transform.position.y, 0);
-            StartToCrown_waypoints.Add(position);
+            StartToCrown_waypoints.Add(new Vector3(SR.transform.position.x, SR.transform.position.y, 0));
         }
 
         foreach (SpriteRenderer SR in WaypointsCrownToDraphylia)
         {
-            Vector3 position = new Vector3(SR.transform.position.x, SR.transform.position.y, 0);
-            CrownToDraphylia_waypoints.Add(position);
+            CrownToDraphylia_waypoints.Add(new Vector3(SR.transform.position.x, SR.transform.position.y, 0));
         }
 
         foreach (SpriteRenderer SR in WaypointsDraphiliaToMorgoth)
         {
-            Vector3 position = new Vector3(SR.transform.position.x, SR.transform.position.y, 0);
-            DraphiliaToMorgoth_waypoints.Add(position);
+            DraphiliaToMorgoth_waypoints.Add(new Vector3(SR.transform.position.x, SR.transform.position.y, 0));
         }
 
         foreach (SpriteRenderer SR in WaypointsMorgothToLairExit)
         {
-            Vector3 position = new Vector3(SR.transform.position.x, SR.transform.position.y, 0);
-            MorgothToLairExit_waypoints.Add(position);
+            MorgothToLairExit_waypoints.Add(new Vector3(SR.transform.position.x, SR.transform.position.y, 0));
         }
 
         foreach (SpriteRenderer SR in WaypointsLairToJazak)
         {
-            Vector3 position = new Vector3(SR.transform.position.x, SR.transform.position.y, 0);
-            LairToJazak_waypoints.Add(position);
+            LairToJazak_waypoints.Add(new Vector3(SR.transform.position.x, SR.transform.position.y, 0));
         }
 
         foreach (SpriteRenderer SR in WaypointsPushJazakA)
         {
-            Vector3 position = new Vector3(SR.transform.position.x, SR.transform.position.y, 0);
-            PushJazakA_waypoints.Add(position);
+            PushJazakA_waypoints.Add(new Vector3(SR.transform.position.x, SR.transform.position.y, 0));
         }
 
         foreach (SpriteRenderer SR in WaypointsPushJazakB)
         {
-            Vector3 position = new Vector3(SR.transform.position.x, SR.transform.position.y, 0);
-            PushJazakB_waypoints.Add(position);
+            PushJazakB_waypoints.Add(new Vector3(SR.transform.position.x, SR.transform.position.y, 0));
         }
 
         foreach (SpriteRenderer SR in WaypointsMoveToLava)
         {
-            Vector3 position = new Vector3(SR.transform.position.x, SR.transform.position.y, 0);
-            MoveToLava_waypoints.Add(position);
+            MoveToLava_waypoints.Add(new Vector3(SR.transform.position.x, SR.transform.position.y, 0));
         }
 
         foreach (SpriteRenderer SR in WaypointsBackToJazak)
         {
-            Vector3 position = new Vector3(SR.transform.position.x, SR.transform.position.y, 0);
-            BackToJazak_waypoints.Add(position);
+            BackToJazak_waypoints.Add(new Vector3(SR.transform.position.x, SR.transform.position.y, 0));
         }
 
         foreach (SpriteRenderer SR in WaypointsPushJazakC)
         {
-            Vector3 position = new Vector3(SR.transform.position.x, SR.transform.position.y, 0);
-            PushJazakC_waypoints.Add(position);
+            PushJazakC_waypoints.Add(new Vector3(SR.transform.position.x, SR.transform.position.y, 0));
         }
 
         foreach (SpriteRenderer SR in WaypointsPushJazakD)
         {
-            Vector3 position = new Vector3(SR.transform.position.x, SR.transform.position.y, 0);
-            PushJazakD_waypoints.Add(position);
+            PushJazakD_waypoints.Add(new Vector3(SR.transform.position.x, SR.transform.position.y, 0));
         }
 
         foreach (SpriteRenderer SR in WaypointsPushJazakE)
         {
-            Vector3 position = new Vector3(SR.transform.position.x, SR.transform.position.y, 0);
-            PushJazakE_waypoints.Add(position);
+            PushJazakE_waypoints.Add(new Vector3(SR.transform.position.x, SR.transform.position.y, 0));
         }
 
         foreach (SpriteRenderer SR in WaypointsPushJazakF)
         {
-            Vector3 position = new Vector3(SR.transform.position.x, SR.transform.position.y, 0);
-            PushJazakF_waypoints.Add(position);
+            PushJazakF_waypoints.Add(new Vector3(SR.transform.position.x, SR.transform.position.y, 0));
         }
 
         foreach (SpriteRenderer SR in WaypointsPushJazakG)
         {
-            Vector3 position = new Vector3(SR.transform.position.x, SR.transform.position.y, 0);
-            PushJazakG_waypoints.Add(position);
+            PushJazakG_waypoints.Add(new Vector3(SR.transform.position.x, SR.transform.position.y, 0));
         }
 
         foreach (SpriteRenderer SR in WaypointsPushJazakH)
         {
-            Vector3 position = new Vector3(SR.transform.position.x, SR.transform.position.y, 0);
-            PushJazakH_waypoints.Add(position);
+            PushJazakH_waypoints.Add(new Vector3(SR.transform.position.x, SR.transform.position.y, 0));
         }
         foreach (SpriteRenderer SR in WaypointsPushJazakI)
         {
-            Vector3 position = new Vector3(SR.transform.position.x, SR.transform.position.y, 0);
-            PushJazakI_waypoints.Add(position);
+            PushJazakI_waypoints.Add(new Vector3(SR.transform.position.x, SR.transform.position.y, 0));
         }
 
         foreach (SpriteRenderer SR in WaypointsPushJazakJ)
         {
-            Vector3 position = new Vector3(SR.transform.position.x, SR.transform.position.y, 0);
-            PushJazakJ_waypoints.Add(position);
+            PushJazakJ_waypoints.Add(new Vector3(SR.transform.position.x, SR.transform.position.y, 0));
         }
 
         foreach (SpriteRenderer SR in WaypointsRunIntoDistance)
         {
-            Vector3 position = new Vector3(SR.transform.position.x, SR.transform.position.y, 0);
-            RunIntoDistance_waypoints.Add(position);
+            RunIntoDistance_waypoints.Add(new Vector3(SR.transform.position.x, SR.transform.position.y, 0));
         }
 
     }
