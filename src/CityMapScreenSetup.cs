@@ -440,7 +440,7 @@ public class CityMapScreenSetup : MonoBehaviour {
 					"\n  -HP: +" + (GameData.MaxHp - oldHp) +
 					"\n  -ATK: +" + (GameData.CalculateBaseAttackForLevel (GameData._SavedData.CurrentLevel) - oldAtk) +
 					"\n  -DEF: +" + (GameData.CalculateBaseDefenseForLevel (GameData._SavedData.CurrentLevel) - oldDef);
-					// Step capacity is listed only when step tracking is on (StepSetting > (int)GameData.StepSettingEnum.None).
+					// Step capacity is listed only when step tracking is on (StepSetting > 0).
 					if (GameData.StepSetting > (int)GameData.StepSettingEnum.None) {
 						displayText += "\n  -Step Capacity: +" + (GameData.MaxSteps - oldMaxSteps);
 					}
